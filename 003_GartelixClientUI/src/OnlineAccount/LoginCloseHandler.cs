@@ -1,0 +1,7 @@
+namespace Gartelix.Client.UI.OnlineAccount
+{
+    /// <summary>
+    /// Login Close delegate.
+    /// </summary>
+    public delegate void LoginCloseHandler();
+}

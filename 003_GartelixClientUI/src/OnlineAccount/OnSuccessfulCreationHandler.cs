@@ -1,0 +1,7 @@
+namespace Gartelix.Client.UI.OnlineAccount
+{
+    /// <summary>
+    /// Login signup delegate
+    /// </summary>
+    public delegate void OnSuccessfulCreationHandler();
+}

@@ -1,0 +1,7 @@
+namespace Gartelix.Client.UI.OnlineAccount
+{
+    /// <summary>
+    /// Login Success delegate.
+    /// </summary>
+    public delegate void OnSuccessfulLoginhandler();
+}

@@ -1,0 +1,7 @@
+namespace Gartelix.Client.UI.OnlineAccount
+{
+    /// <summary>
+    /// Signup Cancel delegate.
+    /// </summary>
+    public delegate void SignupCancelHandler();
+}
