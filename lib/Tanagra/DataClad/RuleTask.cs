@@ -1,0 +1,34 @@
+namespace Tanagra.DataClad
+{
+    /// <summary>
+    /// What a configuration, restore or reactivation run does. Spellings of one task are aliases.
+    /// </summary>
+    public enum RuleTask
+    {
+        INVALID = 0,
+        AddBackup,
+        add_set = AddBackup,
+        CreateNew,
+        EditExisting,
+        ConfigurationUpdated,
+        RENAME,
+        RELINK_VERIFY,
+        REPAIR,
+        All,
+        Backup,
+        NoBackup,
+        Selective,
+        Restore,
+        RestoreFiles,
+        RestoreAndDisable,
+        RestoreAndEnable,
+        Reactivate,
+        Vault,
+        VaultRestore,
+        RESTORE_UNINSTALLED,
+        RESTORE_LIST_ACTIVE,
+        RESTORE_LIST_INACTIVE,
+        RESTORE_SELECT,
+        RESTORE_RECOVERY
+    }
+}
