@@ -1,4 +1,4 @@
-namespace Tanagra.DataClad
+namespace Tanagra.DataClad.Providers
 {
     /// <summary>
     /// What a configuration, restore or reactivation run does. Spellings of one task are aliases.
@@ -31,4 +31,17 @@ namespace Tanagra.DataClad
         RESTORE_SELECT,
         RESTORE_RECOVERY
     }
+}
+
+namespace Tanagra.DataClad.Providers
+{
+    /// <summary>
+    /// Names of providers.
+    /// </summary>
+    public static class Constants
+    {
+        public const string PROVIDER_ONLINE = "Gartelix.Server.Providers.BackupOnline";
+    }
+
+    public delegate void ProviderEventHandler(object sender, System.EventArgs args);
 }

@@ -1,0 +1,91 @@
+using System;
+using System.Collections;
+using Tanagra.Utility;
+
+namespace Tanagra.DataClad
+{
+    /// <summary>
+    /// Reaches the engine controller that the engine service publishes over .NET remoting.
+    /// </summary>
+    public class ProxyEngineControllerFactory
+    {
+        private static readonly ProxyEngineControllerFactory mInstance = new ProxyEngineControllerFactory();
+
+        public static ProxyEngineControllerFactory Instance
+        {
+            get { return mInstance; }
+        }
+
+        /// <summary>
+        /// The controller at the url (e.g. "ipc://channel/name"); calls on it throw
+        /// RemotingException while the service is not there.
+        /// </summary>
+        public IEngineController GetEngineController(string url)
+        {
+            DBG.INFO("ProxyEngineControllerFactory::GetEngineController() - " + url);
+            return (IEngineController)Activator.GetObject(typeof(IEngineController), url);
+        }
+    }
+
+    /// <summary>
+    /// The base of the engine's plan controllers as the client sees them: adds the list of tasks
+    /// that wait for the user (HUD).
+    /// </summary>
+    public abstract class ProxyMessageSinkController : MarshalByRefObject
+    {
+        private HUD mHUD = new HUD();
+
+        public HUD HUD
+        {
+            get { return mHUD; }
+        }
+    }
+
+    /// <summary>
+    /// The tasks of a plan that wait for the user (out of space, ...).
+    /// </summary>
+    public class HUD : MarshalByRefObject
+    {
+        private ArrayList mTasks = ArrayList.Synchronized(new ArrayList());
+
+        public void Add(IUserInterventionTask task)
+        {
+            mTasks.Add(task);
+        }
+
+        public int GetUserInterventionTaskCount()
+        {
+            return mTasks.Count;
+        }
+
+        public IUserInterventionTask[] GetUserInterventionTasks()
+        {
+            lock (mTasks.SyncRoot)
+            {
+                return (IUserInterventionTask[])mTasks.ToArray(typeof(IUserInterventionTask));
+            }
+        }
+    }
+
+    /// <summary>
+    /// Something the user must do before the plan can go on.
+    /// </summary>
+    public interface IUserInterventionTask
+    {
+    }
+
+    [Serializable]
+    public class OutOfSpaceUserInterventionTask : IUserInterventionTask
+    {
+    }
+
+    [Serializable]
+    public class OutOfDestinationSpaceUserInterventionTask : IUserInterventionTask
+    {
+    }
+
+    [Serializable]
+    public class OutOfLocalSpaceUserInterventionTask : IUserInterventionTask
+    {
+    }
+}

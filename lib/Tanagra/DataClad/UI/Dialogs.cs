@@ -1,0 +1,107 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Windows.Forms;
+using Tanagra.DataClad.Providers;
+
+namespace Tanagra.DataClad.UI
+{
+    /// <summary>
+    /// Asks for a password twice; OK only when both are the same and not empty.
+    /// </summary>
+    public class SetPasswordDialog : Form
+    {
+        private TextBox mPassword = new TextBox();
+        private TextBox mConfirm = new TextBox();
+
+        public SetPasswordDialog()
+        {
+            Text = "Set password";
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            MaximizeBox = MinimizeBox = false;
+            StartPosition = FormStartPosition.CenterParent;
+            ClientSize = new System.Drawing.Size(300, 130);
+            mPassword.UseSystemPasswordChar = mConfirm.UseSystemPasswordChar = true;
+            mPassword.SetBounds(10, 10, 280, 20);
+            mConfirm.SetBounds(10, 40, 280, 20);
+            Button ok = new Button();
+            ok.Text = "OK";
+            ok.SetBounds(130, 90, 75, 25);
+            ok.Click += delegate
+            {
+                if (mPassword.Text.Length > 0 && mPassword.Text == mConfirm.Text)
+                {
+                    DialogResult = DialogResult.OK;
+                }
+            };
+            Button cancel = new Button();
+            cancel.Text = "Cancel";
+            cancel.DialogResult = DialogResult.Cancel;
+            cancel.SetBounds(215, 90, 75, 25);
+            Controls.AddRange(new Control[] { mPassword, mConfirm, ok, cancel });
+            AcceptButton = ok;
+            CancelButton = cancel;
+        }
+
+        public TextBox Password
+        {
+            get { return mPassword; }
+        }
+    }
+
+    /// <summary>
+    /// Lets the user pick one of the plans found in a store.
+    /// </summary>
+    public class SelectStoreJobForm : Form
+    {
+        private ListBox mList = new ListBox();
+        private RuleTask mTask;
+
+        public SelectStoreJobForm(JobInfo[] jobs, RuleTask task)
+        {
+            mTask = task;
+            Text = "Select a backup";
+            StartPosition = FormStartPosition.CenterParent;
+            mList.Dock = DockStyle.Fill;
+            mList.DisplayMember = "Name";
+            if (jobs != null)
+            {
+                mList.Items.AddRange(jobs);
+            }
+            Button ok = new Button();
+            ok.Text = "OK";
+            ok.Dock = DockStyle.Bottom;
+            ok.DialogResult = DialogResult.OK;
+            Controls.Add(mList);
+            Controls.Add(ok);
+            AcceptButton = ok;
+        }
+
+        /// <summary>The chosen plan, or null.</summary>
+        public JobInfo Job
+        {
+            get { return mList.SelectedItem as JobInfo; }
+        }
+    }
+
+    /// <summary>
+    /// Lets the user pick keyword tags of a plan's rules and finds the backed-up files carrying them.
+    /// </summary>
+    public class TagsListForm : Form
+    {
+        private IBackupProvider mProvider;
+        private ArrayList mMatchedFiles = new ArrayList();
+
+        public TagsListForm(IBackupProvider provider, DataRow[] rules)
+        {
+            mProvider = provider;
+            // Finding backed-up files by tag needs the tag index (TaggingDB), not written yet.
+            throw new NotImplementedException("TagsListForm");
+        }
+
+        public ArrayList MatchedFiles
+        {
+            get { return mMatchedFiles; }
+        }
+    }
+}
