@@ -17,7 +17,7 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Microsoft.Win32;
-using Galvilix.Utility;
+using Tanagra.Utility;
 using XMLSettings;
 
 using System.Configuration;
@@ -127,12 +127,12 @@ namespace Gartelix.Client
                         return;
                     }
 
-                    DBG.INFO("ClientShell::Run() - OS Type = " + Galvilix.Utility.OSVersion.GetOSVersion().ToString());
+                    DBG.INFO("ClientShell::Run() - OS Type = " + Tanagra.Utility.OSVersion.GetOSVersion().ToString());
 
-                    bool isSupported = Galvilix.Utility.OSVersion.IsSupportedOS();
+                    bool isSupported = Tanagra.Utility.OSVersion.IsSupportedOS();
                     if (!isSupported)
                     {
-                        DBG.ERROR("### ClientShell::Run() - Unsupported OS = " + Galvilix.Utility.OSVersion.GetOSVersion().ToString());
+                        DBG.ERROR("### ClientShell::Run() - Unsupported OS = " + Tanagra.Utility.OSVersion.GetOSVersion().ToString());
                         MsgBox.ShowMsg((IWin32Window)null, resourcesFormStrings.GetString("UnsupportedOperatingSystemCaption.Text"), String.Format(resourcesFormStrings.GetString("UnsupportedOperatingSystemMsg.Text"), mProductName), MsgBox.MsgIcons.Error, MsgBox.MsgButtons.OK);
                         return;
                     }
@@ -163,7 +163,7 @@ namespace Gartelix.Client
                         }
                         catch
                         {
-                            // Galvilix.Utility.DBG may throw if it can not get the path.
+                            // Tanagra.Utility.DBG may throw if it can not get the path.
                         }
 
                         MsgBox.ShowMsg(null, String.Format(resourcesFormStrings.GetString("LaunchErrorCaption.Text"), mProductName), String.Format(resourcesFormStrings.GetString("LaunchErrorMsg.Text"), mProductName), MsgBox.MsgIcons.Error, MsgBox.MsgButtons.OK);
@@ -383,7 +383,7 @@ namespace Gartelix.Client
                     }
 
                     string errorMessage = String.Format(resourcesFormStrings.GetString("BadRequest.Text"), productName);
-                    MsgBox.ShowMsg(null, errorMessage, resourcesFormStrings.GetString("Error.Text"), MsgBox.MsgIcons.Warning, MsgBox.MsgButtons.OK);
+                    MsgBox.ShowMsg(null, resourcesFormStrings.GetString("Error.Text"), errorMessage, MsgBox.MsgIcons.Warning, MsgBox.MsgButtons.OK);
                 }
                 catch
                 {
@@ -503,7 +503,7 @@ namespace Gartelix.Client
 
                     string verifyAllBackups = resourcesFormStrings.GetString("VerifyAllBackups.Text");
                     string productErrorMessage = String.Format(resourcesFormStrings.GetString("FileWatcherErrorMsg.Text"), productName, verifyAllBackups);
-                    MsgBox.ShowMsg(null, productErrorMessage, resourcesFormStrings.GetString("ErrorOccurred.Text"), MsgBox.MsgIcons.Warning, MsgBox.MsgButtons.OK);
+                    MsgBox.ShowMsg(null, resourcesFormStrings.GetString("ErrorOccured.Text"), productErrorMessage, MsgBox.MsgIcons.Warning, MsgBox.MsgButtons.OK);
                 }
                 catch
                 {

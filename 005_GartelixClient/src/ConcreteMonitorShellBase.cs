@@ -26,27 +26,27 @@ namespace Gartelix.Client
 		{
 		}
 		#region MessageSinkController_OnProcessingBegin
-		protected override void MessageSinkController_OnProcessingBegin( object sender, Galvilix.DataClad.ProcessingEventArgs args )
+		protected override void MessageSinkController_OnProcessingBegin( object sender, Tanagra.DataClad.ProcessingEventArgs args )
 		{
 		}
 		#endregion
 		#region MessageSinkController_OnProcessingProgress
-		protected override void MessageSinkController_OnProcessingProgress( object sender, Galvilix.DataClad.ProcessingProgressEventArgs args )
+		protected override void MessageSinkController_OnProcessingProgress( object sender, Tanagra.DataClad.ProcessingProgressEventArgs args )
 		{
 		}
 		#endregion  
 		#region MessageSinkController_OnProcessingFinish
-		protected override void MessageSinkController_OnProcessingFinish( object sender, Galvilix.DataClad.ProcessingEventArgs args )
+		protected override void MessageSinkController_OnProcessingFinish( object sender, Tanagra.DataClad.ProcessingEventArgs args )
 		{
 		}
 		#endregion
 		#region MessageSinkController_OnStatusChanged
-		protected override void MessageSinkController_OnStatusChanged( object sender, Galvilix.DataClad.EngineControllerStatusChangedEventArgs args )
+		protected override void MessageSinkController_OnStatusChanged( object sender, Tanagra.DataClad.EngineControllerStatusChangedEventArgs args )
 		{
 		}
 		#endregion 
 		#region MessageSinkController_OnNotifyUser
-		protected override void MessageSinkController_OnNotifyUser( object sender, Galvilix.DataClad.Providers.NotifyUserEventArgs args )
+		protected override void MessageSinkController_OnNotifyUser( object sender, Tanagra.DataClad.Providers.NotifyUserEventArgs args )
 		{
 		}
 		#endregion
@@ -56,7 +56,7 @@ namespace Gartelix.Client
 		}
 		#endregion 
 		#region msc_OnNotifyDestinationStatus
-		protected override void msc_OnNotifyDestinationStatus( object sender, Galvilix.DataClad.Providers.NotifyDestinationStatusEventArgs args )
+		protected override void msc_OnNotifyDestinationStatus( object sender, Tanagra.DataClad.Providers.NotifyDestinationStatusEventArgs args )
 		{
 		}
 		#endregion 
@@ -97,11 +97,11 @@ namespace Gartelix.Client
 		}
 		#endregion
 		#region ShowMessage
-		protected override DialogResult ShowMessage( string title, string text, Galvilix.Utility.MsgBox.MsgIcons icons, Galvilix.Utility.MsgBox.MsgButtons okButton )
+		protected override DialogResult ShowMessage( string title, string text, Tanagra.Utility.MsgBox.MsgIcons icons, Tanagra.Utility.MsgBox.MsgButtons okButton )
 		{
 			return DialogResult.Abort;
 		}
-		protected override DialogResult ShowMessage( string title, string text, Galvilix.Utility.MsgBox.MsgIcons icons, Galvilix.Utility.MsgBox.MsgButtons okButton, Galvilix.Utility.MsgBox.MsgButtons cancelButton )
+		protected override DialogResult ShowMessage( string title, string text, Tanagra.Utility.MsgBox.MsgIcons icons, Tanagra.Utility.MsgBox.MsgButtons okButton, Tanagra.Utility.MsgBox.MsgButtons cancelButton )
 		{
 			return DialogResult.Abort;
 		}

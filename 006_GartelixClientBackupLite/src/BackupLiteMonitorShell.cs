@@ -27,14 +27,14 @@ using Gartelix.Client.UI.Space;
 using Gartelix.Client.BackupLite;
 using Gartelix.Client.BackupLite.SwanCustomForms;
 
-using Galvilix.BMU;
-using Galvilix.DataClad;
-using Galvilix.DataClad.Providers;
-using Galvilix.DataClad.DataAccess;
-using Galvilix.DataClad.DataAccess.DataSets;
-using Galvilix.DataClad.Utility;
-using Galvilix.Interop;
-using Galvilix.Utility;
+using Tanagra.BMU;
+using Tanagra.DataClad;
+using Tanagra.DataClad.Providers;
+using Tanagra.DataClad.DataAccess;
+using Tanagra.DataClad.DataAccess.DataSets;
+using Tanagra.DataClad.Utility;
+using Tanagra.Interop;
+using Tanagra.Utility;
 
 namespace Gartelix.Client.BackupLite
 {
@@ -364,8 +364,8 @@ namespace Gartelix.Client.BackupLite
                 mEngineController = BackupLiteShell.Instance.Facade.GetEngineController();
                 // Handlers are attached before the existing sinks are listed, so a sink added in
                 // between is still reported. It can then be added twice.
-                mEngineController.OnMessageSinkAdded += new Galvilix.DataClad.MessageSinksChangedHandler(BackupLiteMonitorShell_OnMessageSinkAdded);
-                mEngineController.OnMessageSinkDeleted += new Galvilix.DataClad.MessageSinksChangedHandler(BackupLiteMonitorShell_OnMessageSinkDeleted);
+                mEngineController.OnMessageSinkAdded += new Tanagra.DataClad.MessageSinksChangedHandler(BackupLiteMonitorShell_OnMessageSinkAdded);
+                mEngineController.OnMessageSinkDeleted += new Tanagra.DataClad.MessageSinksChangedHandler(BackupLiteMonitorShell_OnMessageSinkDeleted);
 
                 IMessageSinkController[] args;
                 args = mEngineController.EnumMessageSinkControllers();
@@ -383,14 +383,14 @@ namespace Gartelix.Client.BackupLite
 
         }
 
-        void BackupLiteMonitorShell_OnMessageSinkAdded(object sender, Galvilix.DataClad.MessageSinksChangedEventArgs args)
+        void BackupLiteMonitorShell_OnMessageSinkAdded(object sender, Tanagra.DataClad.MessageSinksChangedEventArgs args)
         {
             IMessageSinkController msc = mEngineController.GetMessageSinkControllerById(args.MessageSinkId);
             AddMessageSinkController(msc);
 
         }
 
-        void BackupLiteMonitorShell_OnMessageSinkDeleted(object sender, Galvilix.DataClad.MessageSinksChangedEventArgs args)
+        void BackupLiteMonitorShell_OnMessageSinkDeleted(object sender, Tanagra.DataClad.MessageSinksChangedEventArgs args)
         {
             // Assumes the base class counted this sink when it was added. The flag is derived from
             // the count straight away.
@@ -458,7 +458,7 @@ namespace Gartelix.Client.BackupLite
                         mMessageSinkController.Pause(-1, true);
                     }
 
-                    Galvilix.Utility.InstanceManager im = InstanceManager.Instance;
+                    Tanagra.Utility.InstanceManager im = InstanceManager.Instance;
                     String path = mMessageSinkController.GetMessageSinkId().ToString();
                     String section = "Instance";
                     String key = "ID";
@@ -467,7 +467,7 @@ namespace Gartelix.Client.BackupLite
                     // Falls back to the text form of an all-zero Guid when the settings have no
                     // Instance/ID entry, so the rules lookup below still gets a string.
                     id = im.GetSettingStr(path, section, key, defaultValue.ToString());
-                    String dest = Galvilix.Utility.InstanceManager.Instance.GetSettingStr(mMessageSinkController.GetMessageSinkId().ToString(), "ProviderSettings", "dest", String.Empty);
+                    String dest = Tanagra.Utility.InstanceManager.Instance.GetSettingStr(mMessageSinkController.GetMessageSinkId().ToString(), "ProviderSettings", "dest", String.Empty);
                     // Failing to delete the rules or the settings file is only logged. The sink is
                     // still deleted on the next line, so the removal goes ahead.
                     try
@@ -659,7 +659,7 @@ namespace Gartelix.Client.BackupLite
         protected override void MessageSinkController_OnNotifyUser(Object sender, NotifyUserEventArgs args)
         {
             bool updateOnlineUrl = false;
-            Galvilix.Utility.NotifyIconEx.NotifyInfoFlags flag = Galvilix.Utility.NotifyIconEx.NotifyInfoFlags.None;
+            Tanagra.Utility.NotifyIconEx.NotifyInfoFlags flag = Tanagra.Utility.NotifyIconEx.NotifyInfoFlags.None;
             // Balloon timeouts in ms: info 5000, warning 10000. Errors and permanent notices use
             // 0, which the NotifyIconEx wrapper receives as their timeout.
             int timeout = 5000;
@@ -667,20 +667,20 @@ namespace Gartelix.Client.BackupLite
             switch (args.Flag)
             {
                 case NotifyUserEventArgs.NotifyUserFlag.Info:
-                    flag = Galvilix.Utility.NotifyIconEx.NotifyInfoFlags.Info;
+                    flag = Tanagra.Utility.NotifyIconEx.NotifyInfoFlags.Info;
                     break;
                 case NotifyUserEventArgs.NotifyUserFlag.Warning:
-                    flag = Galvilix.Utility.NotifyIconEx.NotifyInfoFlags.Warning;
+                    flag = Tanagra.Utility.NotifyIconEx.NotifyInfoFlags.Warning;
                     timeout = 10000;
                     break;
                 case NotifyUserEventArgs.NotifyUserFlag.Error:
                     timeout = 0;
-                    flag = Galvilix.Utility.NotifyIconEx.NotifyInfoFlags.Error;
+                    flag = Tanagra.Utility.NotifyIconEx.NotifyInfoFlags.Error;
                     break;
                 case NotifyUserEventArgs.NotifyUserFlag.Permanent:
                     updateOnlineUrl = true;
                     timeout = 0;
-                    flag = Galvilix.Utility.NotifyIconEx.NotifyInfoFlags.Error;
+                    flag = Tanagra.Utility.NotifyIconEx.NotifyInfoFlags.Error;
                     break;
             }
 
@@ -785,7 +785,7 @@ namespace Gartelix.Client.BackupLite
             }
             else if (mSelectedItem == mPurchaseSelected)
             {
-                ShowMainWindow();
+                ShowSwan();
                 ShowPurchaseForm();
             }
             else
@@ -1110,7 +1110,7 @@ namespace Gartelix.Client.BackupLite
         {
             Stopwatch stopWatch = new Stopwatch();
             OpenSelectedSettingsEventArgs args = null;
-            Galvilix.DataClad.IMessageSinkController[] msc = mEngineController.EnumMessageSinkControllers();
+            Tanagra.DataClad.IMessageSinkController[] msc = mEngineController.EnumMessageSinkControllers();
             int numOfProviders = msc.Length;
             if (numOfProviders == 0)
             {
@@ -1151,7 +1151,7 @@ namespace Gartelix.Client.BackupLite
 
                 stopWatch.Start();
                 // Only the first sink is used. This shell works with a single backup plan.
-                Galvilix.DataClad.IMessageSinkController controller = (Galvilix.DataClad.IMessageSinkController)msc[0];
+                Tanagra.DataClad.IMessageSinkController controller = (Tanagra.DataClad.IMessageSinkController)msc[0];
                 if (controller == null)
                     throw new GalvilixException("Failed to get the specified message sink controller");
 
@@ -1297,7 +1297,7 @@ namespace Gartelix.Client.BackupLite
                 Control owner = (Control)sender;
                 try
                 {
-                    while (owner == null)
+                    while (owner.Parent != null)
                         owner = owner.Parent;
                 }
                 catch (Exception)
@@ -1445,9 +1445,9 @@ namespace Gartelix.Client.BackupLite
                 createBackupResponse = mCreateBackupController.CreateBackup(destinationItem, logsDirectory, ref metrics, ref metricsCalendar, ref metricsSource, ref metricsAge);
                 CreateBackupController.SaveBackupResponse saveResult = createBackupResponse.SaveBackupResponse;
 
-                // Only real_created counts as success. Any other response goes down the rollback
+                // Only Success counts as success. Any other response goes down the rollback
                 // path below.
-                if (saveResult == CreateBackupController.SaveBackupResponse.real_created)
+                if (saveResult == CreateBackupController.SaveBackupResponse.Success)
                 {
                     AddBackup(createBackupResponse.RuleConfig, createBackupResponse.ProcessingRules, createBackupResponse.BackupName);
                     isBackupCreated = true;
@@ -1486,11 +1486,11 @@ namespace Gartelix.Client.BackupLite
 
                 BackupLiteShell.Instance.Facade.AddJob(ruleConfig, rules);
                     
-                // Only add_set jobs change the rules being scanned, so only they trigger a rescan.
+                // Only AddBackup jobs change the rules being scanned, so only they trigger a rescan.
                 if (ruleConfig != null && ruleConfig.ContainsKey("task"))
                 {
                     RuleTask task = (RuleTask)ruleConfig["task"];
-                    if (task == RuleTask.add_set)
+                    if (task == RuleTask.AddBackup)
                     {
                         mCreateBackupController.CurrentProcessingRules = rules;
                         Rescan();
@@ -2618,7 +2618,7 @@ namespace Gartelix.Client.BackupLite
                         // The plain log is replaced by its compressed copy under name + ".bzip".
                         // If that step fails, the plain log stays and logFile may be empty in the
                         // message.
-                        string processedName = Galvilix.Utility.Kompressor.CompressFile(name);
+                        string processedName = Tanagra.Utility.Kompressor.CompressFile(name);
                         try
                         {
                             logFile = name + ".bzip";
