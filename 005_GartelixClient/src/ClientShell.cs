@@ -322,7 +322,7 @@ namespace Gartelix.Client
                 throw new ConfigurationErrorsException("Missing required setting in app.config: 'Remoting Name'");
             }
             _properties["name"] = dataAccessName;
-            _properties["pipe"] = remotingName;
+            _properties["portName"] = remotingName;
 
             // Set the authorized group for this channel. 
             SecurityIdentifier gs = new SecurityIdentifier(WellKnownSidType.WorldSid, null);

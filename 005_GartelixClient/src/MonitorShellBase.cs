@@ -493,7 +493,6 @@ namespace Gartelix.Client
             msc.OnProcessingFinish += MessageSinkController_OnProcessingFinish;
             msc.OnStatusChanged += MessageSinkController_OnStatusChanged;
             msc.OnNotifyUser += MessageSinkController_OnNotifyUser;
-            msc.OnError += msc_OnError;
             msc.OnNotifyDestinationStatus += msc_OnNotifyDestinationStatus;
             mMessageSinkController = msc;
             mTotalBackupCount++;
