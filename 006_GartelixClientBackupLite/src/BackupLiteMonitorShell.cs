@@ -2271,7 +2271,7 @@ namespace Gartelix.Client.BackupLite
                 }
                 else
                 {
-                    string driveLetter = a.DriveLetter + ":\\";
+                    string driveLetter = a.DriveLetter;
                     MDriveInfo info = new MDriveInfo(driveLetter);
                     DriveItem driveItem;
 
@@ -2326,13 +2326,13 @@ namespace Gartelix.Client.BackupLite
         /// <summary>
         /// Updates the not ready source drives after a drive has been inserted or removed.
         /// </summary>
-        /// <param name="args">the device event; its drive letter gets ':\' added back on</param>
+        /// <param name="args">the device event; its drive letter holds the drive's root path</param>
         private void UpdateSourceDrivesNotReady(DeviceEventArgs args)
         {
             switch (args.Event)
             {
                 case DeviceEventArgs.EventType.DBT_DEVICEARRIVAL:
-                    string driveLetter = args.DriveLetter + ":\\";
+                    string driveLetter = args.DriveLetter;
                     if (mSourceDrivesNotReady != null && mSourceDrivesNotReady.Count > 0)
                     {
                         // Entries are kept as lower-case roots such as "e:\", so the arrival
