@@ -65,8 +65,8 @@ public class ProcessingRules : DataSet
 
     private static DataColumn AddColumn(DataTable table, string name, Type type, MappingType mapping)
     {
-        DataColumn column = table.Columns.Add(name, type);
-        column.ColumnMapping = mapping;
+        DataColumn column = new DataColumn(name, type, null, mapping);
+        table.Columns.Add(column);
         return column;
     }
 

@@ -68,3 +68,13 @@ namespace Tanagra.DataClad.DataAccess
         }
     }
 }
+
+namespace Tanagra.DataClad.DataAccess
+{
+    /// <summary>
+    /// Names of the file entry fields of a manifest.
+    /// </summary>
+    public static class FileEntryConstants
+    {
+    }
+}

@@ -1,0 +1,217 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Threading;
+using Tanagra.DataClad.DataAccess;
+using Tanagra.DataClad.Utility;
+using Tanagra.Utility;
+
+namespace Tanagra.DataClad.Providers
+{
+    /// <summary>
+    /// The base of the backup providers: keeps the plan's configuration and store, and answers
+    /// whether the destination is ready, checking again after mCheckIntervalInTicks.
+    /// </summary>
+    public abstract class BackupProviderBase : IBackupProvider
+    {
+        #region Members
+
+        protected ProviderInfo mInfo;
+        protected Hashtable mConfig = new Hashtable();
+        protected string mJobName = string.Empty;
+        protected string mInstanceID = string.Empty;
+        protected bool mSecure;
+        protected int mRevisions = 1;
+        protected string mUserToken = string.Empty;
+        protected IFileStore2 mStore;
+        protected IManifest mManifest;
+        protected Timer mPeriodicUpdateTimer;
+        protected long mCheckIntervalInTicks = TimeSpan.TicksPerMinute;
+        protected bool mLastReadyValue;
+        protected DateTime mNextCheck = DateTime.MinValue;
+
+        #endregion
+
+        #region Configuration
+
+        public virtual void Init(ProviderInfo info)
+        {
+            mInfo = info;
+        }
+
+        /// <summary>
+        /// Takes the plan's settings: provider_instance_name, provider_instance_id, secure, revisions.
+        /// </summary>
+        public virtual void Config(Hashtable settings)
+        {
+            mConfig = settings;
+            mJobName = Convert.ToString(settings["provider_instance_name"]);
+            mInstanceID = Convert.ToString(settings["provider_instance_id"]);
+            mSecure = Convert.ToBoolean(settings["secure"] ?? false);
+            mRevisions = Convert.ToInt32(settings["revisions"] ?? 1);
+        }
+
+        public Hashtable GetConfig()
+        {
+            return mConfig;
+        }
+
+        public ProviderInfo GetInfo()
+        {
+            return mInfo;
+        }
+
+        #endregion
+
+        #region Connection
+
+        public bool Connect()
+        {
+            DoConnect(mUserToken);
+            return IsConnected();
+        }
+
+        protected virtual void DoConnect(string userToken)
+        {
+            if (mStore == null)
+            {
+                mStore = CreateFileStore();
+            }
+        }
+
+        protected abstract IFileStore2 CreateFileStore();
+
+        protected virtual bool IsConnected()
+        {
+            return mStore != null && mStore.Ping();
+        }
+
+        /// <summary>
+        /// Whether the destination can take files; asks it again only once the check interval has
+        /// passed since the last time.
+        /// </summary>
+        public virtual bool ReadyToProcess(bool connectIfNecessary)
+        {
+            if (DateTime.Now < mNextCheck)
+            {
+                return mLastReadyValue;
+            }
+            try
+            {
+                mLastReadyValue = IsConnected() || (connectIfNecessary && Connect());
+            }
+            catch (Exception e)
+            {
+                DBG.ERROR("### BackupProviderBase::ReadyToProcess() - " + e.ToString());
+                mLastReadyValue = false;
+            }
+            mNextCheck = DateTime.Now.Add(new TimeSpan(mCheckIntervalInTicks));
+            return mLastReadyValue;
+        }
+
+        /// <summary>
+        /// Shadow copies (open files) are a Windows service; this host has none.
+        /// </summary>
+        protected bool UseShadowCopyService(string path)
+        {
+            return false;
+        }
+
+        #endregion
+
+        #region Running
+
+        public void Start()
+        {
+            mPeriodicUpdateTimer = new Timer(PeriodicUpdater, null, 0, Timeout.Infinite);
+        }
+
+        public void Stop(int timeoutMs)
+        {
+            if (mPeriodicUpdateTimer != null)
+            {
+                mPeriodicUpdateTimer.Dispose();
+                mPeriodicUpdateTimer = null;
+            }
+        }
+
+        protected virtual void PeriodicUpdater(object stateInfo)
+        {
+            UpdateFreeSpace();
+        }
+
+        protected abstract bool BackupAFile(string fileToBackup, ref StoreFileInstance inst, bool useShadowCopyService,
+            bool fileExistsAtDest);
+
+        public virtual Stream GetImageStream()
+        {
+            return null;
+        }
+
+        public virtual Stream GetGrayImageStream()
+        {
+            return null;
+        }
+
+        #endregion
+
+        #region Backup job (not written yet)
+
+        protected void UpdateFreeSpace()
+        {
+            throw new NotImplementedException("BackupProviderBase.UpdateFreeSpace");
+        }
+
+        protected void PutTimeStampFile()
+        {
+            throw new NotImplementedException("BackupProviderBase.PutTimeStampFile");
+        }
+
+        public void DeleteTempDirectories()
+        {
+            throw new NotImplementedException("BackupProviderBase.DeleteTempDirectories");
+        }
+
+        public virtual void RemoveBackupFromDestination(string destPath)
+        {
+            throw new NotImplementedException("BackupProviderBase.RemoveBackupFromDestination");
+        }
+
+        public string[] EnumerateFolders(string folder)
+        {
+            throw new NotImplementedException("BackupProviderBase.EnumerateFolders");
+        }
+
+        public string[] EnumerateFiles(string folder)
+        {
+            throw new NotImplementedException("BackupProviderBase.EnumerateFiles");
+        }
+
+        public object EnumerateInstances(string path, bool includeDeleted)
+        {
+            throw new NotImplementedException("BackupProviderBase.EnumerateInstances");
+        }
+
+        public IEnumerable EnumerateFileExtension(string folder)
+        {
+            throw new NotImplementedException("BackupProviderBase.EnumerateFileExtension");
+        }
+
+        public FileInstance GetLatestInstance(string path)
+        {
+            throw new NotImplementedException("BackupProviderBase.GetLatestInstance");
+        }
+
+        public bool IsFileInManifest(string path)
+        {
+            throw new NotImplementedException("BackupProviderBase.IsFileInManifest");
+        }
+
+        public bool DirectoryDeleted(string folder)
+        {
+            throw new NotImplementedException("BackupProviderBase.DirectoryDeleted");
+        }
+
+        #endregion
+    }
+}
