@@ -32,18 +32,16 @@ namespace DevComponents.DotNetBar.Controls
 
     #region TextBoxX
 
-    /// <summary>Settings of a button inside a TextBoxX: a small button docked at its right.</summary>
+    /// <summary>Settings of a button inside a TextBoxX: a small clickable label docked at its right.</summary>
     public class InputButtonSettings
     {
-        internal readonly Button mButton = new Button();
+        internal readonly Label mButton = new Label();
 
         internal InputButtonSettings()
         {
             mButton.Dock = DockStyle.Right;
-            mButton.AutoSize = true;
-            mButton.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-            mButton.FlatStyle = FlatStyle.Flat;
-            mButton.FlatAppearance.BorderSize = 0;
+            mButton.TextAlign = ContentAlignment.MiddleCenter;
+            mButton.BackColor = SystemColors.Control;
             mButton.Cursor = Cursors.Default;
             mButton.Visible = false;
         }
@@ -51,19 +49,26 @@ namespace DevComponents.DotNetBar.Controls
         public Image Image
         {
             get { return mButton.Image; }
-            set { mButton.Image = value; }
+            set { mButton.Image = value; Fit(); }
         }
 
         public string Text
         {
             get { return mButton.Text; }
-            set { mButton.Text = value; }
+            set { mButton.Text = value; Fit(); }
         }
 
         public bool Visible
         {
             get { return mButton.Visible; }
             set { mButton.Visible = value; }
+        }
+
+        /// <summary>Makes the button as wide as its image or text.</summary>
+        private void Fit()
+        {
+            int imageWidth = mButton.Image == null ? 0 : mButton.Image.Width;
+            mButton.Width = Math.Max(imageWidth, TextRenderer.MeasureText(mButton.Text, mButton.Font).Width) + 8;
         }
     }
 
