@@ -187,7 +187,7 @@ namespace Tanagra.DataClad.Providers
             throw new NotImplementedException("BackupProviderBase.EnumerateFiles");
         }
 
-        public object EnumerateInstances(string path, bool includeDeleted)
+        public FileInstance[] EnumerateInstances(string path, bool includeDeleted = false)
         {
             throw new NotImplementedException("BackupProviderBase.EnumerateInstances");
         }

@@ -28,7 +28,7 @@ namespace Tanagra.DataClad.Providers
     {
         string[] EnumerateFolders(string folder);
         string[] EnumerateFiles(string folder);
-        object EnumerateInstances(string path, bool includeDeleted);
+        FileInstance[] EnumerateInstances(string path, bool includeDeleted = false);
         IEnumerable EnumerateFileExtension(string folder);
         FileInstance GetLatestInstance(string path);
         bool IsFileInManifest(string path);
