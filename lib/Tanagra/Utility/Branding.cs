@@ -292,6 +292,15 @@ namespace Tanagra.Utility
             }
         }
 
+        /// <summary>
+        /// A branded image named by any spelling of a value plus a suffix (e.g. "OK_Hover"),
+        /// or null when the file names none.
+        /// </summary>
+        internal Image FindImage(Enum value, string suffix)
+        {
+            return LoadImage(Find("Images", value, suffix));
+        }
+
         public void SetAppLogo(PictureBox box, ImageType type)
         {
             SetImage(box, type);
@@ -360,13 +369,13 @@ namespace Tanagra.Utility
 
         #region Helpers
 
-        private string Find(string group, Enum value)
+        private string Find(string group, Enum value, string suffix = "")
         {
             foreach (string name in Enum.GetNames(value.GetType()))
             {
                 if (Enum.Parse(value.GetType(), name).Equals(value))
                 {
-                    string text = Find(group, name);
+                    string text = Find(group, name + suffix);
                     if (text != null)
                     {
                         return text;
