@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
+using DevComponents.DotNetBar;
 
 namespace Tanagra.Utility
 {
@@ -264,6 +265,76 @@ namespace Tanagra.Utility
             if (c != Color.Empty)
             {
                 control.ForeColor = c;
+            }
+        }
+
+        #endregion
+
+        #region Menu bars
+
+        /// <summary>
+        /// Gives a menu bar the branded background image; returns the image, or null when the
+        /// brand names none and the bar keeps its look.
+        /// </summary>
+        public object SetBarBackgroundImage(Bar bar, ImageType type)
+        {
+            Image img = LoadImage(Find("Images", type));
+            if (img != null)
+            {
+                bar.BackgroundImage = img;
+            }
+            return img;
+        }
+
+        /// <summary>
+        /// Puts the branded menu text colour (Colors/MenuText) into a bar's colour scheme;
+        /// returns the scheme, or null when the brand names no such colour.
+        /// </summary>
+        public ColorScheme SetBarColorScheme(ColorScheme scheme)
+        {
+            Color c = ToColor(Find("Colors", "MenuText"));
+            if (c == Color.Empty)
+            {
+                return null;
+            }
+            scheme.ItemText = c;
+            return scheme;
+        }
+
+        /// <summary>
+        /// Gives every item of a menu bar, and their sub-items, the branded menu text colour.
+        /// </summary>
+        public void SetMenuTextColor(Bar bar)
+        {
+            Color c = ToColor(Find("Colors", "MenuText"));
+            if (c != Color.Empty)
+            {
+                SetMenuTextColor(bar.Items, c);
+            }
+        }
+
+        private void SetMenuTextColor(SubItemsCollection items, Color c)
+        {
+            foreach (BaseItem item in items)
+            {
+                ButtonItem button = item as ButtonItem;
+                if (button != null)
+                {
+                    button.ForeColor = c;
+                    SetMenuTextColor(button.SubItems, c);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Shows a branded image on a menu item; without one the item keeps its image.
+        /// </summary>
+        public void SetImage(ButtonItem item, ImageType type)
+        {
+            Image img = LoadImage(Find("Images", type));
+            if (img != null)
+            {
+                item.Image = img;
             }
         }
 
