@@ -94,8 +94,8 @@ namespace Gartelix.Client.DriveDetection
                                               deviceInfo.cProductID, PID, VID, deviceInfo.cSerialNo));
 
                     SeagateExternalDeviceProperties pvInfo =
-                    new SeagateExternalDeviceProperties("ExternalHardDrive", driveLetter[0].ToString(), disk.Description, (long)disk.GetFreeSpace(), PID, VID, deviceInfo.cSerialNo);
-                    devices[driveLetter[0].ToString()] = pvInfo;
+                    new SeagateExternalDeviceProperties("ExternalHardDrive", driveLetter, disk.Description, (long)disk.GetFreeSpace(), PID, VID, deviceInfo.cSerialNo);
+                    devices[driveLetter] = pvInfo;
                 }
             }
             catch (Exception e)

@@ -189,6 +189,6 @@ namespace Gartelix.Client.DriveDetection
             mDetectExternalDevice.RemoveDevice(driveInfo);
         }
 
-        public delegate void GetPidVidFromServiceDelegate(string serviceName);
+        public delegate Hashtable GetPidVidFromServiceDelegate(string serviceName);
     }
 }

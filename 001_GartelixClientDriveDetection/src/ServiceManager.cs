@@ -52,7 +52,7 @@ namespace Gartelix.Client.DriveDetection
         public bool TryStartService()
         {
             int maxStartupTimeout = 60;
-            int.TryParse(ConfigurationManager.AppSettings["StartupTimeout"], out maxStartupTimeout);
+            if (!int.TryParse(ConfigurationManager.AppSettings["StartupTimeout"], out maxStartupTimeout)) maxStartupTimeout = 60;
             int newServiceStartTimeout = maxStartupTimeout * 1000;
 
             try
@@ -178,7 +178,7 @@ namespace Gartelix.Client.DriveDetection
                 if (mController != null)
                 {
                     int maxStartupTimeout = 60;
-                    int.TryParse(ConfigurationManager.AppSettings["StartupTimeout"], out maxStartupTimeout);
+                    if (!int.TryParse(ConfigurationManager.AppSettings["StartupTimeout"], out maxStartupTimeout)) maxStartupTimeout = 60;
                     serviceStartTimeout = maxStartupTimeout * 1000;
 
                     DBG.INFO("ServiceManager::bool WaitForServiceStart() - Waiting for service to start (WinVerWait)...");
@@ -199,7 +199,7 @@ namespace Gartelix.Client.DriveDetection
             }
             catch (System.ServiceProcess.TimeoutException e)
             {
-                DBG.ERROR("ServiceManager::bool WaitForServiceStart() - Timeout expired - " + serviceStartTimeout + " sec!" + e.Message + e.StackTrace);
+                DBG.ERROR("ServiceManager::bool WaitForServiceStart() - Timeout expired - " + serviceStartTimeout + " ms!" + e.Message + e.StackTrace);
                 return false;
             }
             catch (Exception e)
