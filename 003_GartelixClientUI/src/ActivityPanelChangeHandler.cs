@@ -57,7 +57,11 @@ namespace Gartelix.Client.UI
         /// <summary>
         /// Error
         /// </summary>
-        Error = 4
+        Error = 4,
+        /// <summary>
+        /// Names the main window passes for the values above.
+        /// </summary>
+        None = Normal, Up = Success, Down = Warning, DownLeftNoT = Error
     }
 
     /// <summary>
@@ -189,7 +193,12 @@ namespace Gartelix.Client.UI
         /// <summary>
         /// Enum representing USERACTION.
         /// </summary>
-        USERACTION = 4
+        USERACTION = 4,
+        /// <summary>
+        /// Names the main window passes to the error handler for the values above.
+        /// </summary>
+        None = NONE, ErrorsAndOrWarnings = ERRORLOG, OutOfSpaceErrorOnBackup = OUTOFDESTSPACE,
+        OutOfTempSpaceError = OUTOFLOCALSPACE, UserIntervention = USERACTION
     }
     /// <summary>
     /// Enum for determining the EvalForm's possible actions
@@ -241,7 +250,16 @@ namespace Gartelix.Client.UI
         /// <summary>
         /// Other File Type.
         /// </summary>
-        Others = 4
+        Others = 4,
+        /// <summary>
+        /// Names the scanner, the monitor shell and the main window use for the values above; a
+        /// "&lt;FileType&gt;Tally" key built from any of them reads the same name.
+        /// </summary>
+        Documents = Office, OFFICE = Office, Top5documents = Office,
+        Images = Photos, PICTURE = Photos, Top5Pictures = Photos,
+        Musics = Songs, MUSIC = Songs, Top5Musics = Songs,
+        Media = Videos, VIDEO = Videos, Top5Videos = Videos,
+        OTHER = Others, Top5Others = Others
     }
 
     /// <summary>
@@ -385,7 +403,40 @@ namespace Gartelix.Client.UI
         /// <summary>
         /// Action for the About Window
         /// </summary>
-        ABOUT = 29
+        ABOUT = 29,
+
+        /// <summary>
+        /// Names the main window raises and the monitor shell handles for the values above.
+        /// </summary>
+        CloseProgram = CLOSE,
+        PauseBackupUntilSystemIsIdle = PAUSE_UNTIL_IDLE, PauseSystemIdle = PAUSE_UNTIL_IDLE,
+        PauseBackupManually = PAUSE_INDEFINITELY, PauseIndefinite = PAUSE_INDEFINITELY,
+        ResumeBackups = RESUME, Resume = RESUME,
+        DailySummaryEmailsOn = DAILY_SUMMARY_YES, ShowActivity = DAILY_SUMMARY_YES,
+        DailySummaryEmailsOff = DAILY_SUMMARY_NO, ShowRecentActivity = DAILY_SUMMARY_NO,
+        ShowAlertsYes = FILE_STATUS_YES, ShowFailedFiles = FILE_STATUS_YES,
+        ShowAlertsNo = FILE_STATUS_NO, ShowPendingFiles = FILE_STATUS_NO,
+        EnableAutoDelete = AUTO_DELETE_YES, SimpleMode = AUTO_DELETE_YES,
+        DisableAutoDelete = AUTO_DELETE_NO, AdvancedMode = AUTO_DELETE_NO,
+        VerifyAllBackups = VERIFY, VerifyBackups = VERIFY,
+        ReactivateBackup = REACTIVATE, Reactivate = REACTIVATE,
+        RestoreFiles = RESTORE,
+        RemoveBackup = REMOVE, Remove = REMOVE,
+        SendFeedback = FEEDBACK, Feedback = FEEDBACK,
+        CheckUpdates = UPDATES, CheckForUpdates = UPDATES,
+        ViewHelp = VIEW_HELP,
+        QuickStartGuide = QUICK_START_GUIDE, Help = QUICK_START_GUIDE,
+        AccountInfo = ACCOUNT_INFO,
+        ManageAccount = SIGN_IN,
+        ProtectMultipleComputers = PROTECT_MULTIPLE, ProtectMoreComputers = PROTECT_MULTIPLE,
+        PurchaseBackup = PURCHASE_CLIENT, Purchase = PURCHASE_CLIENT,
+        PurchaseStorage = PURCHASE_STORAGE,
+        RegisterBackup = REGISTER_CLIENT, Register = REGISTER_CLIENT,
+        RegisterOnline = REGISTER_STORAGE,
+        AutoSync = LAUNCH_SYNC, LaunchGartelixSync = LAUNCH_SYNC,
+        GartelixSend = LAUNCH_SEND, LaunchGartelixSend = LAUNCH_SEND,
+        OpenPreferencesDashboard = LAUNCH_DASHBOARD, Upgrade = LAUNCH_DASHBOARD,
+        About = ABOUT
     }
 
     /// <summary>
@@ -471,7 +522,8 @@ namespace Gartelix.Client.UI
         /// Signup is 0, so an unset field reads as Signup.
         /// </summary>
         Signup = 0,
-        Login = 1
+        Login = 1,
+        CreateAcct = Signup
     }
 
     /// <summary>
@@ -529,7 +581,11 @@ namespace Gartelix.Client.UI
         /// <summary>
         /// Work has completed scanning
         /// </summary>
-        Complete
+        Complete,
+        /// <summary>
+        /// Names the main window uses for the values above.
+        /// </summary>
+        Before = Preparing, On = Scanning, After = Complete
     }
 
     /// <summary>
@@ -567,7 +623,12 @@ namespace Gartelix.Client.UI
         Complete = 3,
         Alert = 4,
         Warning = 5,
-        Error = 6
+        Error = 6,
+        /// <summary>
+        /// Names the main window passes for the values above.
+        /// </summary>
+        Icon_Normal = None, Icon_Loading = Spinning, Icon_Progress = BackingUp, Icon_Valid = Complete,
+        Icon_Invalid = Warning, Icon_Cancel = Error
     }
 
     /// <summary>
@@ -600,7 +661,13 @@ namespace Gartelix.Client.UI
         /// </summary>
         RESUME = 3,
 
-        COMPLETE = 4
+        COMPLETE = 4,
+        /// <summary>
+        /// Names the main window and the monitor shell use for the values above; the start
+        /// button's START reaches the shell as CreateBackup.
+        /// </summary>
+        Initialize = INITIAL, Start = START, CreateBackup = START, Pause = PAUSE, Resume = RESUME,
+        Completion = COMPLETE
     }
 
     /// <summary>
@@ -623,7 +690,17 @@ namespace Gartelix.Client.UI
 
         UNAVAIL = 5,
 
-        ERROR = 6
+        ERROR = 6,
+        /// <summary>
+        /// Names the monitor shell sends and the main window handles for the values above.
+        /// </summary>
+        Initial = INITIAL, NoBackupPlanExists = INITIAL,
+        Start = START, BackingUp = START,
+        Pause = PAUSE, BackupPausedDestinationAvailable = PAUSE,
+        Resume = RUNNING, BackingUpWithDestinationAvailableAndNotLost = RUNNING,
+        Complete = IDLE, BackupComplete = IDLE,
+        Disconnected = UNAVAIL, BackingUpWithDestinationNotAvailable = UNAVAIL,
+        Error = ERROR, BackupError = ERROR
     }
     /// <summary>
     /// These are the current possible views for the body.
@@ -739,5 +816,16 @@ namespace Gartelix.Client.UI
         /// Source Not Available
         /// </summary>
         SourceNotAvailable,
+        /// <summary>
+        /// Names the main window uses for the values above.
+        /// </summary>
+        Initial = DriveSelection, DriveInfoNotAvailableAllowStart = DriveInfo,
+        ScanningOnOrBefore = Initializing, DriveInfoNotAvailableDisallowStart = Rebuilding,
+        FirstOrPreviousStart = BackingUp, ScanningComplete = Pending,
+        BackUpCompleteStatsAvailable = BackupComplete,
+        ScanningComplete_StatsAvailable_BackupPaused = Pause,
+        ScanningComplete_StatsAvailable_BackupActive = Resume,
+        ScanningComplete_StatsAvailable_BackupOutOfSpaceError = ErrorLog,
+        ErrorUI = UserActionRequired, ScanningExtendedWithSourceNotAvailable = SourceNotAvailable
 	}
 }

@@ -16,8 +16,8 @@ using DevComponents.DotNetBar.Controls;
 using Gartelix.Client.UI.OnlinePlusControls;
 namespace Gartelix.Client.UI
 {
-    public delegate void UpdateSelectedDrive(Object obj);
-    public delegate void UpdateSelectedPlan(String obj);
+//    public delegate void UpdateSelectedDrive(Object obj);
+//    public delegate void UpdateSelectedPlan(String obj);
     /// <summary>
     /// Panel for choosing a backup destination and name; it also shows space figures, progress and
     /// destination errors for the backup in progress.

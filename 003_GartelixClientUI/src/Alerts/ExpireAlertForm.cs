@@ -48,7 +48,11 @@ namespace Gartelix.Client.UI.Alerts
             BuyNow = 0,
             ShowEvalForm,
             RemindLater,
-            DoNotShow
+            DoNotShow,
+            /// <summary>
+            /// Names the monitor shell handles for the values above.
+            /// </summary>
+            PURCHASE = BuyNow, EVAL = ShowEvalForm, CLOSE = RemindLater, DONTSHOW = DoNotShow
         };
 
         public event ExpireAlertActionHandler OnExpireAlertAction

@@ -12,8 +12,8 @@ using XMLSettings;
 namespace Gartelix.Client.UI.Configuration
 {
     #region Delegates
-    public delegate void IsDefaultRuleDelegate();
-    public delegate void IsLocationRuleDelegate();
+//    public delegate void IsDefaultRuleDelegate();
+//    public delegate void IsLocationRuleDelegate();
     #endregion
 
     #region Class AddBackupRuleCtrlLite

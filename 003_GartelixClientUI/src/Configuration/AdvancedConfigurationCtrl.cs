@@ -21,11 +21,11 @@ using FolderBrowserDialog = Vista.Api.FolderBrowserDialog;
 
 namespace Gartelix.Client.UI.Configuration
 {
-    public delegate void DisplayAddBackupRuleCtrlHandler(object sender, DisplayAddBackupRuleCtrlEventArgs args);
-    public delegate void AddPathToRulesActionHandler(object sender, AddPathRuleActionEventArgs args);
-    public delegate void RemoveFromRulesActionHandler(object sender, RemoveRuleActionEventArgs args);
-    public delegate void RemoveTagFromRulesActionHandler(object sender, RemoveTagRuleActionEventArgs args);
-    public delegate void AddToRulesActionHandler(object sender, AddRuleActionEventArgs args);
+//    public delegate void DisplayAddBackupRuleCtrlHandler(object sender, DisplayAddBackupRuleCtrlEventArgs args);
+//    public delegate void AddPathToRulesActionHandler(object sender, AddPathRuleActionEventArgs args);
+//    public delegate void RemoveFromRulesActionHandler(object sender, RemoveRuleActionEventArgs args);
+//    public delegate void RemoveTagFromRulesActionHandler(object sender, RemoveTagRuleActionEventArgs args);
+//    public delegate void AddToRulesActionHandler(object sender, AddRuleActionEventArgs args);
 
     public class AdvancedConfigurationCtrl : UserControl, IAdvancedConfigurationCtrl
     {

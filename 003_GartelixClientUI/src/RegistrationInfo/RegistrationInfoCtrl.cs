@@ -14,7 +14,7 @@ namespace Gartelix.Client.UI.RegistrationInfo {
         #region Data members
 
         public static string CtrlKey = string.Empty;
-        public event EvalExitHandler ExitClicked = null;
+        public event EvalForm.EvalExitHandler ExitClicked = null;
         public event RegistrationInfoActionHandler OnRegistrationInfoActionHandler = null;
         public Tanagra.DataClad.Utility.SetErrorDelegate mSetErrorDelegate = null;
         private ResourceManager resourcesFormStrings = new ResourceManager("Gartelix.Client.UI.FormStrings", Assembly.GetExecutingAssembly());

@@ -16,7 +16,7 @@ using Destinations = Gartelix.Client.UI.Destinations;
 namespace Gartelix.Client.UI.Restore
 {
     public delegate void RestoreExitHandler();
-    public delegate void AddBackupHandler(Hashtable ruleConfig, ProcessingRules rules, string backupName);
+//    public delegate void AddBackupHandler(Hashtable ruleConfig, ProcessingRules rules, string backupName);
 
     public class RestoreScreenCtrl : UserControl
     {

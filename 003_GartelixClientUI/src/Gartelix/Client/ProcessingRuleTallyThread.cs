@@ -179,6 +179,6 @@ namespace Gartelix.Client {
         
         #endregion
 
-        public enum RuleCategory{ SmartPick = 0, Folder = 1, SmartTag = 2};
+        public enum RuleCategory{ SmartPick = 0, Folder = 1, SmartTag = 2, Backup = SmartPick, Personal = Folder, Tags = SmartTag};
     }
 }
