@@ -289,6 +289,69 @@ namespace Tanagra.DataClad
 
         #endregion
 
+        #region Special folders
+
+        /// <summary>
+        /// Writes this host's folders in place of the special folder tokens ("[MyDocuments]") of
+        /// every path.
+        /// </summary>
+        public static void ReplaceVirtualDirsWithRealOnes(ProcessingRules rules)
+        {
+            foreach (ProcessingRules.PathRow path in rules.Path)
+            {
+                try
+                {
+                    path.Path_text = SpecialPaths.GetSpecialPath(path.Path_text);
+                }
+                catch (ArgumentException e)
+                {
+                    DBG.WARNING("ProcessingRulesHelper::ReplaceVirtualDirsWithRealOnes() - " + e.Message);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The rule's paths with special folders resolved; unknown tokens are left out.
+        /// </summary>
+        public static PathSpec[] GetActualPathsForRule(ProcessingRules.ProcessingRuleRow row)
+        {
+            ArrayList paths = new ArrayList();
+            foreach (PathSpec path in GetPathsForRule(row))
+            {
+                try
+                {
+                    paths.Add(new PathSpec(SpecialPaths.GetSpecialPath(path.Path), path.SubFolders, path.Name,
+                        path.IncludeExtensions, path.Tags, path.ExcludeExtensions));
+                }
+                catch (ArgumentException e)
+                {
+                    DBG.WARNING("ProcessingRulesHelper::GetActualPathsForRule() - " + e.Message);
+                }
+            }
+            return (PathSpec[])paths.ToArray(typeof(PathSpec));
+        }
+
+        /// <summary>
+        /// The folder of the rule (its first path, resolved), or null for a rule without paths.
+        /// </summary>
+        public static string GetLiteralPathForRow(ProcessingRules.ProcessingRuleRow row)
+        {
+            PathSpec[] paths = GetActualPathsForRule(row);
+            return paths.Length == 0 ? null : paths[0].Path;
+        }
+
+        /// <summary>
+        /// The default rules (config\DefaultRules.xml); the same for every provider.
+        /// </summary>
+        public static ProcessingRules GetDefaultRule(string providerName)
+        {
+            ProcessingRules rules = new ProcessingRules();
+            rules.ReadXml(ConfigManager.Instance.PathToConfig("config\\DefaultRules.xml"));
+            return rules;
+        }
+
+        #endregion
+
         #region Helpers
 
         internal static bool SameId(string a, string b)
