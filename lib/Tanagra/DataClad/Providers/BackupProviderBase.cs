@@ -192,7 +192,7 @@ namespace Tanagra.DataClad.Providers
             throw new NotImplementedException("BackupProviderBase.EnumerateInstances");
         }
 
-        public IEnumerable EnumerateFileExtension(string folder)
+        public string[] EnumerateFileExtension(string extension)
         {
             throw new NotImplementedException("BackupProviderBase.EnumerateFileExtension");
         }

@@ -29,7 +29,7 @@ namespace Tanagra.DataClad.Providers
         string[] EnumerateFolders(string folder);
         string[] EnumerateFiles(string folder);
         FileInstance[] EnumerateInstances(string path, bool includeDeleted = false);
-        IEnumerable EnumerateFileExtension(string folder);
+        string[] EnumerateFileExtension(string extension);
         FileInstance GetLatestInstance(string path);
         bool IsFileInManifest(string path);
         bool DirectoryDeleted(string folder);
