@@ -85,29 +85,3 @@ namespace Tanagra.BMU.Tools
     {
     }
 }
-
-namespace Tanagra.BMU
-{
-    /// <summary>
-    /// The backup engine service, run inside the client: DoOnStart is the service's start.
-    /// </summary>
-    public class BMUService : IDisposable
-    {
-        private string mServiceName;
-
-        public BMUService(string serviceName)
-        {
-            mServiceName = serviceName;
-        }
-
-        public void DoOnStart()
-        {
-            // Hosting the engine belongs to the backup job, not written yet.
-            throw new NotImplementedException("BMUService.DoOnStart");
-        }
-
-        public void Dispose()
-        {
-        }
-    }
-}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Runtime.Remoting;
 using Tanagra.Utility;
 
 namespace Tanagra.DataClad
@@ -10,6 +11,7 @@ namespace Tanagra.DataClad
     public class ProxyEngineControllerFactory
     {
         private static readonly ProxyEngineControllerFactory mInstance = new ProxyEngineControllerFactory();
+        private readonly Hashtable mLocal = Hashtable.Synchronized(new Hashtable());
 
         public static ProxyEngineControllerFactory Instance
         {
@@ -18,12 +20,40 @@ namespace Tanagra.DataClad
 
         /// <summary>
         /// The controller at the url (e.g. "ipc://channel/name"); calls on it throw
-        /// RemotingException while the service is not there.
+        /// RemotingException while the service is not there. A controller published in this
+        /// AppDomain is returned itself, so that its events reach subscribers that cannot be
+        /// remoted (objects neither MarshalByRefObject nor serializable).
         /// </summary>
         public IEngineController GetEngineController(string url)
         {
             DBG.INFO("ProxyEngineControllerFactory::GetEngineController() - " + url);
-            return (IEngineController)Activator.GetObject(typeof(IEngineController), url);
+            IEngineController local = (IEngineController)mLocal[url];
+            return local ?? (IEngineController)Activator.GetObject(typeof(IEngineController), url);
+        }
+
+        /// <summary>
+        /// Publishes a controller of this AppDomain at the url ("ipc://port/objectUri") on the
+        /// channel registered for that port.
+        /// </summary>
+        public void Publish(string url, MarshalByRefObject controller)
+        {
+            string objectUri = url.Substring(url.IndexOf('/', url.IndexOf("://") + 3) + 1);
+            DBG.INFO("ProxyEngineControllerFactory::Publish() - " + objectUri);
+            RemotingServices.Marshal(controller, objectUri);
+            mLocal[url] = controller;
+        }
+
+        /// <summary>
+        /// Takes the controller published at the url off the channel.
+        /// </summary>
+        public void Withdraw(string url)
+        {
+            MarshalByRefObject controller = (MarshalByRefObject)mLocal[url];
+            if (controller != null)
+            {
+                RemotingServices.Disconnect(controller);
+                mLocal.Remove(url);
+            }
         }
     }
 
