@@ -90,6 +90,7 @@ namespace Gartelix.Tests
                 Assert.Equal(StatusCode.Paused, engine.GetStatus());
                 Assert.True(plan.IsPaused());
                 Assert.Equal(10UL, plan.GetUsedSpace());
+                Assert.True(plan.GetFreeSpace() > 0);
                 engine.HandleDeviceEvent(new DeviceEventArgs(DeviceEventArgs.EventType.DBT_DEVICEREMOVECOMPLETE, Path.GetTempPath()));
                 engine.HandleDeviceEvent(new DeviceEventArgs(DeviceEventArgs.EventType.DBT_DEVICEREMOVECOMPLETE, dest + "x"));
                 engine.Resume();

@@ -238,11 +238,13 @@ namespace Tanagra.BMU.Service
         }
 
         /// <summary>
-        /// Bytes free on the drive of the destination.
+        /// Bytes free on the drive of the destination, 0 when it cannot be reached (on this host a
+        /// folder of a removed drive would be taken for one of the drive above it).
         /// </summary>
         public ulong GetFreeSpace()
         {
-            return new MDriveInfo(Destination).FreeSpace;
+            string dest = Destination;
+            return Directory.Exists(dest) ? new MDriveInfo(dest).FreeSpace : 0;
         }
 
         /// <summary>
@@ -252,7 +254,7 @@ namespace Tanagra.BMU.Service
         {
             ulong used = 0;
             string dest = Destination;
-            if (dest.Length > 0 && Directory.Exists(dest))
+            if (Directory.Exists(dest))
             {
                 foreach (FileInfo file in new DirectoryInfo(dest).GetFiles("*", SearchOption.AllDirectories))
                 {
