@@ -187,12 +187,12 @@ namespace Tanagra.DataClad.Providers
             throw new NotImplementedException("BackupProviderBase.EnumerateFiles");
         }
 
-        public object EnumerateInstances(string path, bool includeDeleted)
+        public FileInstance[] EnumerateInstances(string path, bool includeDeleted = false)
         {
             throw new NotImplementedException("BackupProviderBase.EnumerateInstances");
         }
 
-        public IEnumerable EnumerateFileExtension(string folder)
+        public string[] EnumerateFileExtension(string extension)
         {
             throw new NotImplementedException("BackupProviderBase.EnumerateFileExtension");
         }

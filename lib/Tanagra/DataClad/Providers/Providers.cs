@@ -28,8 +28,8 @@ namespace Tanagra.DataClad.Providers
     {
         string[] EnumerateFolders(string folder);
         string[] EnumerateFiles(string folder);
-        object EnumerateInstances(string path, bool includeDeleted);
-        IEnumerable EnumerateFileExtension(string folder);
+        FileInstance[] EnumerateInstances(string path, bool includeDeleted = false);
+        string[] EnumerateFileExtension(string extension);
         FileInstance GetLatestInstance(string path);
         bool IsFileInManifest(string path);
         bool DirectoryDeleted(string folder);
