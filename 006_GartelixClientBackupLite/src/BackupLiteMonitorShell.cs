@@ -2291,9 +2291,9 @@ namespace Gartelix.Client.BackupLite
                             mDetectExternalDeviceManager.DetectNewDevice(info);
                             foreach (ExternalDeviceProperties extProps in mDetectExternalDeviceManager.GetAllDevices())
                             {
-                                // Device locations are single letters, so they are matched against
-                                // the first character of the drive name.
-                                if (extProps.Location == info.Name[0].ToString())
+                                // Device locations are drive roots, so they are matched against
+                                // the drive name.
+                                if (extProps.Location == info.Name)
                                 {
                                     mDriveItemManager.AddToAllExternalDeviceProperties(extProps);
                                     break;

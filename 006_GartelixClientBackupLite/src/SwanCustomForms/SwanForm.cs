@@ -430,13 +430,13 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 			{	
 				mReactivateBackupMenuItem.Visible = false;
 				// The root of "folder\Gartelix" is the destination drive.
-				string mDriveLetter = System.IO.Path.GetPathRoot(mDestination);
+				string mDriveLetter = mDestination;
 				MDriveInfo drive = new MDriveInfo(mDriveLetter);
 				string driveLabel = GetDriveLabel(drive);
 
-				// The display text is the label followed by the first two characters of the name.
-				// Example: a drive named C:\ gives "(C:)".
-				DriveItem di = new DriveItem(drive, drive.Name, string.Format("{0} ({1})", drive.Label, drive.Name.Substring(0, 2)), driveLabel);
+				// The display text is the label followed by the drive's root.
+				// Example: a drive named /media/USB1/ gives "(/media/USB1/)".
+				DriveItem di = new DriveItem(drive, drive.Name, string.Format("{0} ({1})", drive.Label, drive.Name), driveLabel);
 				mSwanFormCrtl.SetSelectedDrive(di);
 				ShowStatusImage(StatusImage.Icon_Normal);
                 UpdateText(string.Empty, string.Empty);
@@ -1023,7 +1023,7 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 				try
 				{
 					string driveLabel = GetDriveLabel(drive);
-					DriveItem di = new DriveItem(drive, drive.Name, string.Format("{0} ({1})", drive.Label, drive.Name.Substring(0, 2)), driveLabel);
+					DriveItem di = new DriveItem(drive, drive.Name, string.Format("{0} ({1})", drive.Label, drive.Name), driveLabel);
 					list.Add(di);
 					Tanagra.Utility.DBG.INFO("SwanForm::PopulateDriveList() - Added drive to list - " + di.Drive.ToString());
 				}
