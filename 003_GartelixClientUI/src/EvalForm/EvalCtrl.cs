@@ -116,9 +116,9 @@ namespace Gartelix.Client.UI.EvalForm
 
             string oem = ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.UPDATE,
                                                               "ProductInfo",
-                                                              "OEM", null);
+                                                              "OEM", "");
             // Only this OEM value hides the notice label, and case is ignored. A missing setting
-            // comes back as the null default passed in.
+            // comes back as the empty default passed in.
             if (oem.ToLower().Equals("wd"))
                 mNoticeDisplayLabel.Visible = false;
         }

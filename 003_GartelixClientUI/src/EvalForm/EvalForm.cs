@@ -147,7 +147,7 @@ namespace Gartelix.Client.UI.EvalForm
             }
 
             // Do not display notice for this OEM
-            string oem = Tanagra.Utility.ConfigManager.Instance.GetSettingStr(Tanagra.Utility.ConfigManager.ConfigFile.UserSetting, "ProductInfo", "OEM", null);
+            string oem = Tanagra.Utility.ConfigManager.Instance.GetSettingStr(Tanagra.Utility.ConfigManager.ConfigFile.UserSetting, "ProductInfo", "OEM", "");
             // The comparison ignores case.
             if(oem.ToLower().Equals("wd"))
             {
