@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Tanagra.Utility
@@ -10,7 +11,7 @@ namespace Tanagra.Utility
 
     /// <summary>
     /// The tray icon with balloons that carry an id, so a click on a balloon tells which notice
-    /// it was. Icon, text, menu and visibility are set on <see cref="Icon"/>.
+    /// it was.
     /// </summary>
     public class NotifyIconEx : IDisposable
     {
@@ -44,12 +45,37 @@ namespace Tanagra.Utility
 
         #region Properties and events
 
-        /// <summary>
-        /// The wrapped tray icon.
-        /// </summary>
-        public NotifyIcon Icon
+        public Icon Icon
         {
-            get { return mIcon; }
+            get { return mIcon.Icon; }
+            set { mIcon.Icon = value; }
+        }
+
+        /// <summary>
+        /// The tip shown over the icon; the desktop allows at most 63 characters.
+        /// </summary>
+        public string Text
+        {
+            get { return mIcon.Text; }
+            set { mIcon.Text = value; }
+        }
+
+        public bool Visible
+        {
+            get { return mIcon.Visible; }
+            set { mIcon.Visible = value; }
+        }
+
+        public ContextMenu ContextMenu
+        {
+            get { return mIcon.ContextMenu; }
+            set { mIcon.ContextMenu = value; }
+        }
+
+        public event EventHandler DoubleClick
+        {
+            add { mIcon.DoubleClick += value; }
+            remove { mIcon.DoubleClick -= value; }
         }
 
         public event BalloonClickHandler BalloonClick;

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Tanagra.Utility
+{
+    /// <summary>
+    /// Calls to the account server, whose address is the setting Servers/AccountServerUrl of
+    /// BackMeUp.xml (ConfigManager.ConfigFile.Backup), and OAuth 1.0 signing of links to the
+    /// account pages.
+    /// </summary>
+    public class HttpConnect : IDisposable
+    {
+        #region Members
+
+        private readonly WebClient mClient = new WebClient();
+
+        #endregion
+
+        #region Account server
+
+        /// <summary>
+        /// Asks the server to change the user's name: GET url?modify=user&amp;first=..&amp;last=..
+        /// The reply (see ResponseParser), or "" when the server can't be reached.
+        /// </summary>
+        public string ModifyUser(string user, string firstName, string lastName)
+        {
+            string url = ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.Backup, "Servers", "AccountServerUrl", String.Empty);
+            try
+            {
+                return mClient.DownloadString(url + "?modify=" + Uri.EscapeDataString(user ?? String.Empty)
+                    + "&first=" + Uri.EscapeDataString(firstName ?? String.Empty)
+                    + "&last=" + Uri.EscapeDataString(lastName ?? String.Empty));
+            }
+            catch (Exception ex)
+            {
+                DBG.ERROR("### HttpConnect::ModifyUser() - " + url + " - " + ex.Message);
+                return String.Empty;
+            }
+        }
+
+        public void Dispose()
+        {
+            mClient.Dispose();
+        }
+
+        #endregion
+
+        #region OAuth
+
+        /// <summary>
+        /// The URL with the characters a URL may not hold escaped; "" when the text is no
+        /// absolute URL.
+        /// </summary>
+        public static string UrlEncoding(string url)
+        {
+            Uri uri;
+            return Uri.TryCreate(url, UriKind.Absolute, out uri) ? uri.AbsoluteUri : String.Empty;
+        }
+
+        /// <summary>
+        /// Signs a request (OAuth 1.0, HMAC-SHA1, RFC 5849) with a fresh nonce and timestamp.
+        /// normalizedParameters gets the oauth_* parameters as a query ("a=1&amp;b=2", sorted),
+        /// signature the signature (Base64). False without a consumer key or an absolute URL.
+        /// </summary>
+        public bool GenerateOAuthSignature(string url, string method, string consumerKey, string consumerSecret,
+            string token, string tokenSecret, out string normalizedParameters, out string signature)
+        {
+            normalizedParameters = signature = String.Empty;
+            Uri uri;
+            if (String.IsNullOrEmpty(consumerKey) || !Uri.TryCreate(url, UriKind.Absolute, out uri))
+            {
+                return false;
+            }
+
+            List<KeyValuePair<string, string>> parameters = new List<KeyValuePair<string, string>>();
+            foreach (string pair in uri.Query.TrimStart('?').Split(new char[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] kv = pair.Split(new char[] { '=' }, 2);
+                parameters.Add(new KeyValuePair<string, string>(Uri.UnescapeDataString(kv[0]), kv.Length > 1 ? Uri.UnescapeDataString(kv[1]) : String.Empty));
+            }
+            parameters.Add(new KeyValuePair<string, string>("oauth_consumer_key", consumerKey));
+            parameters.Add(new KeyValuePair<string, string>("oauth_nonce", Guid.NewGuid().ToString("N")));
+            parameters.Add(new KeyValuePair<string, string>("oauth_signature_method", "HMAC-SHA1"));
+            parameters.Add(new KeyValuePair<string, string>("oauth_timestamp", ((long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds).ToString()));
+            if (!String.IsNullOrEmpty(token))
+            {
+                parameters.Add(new KeyValuePair<string, string>("oauth_token", token));
+            }
+            parameters.Add(new KeyValuePair<string, string>("oauth_version", "1.0"));
+
+            List<string> encoded = new List<string>();
+            foreach (KeyValuePair<string, string> p in parameters)
+            {
+                encoded.Add(Encode(p.Key) + "=" + Encode(p.Value));
+            }
+            encoded.Sort(StringComparer.Ordinal);
+            normalizedParameters = String.Join("&", encoded.ToArray());
+
+            string baseString = method.ToUpperInvariant() + "&" + Encode(uri.GetLeftPart(UriPartial.Path)) + "&" + Encode(normalizedParameters);
+            using (HMACSHA1 hmac = new HMACSHA1(Encoding.ASCII.GetBytes(Encode(consumerSecret ?? String.Empty) + "&" + Encode(tokenSecret ?? String.Empty))))
+            {
+                signature = Convert.ToBase64String(hmac.ComputeHash(Encoding.ASCII.GetBytes(baseString)));
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Percent-encoding of RFC 3986: all but letters, digits and -._~.
+        /// </summary>
+        private static string Encode(string text)
+        {
+            StringBuilder result = new StringBuilder();
+            foreach (byte b in Encoding.UTF8.GetBytes(text))
+            {
+                char c = (char)b;
+                if ((c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z') || (c >= '0' && c <= '9') || c == '-' || c == '.' || c == '_' || c == '~')
+                {
+                    result.Append(c);
+                }
+                else
+                {
+                    result.Append('%').Append(b.ToString("X2"));
+                }
+            }
+            return result.ToString();
+        }
+
+        #endregion
+    }
+}
