@@ -60,7 +60,7 @@ namespace Gartelix.Tests
             }
         }
 
-        [Fact(Skip = "KnownApplicationsHelper makes its instance before its PICTURES id is set, so it knows no picture extensions yet")]
+        [Fact]
         public void TagsAreReadFromPicturesAndFoundByFolder()
         {
             string dir = Path.Combine(Path.GetTempPath(), "tags" + Guid.NewGuid().ToString("N"));

@@ -10,9 +10,9 @@ namespace Tanagra.DataClad.DataAccess
     {
         #region Members
 
-        private static readonly KnownApplicationsHelper mInstance = new KnownApplicationsHelper();
-
         private static readonly Guid PICTURES = new Guid("4510D4AF-2510-402C-80B5-BAE99A74DDEE");
+
+        private static readonly KnownApplicationsHelper mInstance = new KnownApplicationsHelper();
 
         private Hashtable mFileTypes = new Hashtable();
 
