@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.IO;
+using System.Threading;
 
 namespace Tanagra.Utility
 {
@@ -41,6 +43,7 @@ namespace Tanagra.Utility
 
         #region Members
 
+        private const string KEYWORDS = "Keywords";
         private Hashtable mTags;
         private string mPath;
         private bool mSubFolders;
@@ -76,10 +79,57 @@ namespace Tanagra.Utility
             }
         }
 
+        /// <summary>
+        /// Counts, on a background thread, the pictures under the folder that carry each tag and
+        /// reports each tag's count and bytes through Notify.
+        /// </summary>
         public void Run()
         {
-            // Reading the keyword tags of files needs the tag index (TaggingDB), not written yet.
-            throw new NotImplementedException("FSTally2TagThread.Run: tally by tag");
+            Thread thread = new Thread(new ThreadStart(Tally));
+            thread.Name = "FSTally2TagThread";
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        private void Tally()
+        {
+            try
+            {
+                TaggingDB.Instance.GetTagsFromFolder(mPath, KEYWORDS);
+                ArrayList folders = new ArrayList(new string[] { mPath });
+                ArrayList tags;
+                lock (mTags)
+                {
+                    tags = new ArrayList(mTags.Keys);
+                }
+                foreach (string tag in tags)
+                {
+                    FSTally2Info info = new FSTally2Info();
+                    foreach (string file in TaggingDB.Instance.GetTaggedFiles(tag, KEYWORDS, folders))
+                    {
+                        if (mSubFolders || String.Equals(System.IO.Path.GetDirectoryName(file), mPath.TrimEnd('/', '\\'), StringComparison.OrdinalIgnoreCase))
+                        {
+                            info.Add(1, new FileInfo(file).Length);
+                        }
+                    }
+                    lock (mTags)
+                    {
+                        if (!mTags.ContainsKey(tag))
+                        {
+                            continue;
+                        }
+                        mTags[tag] = info;
+                    }
+                    if (Notify != null)
+                    {
+                        Notify(this, new FSTally2TagProgressEventArgs(mPath, tag, info));
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                DBG.ERROR("### FSTally2TagThread::Tally() - " + mPath + " - " + ex.Message);
+            }
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Threading;
+using Tanagra.Utility;
 
 namespace Tanagra.DataClad.UI
 {
@@ -36,31 +38,73 @@ namespace Tanagra.DataClad.UI
     public class TagScanThread
     {
         private ArrayList mFolders = new ArrayList();
+        private Thread mThread;
 
         public event ScannedForTagAction OnScannedForTagEvent;
 
         public bool IsRunning
         {
-            get { return false; }
+            get { return mThread != null && mThread.IsAlive; }
         }
 
         public void AddFolderToScan(string folder)
         {
-            if (!mFolders.Contains(folder))
+            lock (mFolders)
             {
-                mFolders.Add(folder);
+                if (!mFolders.Contains(folder))
+                {
+                    mFolders.Add(folder);
+                }
             }
         }
 
         public void RemoveFolder(string folder)
         {
-            mFolders.Remove(folder);
+            lock (mFolders)
+            {
+                mFolders.Remove(folder);
+            }
         }
 
+        /// <summary>
+        /// Reads, on a background thread, the keyword tags of the pictures in each folder added
+        /// and not scanned yet, and reports each folder's tags.
+        /// </summary>
         public void Start()
         {
-            // Reading keyword tags of pictures belongs to the tagging job (TaggingDB), not written yet.
-            throw new NotImplementedException("TagScanThread.Start");
+            mThread = new Thread(new ThreadStart(Scan));
+            mThread.Name = "TagScanThread";
+            mThread.IsBackground = true;
+            mThread.Start();
+        }
+
+        private void Scan()
+        {
+            while (true)
+            {
+                string folder;
+                lock (mFolders)
+                {
+                    if (mFolders.Count == 0)
+                    {
+                        return;
+                    }
+                    folder = (string)mFolders[0];
+                    mFolders.RemoveAt(0);
+                }
+                try
+                {
+                    string[] tags = TaggingDB.Instance.GetTagsFromFolder(folder, "Keywords");
+                    if (OnScannedForTagEvent != null)
+                    {
+                        OnScannedForTagEvent(this, new ScannedForTagActionEventArgs(folder, tags));
+                    }
+                }
+                catch (Exception ex)
+                {
+                    DBG.ERROR("### TagScanThread::Scan() - " + folder + " - " + ex.Message);
+                }
+            }
         }
 
         public void Stop()
