@@ -449,7 +449,7 @@ namespace Gartelix.Client.UI
 				else
 				{
 					// Get the backup drive name and available space.
-					MDriveInfo driveInfo = new MDriveInfo( backupDrive.Substring(0,2) );
+					MDriveInfo driveInfo = new MDriveInfo( backupDrive );
 					mDestinationDeviceLabel.Text = mDestinationName = String.Format(
 						"{0} ({1}) ",
 						driveInfo.Label, 

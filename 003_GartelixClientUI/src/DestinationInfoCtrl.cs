@@ -347,7 +347,7 @@ namespace Gartelix.Client.UI
 
                 if (destinationList != null)
                 {
-                    foreach (EV.DestinationItem destItem in destinationList)
+                    foreach (DestinationItem destItem in destinationList)
                     {
                         //Check for duplicate backup path.
 

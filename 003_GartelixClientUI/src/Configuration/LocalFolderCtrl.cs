@@ -102,7 +102,7 @@ namespace Gartelix.Client.UI.Configuration
             {
                 // The trailing backslash is trimmed so the drive node reads like "C:". Child paths
                 // are then built from FullPath with the tree's separator.
-                string folderName = mdi.Name.TrimEnd("\\".ToCharArray());
+                string folderName = mdi.Name.TrimEnd("\\/".ToCharArray());
                 FolderNode node = new FolderNode(folderName);
 
 				node.ImageIndex = 15;
@@ -160,7 +160,7 @@ namespace Gartelix.Client.UI.Configuration
                 string dirName = System.IO.Path.GetFileName(subdir);
                 // For a drive root, sDir becomes "C:\" so Combine gives "C:\Users" rather than the
                 // drive-relative "C:Users".
-                if (sDir.EndsWith(":"))
+                if (sDir.Length < 3)
                     sDir += "\\";
                 string combinedPath = System.IO.Path.Combine(sDir, dirName);
 

@@ -502,9 +502,8 @@ namespace Gartelix.Client.UI.SwanUserControls
                 //ADD DRIVELETTERS TO THE COMBO BOX
                 foreach (DriveItem di in drives)
                 {
-                    // Builds "Label (E:)" from a name like "E:\". A drive name shorter than two
-                    // characters throws, and the outer catch skips the remaining drives.
-                    string driveLetterAndLabel = string.Format("{0} ({1})", di.DriveLabel, di.DriveName.Substring(0, 2));
+                    // Builds "Label (E:\)" from a name like "E:\".
+                    string driveLetterAndLabel = string.Format("{0} ({1})", di.DriveLabel, di.DriveName);
                     if (!mDriveComboBoxEx.Items.Contains(driveLetterAndLabel))
                     {
                         mDriveComboBoxEx.Items.Add(driveLetterAndLabel);
@@ -553,10 +552,9 @@ namespace Gartelix.Client.UI.SwanUserControls
                         Hashtable driveTable = (Hashtable)mDriveComboBoxEx.Tag;
                         foreach (string driveDescription in mDriveComboBoxEx.Items)
                         {
-                            string driveName = di.DriveName.Substring(0, 2);
-                            // Matches on the first two characters of the drive name, e.g. "E:\"
-                            // gives "E:", which is found in "Backup (E:)". Any description
-                            // containing that text matches.
+                            string driveName = di.DriveName;
+                            // Matches on the drive name, e.g. "E:\", which is found in
+                            // "Backup (E:\)". Any description containing that text matches.
                             if (driveDescription.Contains(driveName))
                             {
                                 int itemIndex = mDriveComboBoxEx.Items.IndexOf(driveDescription);
