@@ -180,13 +180,19 @@ namespace Gartelix.Client
         #region Start-up
 
         /// <summary>
-        /// The monitor is a window nobody sees: no task bar button, no frame, fully transparent.
+        /// The monitor is a window nobody sees: no task bar button, no frame, fully transparent and
+        /// off the screen (where transparency is not drawn). A second start of the program opens
+        /// the main window of this one.
         /// </summary>
         protected void SetMonitorShellWindow()
         {
             Text = mProductName;
             ShowInTaskbar = false;
+            FormBorderStyle = FormBorderStyle.None;
+            StartPosition = FormStartPosition.Manual;
+            Location = new Point(-32000, -32000);
             Opacity = 0;
+            SingleInstance.Raised += delegate { BeginInvoke(new MethodInvoker(ShowMainWindow)); };
         }
 
         /// <summary>

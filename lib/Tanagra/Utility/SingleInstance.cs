@@ -75,9 +75,20 @@ namespace Tanagra.Utility
             }
         }
 
+        /// <summary>
+        /// Raised on a worker thread when another instance asks for the window; without a
+        /// handler the first visible form is brought to the front.
+        /// </summary>
+        public static event EventHandler Raised;
+
         private void OnRaise(object sender, FileSystemEventArgs e)
         {
             DBG.INFO("SingleInstance::OnRaise() - another instance asks for the window");
+            if (Raised != null)
+            {
+                Raised(this, EventArgs.Empty);
+                return;
+            }
             foreach (Form form in Application.OpenForms)
             {
                 if (form.Visible)
