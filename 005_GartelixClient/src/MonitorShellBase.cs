@@ -192,7 +192,14 @@ namespace Gartelix.Client
             StartPosition = FormStartPosition.Manual;
             Location = new Point(-32000, -32000);
             Opacity = 0;
-            SingleInstance.Raised += delegate { BeginInvoke(new MethodInvoker(ShowMainWindow)); };
+            SingleInstance.Raised += OtherInstanceStarted;
+            Disposed += delegate { SingleInstance.Raised -= OtherInstanceStarted; };
+        }
+
+        private void OtherInstanceStarted(object sender, EventArgs e)
+        {
+            if (IsHandleCreated)
+                BeginInvoke(new MethodInvoker(ShowMainWindow));
         }
 
         /// <summary>

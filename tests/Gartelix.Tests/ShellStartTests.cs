@@ -1,0 +1,106 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+namespace Gartelix.Tests
+{
+    /// <summary>
+    /// Starts the program as a new user would (a fresh home and temp folder) on the test's display
+    /// and follows its log.
+    /// </summary>
+    public class ShellStartTests : IDisposable
+    {
+        private readonly string mHome = Path.Combine(Path.GetTempPath(), "GartelixHome" + Guid.NewGuid().ToString("N"));
+
+        private string Log
+        {
+            get { return Path.Combine(mHome, ".local/share/Gartelix/logs/Gartelix.Client.BackupLite.exe.log"); }
+        }
+
+        [Fact]
+        public void StartShowsTheMainWindowAndASecondStartRaisesIt()
+        {
+            using (Process first = Start())
+            {
+                try
+                {
+                    WaitFor("SwanForm::InitSwan() - Initializing main window");
+                    string log = Read();
+                    Assert.Contains("MonitorShellBase::CheckTimeBomb() - Expired = False", log);
+                    Assert.Contains("EngineController::EngineController() - 0 plans", log);
+                    Assert.DoesNotContain("DisplayExpirationNotice", log);
+
+                    using (Process second = Start())
+                    {
+                        Assert.True(second.WaitForExit(60000), "the second start did not end");
+                    }
+                    WaitFor("SingleInstance::OnRaise()");
+                    Assert.Contains("another instance of Gartelix Backup is already running", Read());
+                    Assert.False(first.HasExited);
+                    Assert.DoesNotContain("Exception()", Read());
+                }
+                finally
+                {
+                    first.Kill();
+                }
+            }
+        }
+
+        [Fact]
+        public void AnExpiredTrialShowsTheExpirationNoticeAtStart()
+        {
+            Directory.CreateDirectory(Path.Combine(mHome, ".local/share/Gartelix"));
+            File.WriteAllText(Path.Combine(mHome, ".local/share/Gartelix/Session.xml"),
+                "<settings name=\"Session\"><section name=\"Trial\"><key name=\"FirstRun\">"
+                + DateTime.Now.AddDays(-40).ToString("o", CultureInfo.InvariantCulture) + "</key></section></settings>");
+            using (Process shell = Start())
+            {
+                try
+                {
+                    WaitFor("DisplayExpirationNotice() - Display Expiration toaster message");
+                    Assert.Contains("MonitorShellBase::CheckTimeBomb() - Expired = True", Read());
+                }
+                finally
+                {
+                    shell.Kill();
+                }
+            }
+        }
+
+        private Process Start()
+        {
+            ProcessStartInfo info = new ProcessStartInfo("mono", "Gartelix.Client.BackupLite.exe");
+            info.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            info.UseShellExecute = false;
+            info.EnvironmentVariables["HOME"] = mHome;
+            info.EnvironmentVariables["TMPDIR"] = mHome;
+            info.EnvironmentVariables.Remove("XDG_DATA_HOME");
+            info.EnvironmentVariables.Remove("XDG_CONFIG_HOME");
+            Directory.CreateDirectory(mHome);
+            return Process.Start(info);
+        }
+
+        private string Read()
+        {
+            using (FileStream stream = new FileStream(Log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (StreamReader reader = new StreamReader(stream))
+                return reader.ReadToEnd();
+        }
+
+        private void WaitFor(string text)
+        {
+            for (int i = 0; i < 600 && !(File.Exists(Log) && Read().Contains(text)); i++)
+                Thread.Sleep(100);
+            Assert.Contains(text, File.Exists(Log) ? Read() : "no log");
+        }
+
+        public void Dispose()
+        {
+            Thread.Sleep(500);
+            Directory.Delete(mHome, true);
+        }
+    }
+}
