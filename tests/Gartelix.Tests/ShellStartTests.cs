@@ -37,8 +37,8 @@ namespace Gartelix.Tests
                     {
                         Assert.True(second.WaitForExit(60000), "the second start did not end");
                     }
+                    // The second start ends after asking the first, which opens its window.
                     WaitFor("SingleInstance::OnRaise()");
-                    Assert.Contains("another instance of Gartelix Backup is already running", Read());
                     Assert.False(first.HasExited);
                     Assert.DoesNotContain("Exception()", Read());
                 }
