@@ -108,9 +108,8 @@ namespace Gartelix.Client
 			// The mail rules are only considered when this parent rule is enabled in the defaults.
 			if (messagesRule.Enabled == true)
 			{
-				// The drive letter of the system directory plus a colon, for example "C:" from
-				// "C:\Windows\system32".
-				string windowsDrive = System.Environment.SystemDirectory[0] + ":";
+				// The root of the system's drive, for example "C:\" or "/".
+				string windowsDrive = SpecialPaths.GetSpecialPath("[SystemDrive]");
 				// Windows Mail/Outlook Express within Vista
 				if (OLUtility.IsWindowsMailInstalled())
 				{

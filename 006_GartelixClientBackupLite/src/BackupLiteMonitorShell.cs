@@ -1786,8 +1786,8 @@ namespace Gartelix.Client.BackupLite
             {
                 foreach (PathSpec p in pathSpecs)
                 {
-                    // Paths are compared in lower case, so C:\Data and c:\data are scanned once.
-                    String path = p.Path.ToLower();
+                    // Paths are compared as written, since folder names differ by case on this host.
+                    String path = p.Path;
                     if (!list.Contains(path))
                     {
                         list.Add(path);
