@@ -470,11 +470,14 @@ namespace Gartelix.Client
             mDeviceWatchTimer.Start();
         }
 
+        /// <summary>
+        /// The roots of the mounted drives, ending with a separator as MDriveInfo names them.
+        /// </summary>
         private static ArrayList MountList()
         {
             ArrayList list = new ArrayList();
             foreach (DriveInfo drive in DriveInfo.GetDrives())
-                list.Add(drive.Name);
+                list.Add(new MDriveInfo(drive.Name).Name);
             return list;
         }
 
