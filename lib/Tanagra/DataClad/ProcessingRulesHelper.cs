@@ -201,7 +201,8 @@ namespace Tanagra.DataClad
         #region Paths and filters
 
         /// <summary>
-        /// The paths of the enabled Include rules (of all rules when enabledOnly is false).
+        /// The paths of the enabled Include rules (of all rules when enabledOnly is false), with special
+        /// folders resolved to this machine's folders.
         /// </summary>
         public static PathSpec[] PathsForRules(ProcessingRules rules, bool enabledOnly)
         {
@@ -223,7 +224,7 @@ namespace Tanagra.DataClad
             {
                 if (row.Action == action.ToString() && (row.Enabled || !enabledOnly))
                 {
-                    paths.AddRange(GetPathsForRule(row));
+                    paths.AddRange(GetActualPathsForRule(row));
                 }
             }
             return (PathSpec[])paths.ToArray(typeof(PathSpec));
