@@ -180,13 +180,26 @@ namespace Gartelix.Client
         #region Start-up
 
         /// <summary>
-        /// The monitor is a window nobody sees: no task bar button, no frame, fully transparent.
+        /// The monitor is a window nobody sees: no task bar button, no frame, fully transparent and
+        /// off the screen (where transparency is not drawn). A second start of the program opens
+        /// the main window of this one.
         /// </summary>
         protected void SetMonitorShellWindow()
         {
             Text = mProductName;
             ShowInTaskbar = false;
+            FormBorderStyle = FormBorderStyle.None;
+            StartPosition = FormStartPosition.Manual;
+            Location = new Point(-32000, -32000);
             Opacity = 0;
+            SingleInstance.Raised += OtherInstanceStarted;
+            Disposed += delegate { SingleInstance.Raised -= OtherInstanceStarted; };
+        }
+
+        private void OtherInstanceStarted(object sender, EventArgs e)
+        {
+            if (IsHandleCreated)
+                BeginInvoke(new MethodInvoker(ShowMainWindow));
         }
 
         /// <summary>
@@ -457,11 +470,14 @@ namespace Gartelix.Client
             mDeviceWatchTimer.Start();
         }
 
+        /// <summary>
+        /// The roots of the mounted drives, ending with a separator as MDriveInfo names them.
+        /// </summary>
         private static ArrayList MountList()
         {
             ArrayList list = new ArrayList();
             foreach (DriveInfo drive in DriveInfo.GetDrives())
-                list.Add(drive.Name);
+                list.Add(new MDriveInfo(drive.Name).Name);
             return list;
         }
 

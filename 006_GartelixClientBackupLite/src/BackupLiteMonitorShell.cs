@@ -1786,8 +1786,8 @@ namespace Gartelix.Client.BackupLite
             {
                 foreach (PathSpec p in pathSpecs)
                 {
-                    // Paths are compared in lower case, so C:\Data and c:\data are scanned once.
-                    String path = p.Path.ToLower();
+                    // Paths are compared as written, since folder names differ by case on this host.
+                    String path = p.Path;
                     if (!list.Contains(path))
                     {
                         list.Add(path);
@@ -2291,9 +2291,9 @@ namespace Gartelix.Client.BackupLite
                             mDetectExternalDeviceManager.DetectNewDevice(info);
                             foreach (ExternalDeviceProperties extProps in mDetectExternalDeviceManager.GetAllDevices())
                             {
-                                // Device locations are single letters, so they are matched against
-                                // the first character of the drive name.
-                                if (extProps.Location == info.Name[0].ToString())
+                                // Device locations are drive roots, so they are matched against
+                                // the drive name.
+                                if (extProps.Location == info.Name)
                                 {
                                     mDriveItemManager.AddToAllExternalDeviceProperties(extProps);
                                     break;
