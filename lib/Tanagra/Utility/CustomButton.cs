@@ -113,9 +113,15 @@ namespace Tanagra.Utility
             }
             else
             {
-                if (Parent != null)
+                // A transparent parent shows the colour of the first opaque control behind it.
+                Control back = Parent;
+                while (back != null && back.BackColor.A < 255)
                 {
-                    e.Graphics.Clear(Parent.BackColor);
+                    back = back.Parent;
+                }
+                if (back != null)
+                {
+                    e.Graphics.Clear(back.BackColor);
                 }
                 e.Graphics.DrawImage(img, ClientRectangle);
                 TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, Enabled ? ForeColor : SystemColors.GrayText,
