@@ -230,11 +230,14 @@ namespace Gartelix.Client
         }
 
         /// <summary>
-        /// Reads the stored product key; without one the copy is unregistered.
+        /// Reads the stored product key; it counts only while the licence server accepts it, so
+        /// without one, or with one the server refuses, the copy is unregistered.
         /// </summary>
         protected bool CheckRegistration()
         {
-            mProductKey = ConfigManager.Instance.ProductKey ?? String.Empty;
+            string key = ConfigManager.Instance.ProductKey ?? String.Empty;
+            string answer = key.Length == 0 ? null : AskServer("LicenceServer", "key=" + Uri.EscapeDataString(key));
+            mProductKey = answer != null && answer.StartsWith("accepted") ? key : String.Empty;
             DBG.INFO("MonitorShellBase::CheckRegistration() - Registered = " + IsRegistered());
             return IsRegistered();
         }
@@ -551,7 +554,7 @@ namespace Gartelix.Client
             if (answer == null || !answer.StartsWith("accepted"))
                 return false;
             mProductKey = key ?? answer.Substring("accepted".Length).Trim();
-            ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.UserSettings, "Registration", "ProductKey", mProductKey);
+            ConfigManager.Instance.ProductKey = mProductKey;
             DoUIRefreshRegistrationStatus(IsRegistered(), mAllowUpdates);
             return IsRegistered();
         }

@@ -50,18 +50,20 @@ namespace Gartelix.Tests
         }
 
         [Fact]
-        public void AnExpiredTrialShowsTheExpirationNoticeAtStart()
+        public void AnExpiredTrialWithAKeyTheLicenceServerRefusesShowsTheExpirationNoticeAtStart()
         {
             Directory.CreateDirectory(Path.Combine(mHome, ".local/share/Gartelix"));
             File.WriteAllText(Path.Combine(mHome, ".local/share/Gartelix/Session.xml"),
                 "<settings name=\"Session\"><section name=\"Trial\"><key name=\"FirstRun\">"
-                + DateTime.Now.AddDays(-40).ToString("o", CultureInfo.InvariantCulture) + "</key></section></settings>");
+                + DateTime.Now.AddDays(-40).ToString("o", CultureInfo.InvariantCulture) + "</key></section>"
+                + "<section name=\"Account\"><key name=\"ProductKey\">AAAA-BBBB-CCCC</key></section></settings>");
             using (Process shell = Start())
             {
                 try
                 {
                     WaitFor("DisplayExpirationNotice() - Display Expiration toaster message");
                     Assert.Contains("MonitorShellBase::CheckTimeBomb() - Expired = True", Read());
+                    Assert.Contains("MonitorShellBase::CheckRegistration() - Registered = False", Read());
                 }
                 finally
                 {
