@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using Tanagra.Utility;
 using XMLSettings;
 
@@ -33,10 +34,21 @@ namespace Tanagra.BMU.Configuration
             set { mExternalDevice = value; }
         }
 
+        /// <summary>
+        /// Readies the plan's store in its destination folder (rule config "dest"): the plan's rules
+        /// are written there as ProcessingRules.xml, so that the backup can be read again from the
+        /// drive. With existing set, the rules of a backup already there are kept.
+        /// </summary>
         public void CloneExistingBackup(bool existing)
         {
-            // Registering the plan with the engine belongs to the backup job, not written yet.
-            throw new NotImplementedException("OCBHardDiskProvider.CloneExistingBackup");
+            string dest = Convert.ToString(mRuleConfig["dest"]).Replace('\\', Path.DirectorySeparatorChar);
+            string rules = Path.Combine(dest, "ProcessingRules.xml");
+            DBG.INFO("OCBHardDiskProvider::CloneExistingBackup() - " + dest + " existing " + existing);
+            Directory.CreateDirectory(dest);
+            if (!existing || !File.Exists(rules))
+            {
+                ((ProcessingRules)mRuleConfig["rules"]).WriteXml(rules);
+            }
         }
     }
 

@@ -119,8 +119,10 @@ namespace Tanagra.BMU.Service
         public void DeleteMessageSink(Guid id)
         {
             DBG.INFO("EngineController::DeleteMessageSink() - " + id);
-            if (mPlans.Contains(id))
+            MessageSinkController plan = (MessageSinkController)mPlans[id];
+            if (plan != null)
             {
+                plan.Stop();
                 mPlans.Remove(id);
                 if (OnMessageSinkDeleted != null)
                 {

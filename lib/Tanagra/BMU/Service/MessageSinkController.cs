@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Threading;
 using Tanagra.DataClad;
 using Tanagra.DataClad.Providers;
+using Tanagra.DataClad.Providers.ResultCodes;
 using Tanagra.DataClad.Utility;
 using Tanagra.Utility;
 using XMLSettings;
@@ -12,8 +14,10 @@ namespace Tanagra.BMU.Service
     /// <summary>
     /// One saved plan in the engine, read from its settings (ProviderSettings/usermachine = name,
     /// ProviderSettings/dest = destination folder, Instance/provider_type = id of its registered
-    /// provider). The backup run is not part of it yet: the plan is idle, waiting or paused, and
-    /// its counts and queue are empty. Its lease never expires.
+    /// provider). Its runner copies the files of the plan's include rules (ProcessingRulesManager,
+    /// rows of the plan's id) that its provider's store lacks or holds older, then rescans every
+    /// RESCAN_MS for new and changed files; it is idle when nothing is left and stands still while
+    /// paused. Its lease never expires.
     /// </summary>
     public class MessageSinkController : ProxyMessageSinkController, IMessageSinkController
     {
@@ -26,6 +30,17 @@ namespace Tanagra.BMU.Service
         private bool mPaused;
         private bool mIdle = true;
         private bool mBackupComplete;
+        private bool mRunning;
+        private bool mStopped;
+        private int mBackedUpCount;
+        private QueueStats mPending;
+        private string mCurrentFile = string.Empty;
+        private long mCurrentFileSize;
+        private readonly AutoResetEvent mWake = new AutoResetEvent(false);
+        private readonly Thread mRunner;
+
+        /// <summary>Time between two scans of the plan's sources.</summary>
+        private const int RESCAN_MS = 5000;
 
         public event ProcessingEventHandler OnProcessingBegin;
         public event ProcessingEventHandler OnProcessingFinish;
@@ -39,6 +54,10 @@ namespace Tanagra.BMU.Service
         public MessageSinkController(Guid id)
         {
             mId = id;
+            mRunner = new Thread(Run);
+            mRunner.IsBackground = true;
+            mRunner.Name = "Plan " + id;
+            mRunner.Start();
         }
 
         public override object InitializeLifetimeService()
@@ -77,6 +96,17 @@ namespace Tanagra.BMU.Service
         internal void Reload()
         {
             mProvider = null;
+            mWake.Set();
+        }
+
+        /// <summary>
+        /// The plan was deleted: its runner ends, after the file it is copying.
+        /// </summary>
+        internal void Stop()
+        {
+            mStopped = true;
+            mWake.Set();
+            mRunner.Join();
         }
 
         private string Setting(string section, string key)
@@ -143,11 +173,11 @@ namespace Tanagra.BMU.Service
 
         public StatusCode GetStatus()
         {
-            return mPaused ? StatusCode.Paused : mIdle ? StatusCode.Idle : StatusCode.Waiting;
+            return mPaused ? StatusCode.Paused : mRunning ? StatusCode.Backup : mIdle ? StatusCode.Idle : StatusCode.Waiting;
         }
 
         /// <summary>
-        /// Pauses the plan; with no transfer running there is nothing to wait for.
+        /// Pauses the plan: the runner stops after the file it is copying.
         /// </summary>
         public void Pause(int timeoutMs, bool wait)
         {
@@ -157,6 +187,7 @@ namespace Tanagra.BMU.Service
         public void Resume()
         {
             SetStatus(ref mPaused, false);
+            mWake.Set();
         }
 
         public bool IsPaused()
@@ -174,11 +205,16 @@ namespace Tanagra.BMU.Service
             if (flag != value)
             {
                 flag = value;
-                DBG.INFO("MessageSinkController::SetStatus() - " + mId + " " + GetStatus());
-                if (OnStatusChanged != null)
-                {
-                    OnStatusChanged(this, new EngineControllerStatusChangedEventArgs(GetStatus()));
-                }
+                StatusChanged();
+            }
+        }
+
+        private void StatusChanged()
+        {
+            DBG.INFO("MessageSinkController::StatusChanged() - " + mId + " " + GetStatus());
+            if (OnStatusChanged != null)
+            {
+                OnStatusChanged(this, new EngineControllerStatusChangedEventArgs(GetStatus()));
             }
         }
 
@@ -268,7 +304,145 @@ namespace Tanagra.BMU.Service
 
         #region Backup run
 
-        // The backup run keeps these; until it exists they stay empty.
+        private void Run()
+        {
+            while (!mStopped)
+            {
+                bool scanned;
+                try
+                {
+                    scanned = BackupChangedFiles();
+                }
+                catch (Exception e)
+                {
+                    DBG.ERROR("### MessageSinkController::Run() - " + mId + " " + e.ToString());
+                    scanned = mRunning;
+                }
+                // A finished scan leaves the plan idle, in one change from what it was.
+                if (scanned && (mRunning || !mIdle))
+                {
+                    mRunning = false;
+                    mIdle = true;
+                    StatusChanged();
+                }
+                mWake.WaitOne(RESCAN_MS);
+            }
+        }
+
+        /// <summary>
+        /// One scan: the plan's files that the store lacks as they are now are copied, one by one.
+        /// False when the plan is paused or its destination cannot be reached.
+        /// </summary>
+        private bool BackupChangedFiles()
+        {
+            BackupProviderBase provider = GetProvider() as BackupProviderBase;
+            if (mPaused || provider == null || !provider.Connect())
+            {
+                return false;
+            }
+            ProcessingRules rules = ProcessingRulesHelper.FilterByProviderID(ProcessingRulesManager.Instance.Rules, mId.ToString(), true);
+            PathSpec[] exclusions = ProcessingRulesHelper.ExclusionPathsForRules(rules);
+            // Neither the store nor the program's own data (its log, the plans' settings it writes
+            // as it goes) is backed up.
+            string[] skip = { Destination + Path.DirectorySeparatorChar, ConfigManager.Instance.AppDataPath(string.Empty) };
+            ArrayList files = new ArrayList();
+            QueueStats pending = new QueueStats();
+            int total = 0;
+            foreach (PathSpec include in ProcessingRulesHelper.PathsForRules(rules, true))
+            {
+                foreach (string file in FilesOf(include.Path, include.SubFolders))
+                {
+                    if (include.Matches(file) && !Array.Exists(exclusions, x => x.Matches(file)) && !files.Contains(file)
+                        && !Array.Exists(skip, x => file.StartsWith(x)))
+                    {
+                        total++;
+                        if (provider.NeedsBackup(file))
+                        {
+                            files.Add(file);
+                            pending.bytes += (ulong)new FileInfo(file).Length;
+                        }
+                    }
+                }
+            }
+            pending.count = files.Count;
+            mPending = pending;
+            mBackedUpCount = total - files.Count;
+            if (files.Count == 0)
+            {
+                return true;
+            }
+            DBG.INFO("MessageSinkController::BackupChangedFiles() - " + mId + " " + files.Count + " of " + total + " files");
+            mErrors.Clear();
+            SetStatus(ref mRunning, true);
+            foreach (string file in files)
+            {
+                if (mPaused || mStopped)
+                {
+                    break;
+                }
+                mCurrentFile = file;
+                mCurrentFileSize = new FileInfo(file).Length;
+                Raise(OnProcessingBegin, file, ResultCode.Success);
+                ResultCode result = ResultCode.Success;
+                try
+                {
+                    provider.Backup(file);
+                    mBackedUpCount++;
+                }
+                catch (Exception e)
+                {
+                    DBG.ERROR("### MessageSinkController::BackupChangedFiles() - " + file + " - " + e.Message);
+                    mErrors.Add(file);
+                    result = ResultCode.Error;
+                }
+                mPending.count--;
+                mPending.bytes -= (ulong)mCurrentFileSize;
+                Raise(OnProcessingFinish, file, result);
+            }
+            mCurrentFile = string.Empty;
+            mCurrentFileSize = 0;
+            mPending = new QueueStats();
+            return true;
+        }
+
+        /// <summary>
+        /// The files of a folder (and its subfolders); folders that cannot be read are left out.
+        /// </summary>
+        private static ArrayList FilesOf(string folder, bool subFolders)
+        {
+            ArrayList files = new ArrayList();
+            try
+            {
+                files.AddRange(Directory.GetFiles(folder));
+                if (subFolders)
+                {
+                    foreach (string sub in Directory.GetDirectories(folder))
+                    {
+                        files.AddRange(FilesOf(sub, true));
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                DBG.WARNING("MessageSinkController::FilesOf() - " + folder + " - " + e.Message);
+            }
+            return files;
+        }
+
+        private void Raise(ProcessingEventHandler handler, string file, ResultCode result)
+        {
+            try
+            {
+                if (handler != null)
+                {
+                    handler(this, new ProcessingEventArgs(file, result));
+                }
+            }
+            catch (Exception e)
+            {
+                DBG.ERROR("### MessageSinkController::Raise() - " + e.Message);
+            }
+        }
 
         public void SetUpdateCounts(bool update)
         {
@@ -276,12 +450,12 @@ namespace Tanagra.BMU.Service
 
         public QueueStats GetPendingQueueStats()
         {
-            return new QueueStats();
+            return mPending;
         }
 
         public int GetBackedUpCount()
         {
-            return 0;
+            return mBackedUpCount;
         }
 
         public Hashtable GetBackedUpFileTypeCount()
@@ -311,14 +485,17 @@ namespace Tanagra.BMU.Service
 
         public string GetCurrentFile()
         {
-            return string.Empty;
+            return mCurrentFile;
         }
 
         public long GetCurrentFileSize()
         {
-            return 0;
+            return mCurrentFileSize;
         }
 
+        /// <summary>
+        /// A file is copied whole: no part of it is reported.
+        /// </summary>
         public int GetCurrentFileProgressBar()
         {
             return 0;

@@ -140,6 +140,24 @@ namespace Tanagra.DataClad.Providers
             UpdateFreeSpace();
         }
 
+        /// <summary>
+        /// Whether the file is not yet in the store as it is now; the base store keeps no record, so
+        /// every file is.
+        /// </summary>
+        public virtual bool NeedsBackup(string file)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Puts the file in the store as its newest version.
+        /// </summary>
+        public bool Backup(string file)
+        {
+            StoreFileInstance inst = new StoreFileInstance(file, string.Empty, mSecure);
+            return BackupAFile(file, ref inst, UseShadowCopyService(file), !NeedsBackup(file));
+        }
+
         protected abstract bool BackupAFile(string fileToBackup, ref StoreFileInstance inst, bool useShadowCopyService,
             bool fileExistsAtDest);
 
@@ -155,16 +173,20 @@ namespace Tanagra.DataClad.Providers
 
         #endregion
 
-        #region Backup job (not written yet)
+        #region Backup job
 
         protected void UpdateFreeSpace()
         {
             throw new NotImplementedException("BackupProviderBase.UpdateFreeSpace");
         }
 
+        /// <summary>
+        /// Notes the time of the plan's last backed up file (its Instance/LastUpdateTime).
+        /// </summary>
         protected void PutTimeStampFile()
         {
-            throw new NotImplementedException("BackupProviderBase.PutTimeStampFile");
+            new XMLSettings.Settings(string.Empty, ConfigManager.Instance.PathToInstanceSettings(mInstanceID))
+                .SaveSettingStr("Instance", "LastUpdateTime", DateTime.Now.ToString());
         }
 
         public void DeleteTempDirectories()

@@ -1,0 +1,149 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Threading;
+using Gartelix.Client;
+using Gartelix.Client.UI;
+using Tanagra.BMU;
+using Tanagra.DataClad;
+using Tanagra.Utility;
+using Xunit;
+
+namespace Gartelix.Tests
+{
+    public class BackupTests
+    {
+        /// <summary>
+        /// Creates a plan as the main window does (CreateBackupController.CreateBackup, then the
+        /// facade's AddJob) on a drive that is a new temp folder, backing up src's *.txt files less
+        /// its folder "excluded", keeping the given number of older versions; runs the check with the
+        /// plan's folder, then removes the plan.
+        /// </summary>
+        private static void WithPlan(string src, int revisions, Action<string> check)
+        {
+            // The drive is the folder "Drive" of a new temp folder: a relative path names no mount.
+            string cwd = Environment.CurrentDirectory;
+            string root = Path.Combine(Path.GetTempPath(), "GartelixDest" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(root);
+            Environment.CurrentDirectory = root;
+            MDriveInfo drive = new MDriveInfo("Drive");
+            BMUService service = new BMUService("GartelixBackupService");
+            string id = null;
+            try
+            {
+                service.DoOnStart();
+                CreateBackupController controller = new CreateBackupController();
+                ProcessingRules rules = new ProcessingRules();
+                ProcessingRulesHelper.AddRuleWithFilters(rules, Guid.NewGuid(), true, false, "BackupLite", "Text", "Include",
+                    Guid.Empty, new PathSpec(src, true, "Text", new[] { "*.txt" }, new string[0]));
+                ProcessingRulesHelper.AddRuleWithFilters(rules, Guid.NewGuid(), true, false, "BackupLite", "Skip", "Exclude",
+                    Guid.Empty, new PathSpec(Path.Combine(src, "excluded"), true, "Skip"));
+                controller.CurrentProcessingRules = rules;
+                controller.Revisions = revisions;
+                Hashtable a = null, b = null, c = null, d = null;
+                CreateBackupResponse response = controller.CreateBackup(new DestinationItem(new DriveItem(drive, "Test", "Test"),
+                    "Plan", string.Empty, false), "Back Up", ref a, ref b, ref c, ref d);
+                Assert.Equal(CreateBackupController.SaveBackupResponse.Success, response.SaveBackupResponse);
+                new GartelixClientFacade().AddJob(response.RuleConfig, response.ProcessingRules);
+                id = (string)response.RuleConfig["provider_instance_id"];
+
+                check(Path.Combine(root, "Drive", Environment.UserName + "_Back Up", "Plan"));
+            }
+            finally
+            {
+                if (id != null)
+                {
+                    ProxyEngineControllerFactory.Instance.GetEngineController(ConfigurationUrl()).DeleteMessageSink(new Guid(id));
+                    ProcessingRulesManager.Instance.DeleteRulesByInstanceId(id);
+                    ProcessingRulesManager.Instance.SafeSave(ConfigManager.Instance.AppDataPath("BackupRules.xml"));
+                    File.Delete(ConfigManager.Instance.PathToInstanceSettings(new Guid(id).ToString()));
+                }
+                service.Dispose();
+                // CreateBackup also made the plan's folder under its name with backslashes, which
+                // only the C library reaches as it is.
+                rmdir(Path.Combine(root, @"Drive\" + Environment.UserName + @"_Back Up\Plan"));
+                Environment.CurrentDirectory = cwd;
+                Directory.Delete(root, true);
+                Directory.Delete(src, true);
+            }
+        }
+
+        [DllImport("libc")]
+        private static extern int rmdir(string path);
+
+        private static string ConfigurationUrl()
+        {
+            return System.Configuration.ConfigurationManager.AppSettings["Gartelix Service Url"].Replace("{user}", Environment.UserName);
+        }
+
+        private static string NewSource(params string[] files)
+        {
+            string src = Path.Combine(Path.GetTempPath(), "GartelixSrc" + Guid.NewGuid().ToString("N"));
+            foreach (string file in files)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(src, file)));
+                File.WriteAllText(Path.Combine(src, file), file);
+            }
+            return src;
+        }
+
+        /// <summary>
+        /// The stored copy of a source file, once it holds the text (waits for the engine's scans).
+        /// </summary>
+        private static string WaitFor(string plan, string file, string text)
+        {
+            string stored = plan + Path.GetFullPath(file);
+            for (int i = 0; i < 100 && !(File.Exists(stored) && File.ReadAllText(stored) == text); i++)
+            {
+                Thread.Sleep(200);
+            }
+            Assert.Equal(text, File.ReadAllText(stored));
+            return stored;
+        }
+
+        private static void Change(string file, string text, int minutes)
+        {
+            File.WriteAllText(file, text);
+            File.SetLastWriteTimeUtc(file, DateTime.UtcNow.AddMinutes(minutes));
+        }
+
+        [Fact]
+        public void StartBackupCopiesThePlansFilesAndAChangedFileAgain()
+        {
+            string src = NewSource("a.txt", Path.Combine("sub", "b.txt"));
+            WithPlan(src, 1, plan =>
+            {
+                WaitFor(plan, Path.Combine(src, "a.txt"), "a.txt");
+                WaitFor(plan, Path.Combine(src, "sub", "b.txt"), Path.Combine("sub", "b.txt"));
+                Assert.True(File.Exists(Path.Combine(plan, "ProcessingRules.xml")));
+
+                Change(Path.Combine(src, "a.txt"), "changed", 1);
+                WaitFor(plan, Path.Combine(src, "a.txt"), "changed");
+            });
+        }
+
+        [Fact]
+        public void OnlyFilteredFilesOutsideExclusionsAreKeptWithTheirVersionsUpToTheLimit()
+        {
+            string src = NewSource("a.txt", "b.jpg", Path.Combine("excluded", "c.txt"), "d.txt");
+            WithPlan(src, 1, plan =>
+            {
+                string a = Path.Combine(src, "a.txt");
+                string stored = WaitFor(plan, a, "a.txt");
+                WaitFor(plan, Path.Combine(src, "d.txt"), "d.txt");
+                for (int i = 1; i <= 3; i++)
+                {
+                    Change(a, "v" + i, i);
+                    WaitFor(plan, a, "v" + i);
+                }
+
+                // One older version besides the newest (the user's 1 revision, stored as 2).
+                Assert.Equal("v2", File.ReadAllText(stored + ".1"));
+                Assert.False(File.Exists(stored + ".2"));
+                Assert.False(File.Exists(plan + Path.GetFullPath(Path.Combine(src, "b.jpg"))));
+                Assert.False(File.Exists(plan + Path.GetFullPath(Path.Combine(src, "excluded", "c.txt"))));
+            });
+        }
+    }
+}
