@@ -100,13 +100,14 @@ namespace Tanagra.BMU.Service
         }
 
         /// <summary>
-        /// The plan was deleted: its runner ends, after the file it is copying.
+        /// The plan was deleted: its runner ends after the file it is copying, waited for up to
+        /// RESCAN_MS (a handler of the runner's events may be waiting for the caller's thread).
         /// </summary>
         internal void Stop()
         {
             mStopped = true;
             mWake.Set();
-            mRunner.Join();
+            mRunner.Join(RESCAN_MS);
         }
 
         private string Setting(string section, string key)
