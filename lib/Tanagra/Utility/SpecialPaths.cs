@@ -36,7 +36,10 @@ namespace Tanagra.Utility
                 {
                     throw new ArgumentException("Unknown special path " + m.Value, "path");
                 }
-                folder = Environment.GetFolderPath(special);
+                // Mono gives the home folder for My Documents; the documents live in its Documents folder.
+                folder = special == Environment.SpecialFolder.MyDocuments && Environment.OSVersion.Platform == PlatformID.Unix
+                    ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Documents")
+                    : Environment.GetFolderPath(special);
             }
             string rest = path.Substring(m.Length).TrimStart('\\', '/');
             return rest.Length == 0 ? folder : Path.Combine(folder, rest.Replace('\\', Path.DirectorySeparatorChar));
