@@ -20,7 +20,7 @@ namespace Gartelix.Tests
         /// its folder "excluded", keeping the given number of older versions; runs the check with the
         /// plan's folder, then removes the plan.
         /// </summary>
-        private static void WithPlan(string src, int revisions, Action<string> check)
+        internal static void WithPlan(string src, int revisions, Action<string> check)
         {
             // The drive is the folder "Drive" of a new temp folder: a relative path names no mount.
             string cwd = Environment.CurrentDirectory;
@@ -72,12 +72,12 @@ namespace Gartelix.Tests
         [DllImport("libc")]
         private static extern int rmdir(string path);
 
-        private static string ConfigurationUrl()
+        internal static string ConfigurationUrl()
         {
             return System.Configuration.ConfigurationManager.AppSettings["Gartelix Service Url"].Replace("{user}", Environment.UserName);
         }
 
-        private static string NewSource(params string[] files)
+        internal static string NewSource(params string[] files)
         {
             string src = Path.Combine(Path.GetTempPath(), "GartelixSrc" + Guid.NewGuid().ToString("N"));
             foreach (string file in files)
@@ -91,7 +91,7 @@ namespace Gartelix.Tests
         /// <summary>
         /// The stored copy of a source file, once it holds the text (waits for the engine's scans).
         /// </summary>
-        private static string WaitFor(string plan, string file, string text)
+        internal static string WaitFor(string plan, string file, string text)
         {
             string stored = plan + Path.GetFullPath(file);
             for (int i = 0; i < 100 && !(File.Exists(stored) && File.ReadAllText(stored) == text); i++)
@@ -102,7 +102,7 @@ namespace Gartelix.Tests
             return stored;
         }
 
-        private static void Change(string file, string text, int minutes)
+        internal static void Change(string file, string text, int minutes)
         {
             File.WriteAllText(file, text);
             File.SetLastWriteTimeUtc(file, DateTime.UtcNow.AddMinutes(minutes));

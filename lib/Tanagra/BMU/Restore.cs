@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
+using System.Threading;
 using System.Windows.Forms;
 using Tanagra.DataClad.DataAccess;
 using Tanagra.DataClad.Providers;
 using Tanagra.DataClad.Providers.ResultCodes;
+using Tanagra.Utility;
 
 namespace Tanagra.BMU.BusinessLogic
 {
@@ -117,12 +119,15 @@ namespace Tanagra.BMU.BusinessLogic
     }
 
     /// <summary>
-    /// Restores a set of RestoreItems from their provider.
+    /// Restores a set of RestoreItems from their provider: each item's Instance is written to the
+    /// item's Path. Notify tells of each file (Count when restored, Error with the reason), then
+    /// FinalText when done or Completed when cancelled.
     /// </summary>
     public class RestoreCommand
     {
         private ICollection mItems;
         private IBackupProvider mProvider;
+        private volatile bool mCancel;
 
         public event ProgressEventHandler Notify;
 
@@ -132,15 +137,51 @@ namespace Tanagra.BMU.BusinessLogic
             mProvider = provider;
         }
 
+        /// <summary>
+        /// Stops the run before its next file.
+        /// </summary>
+        internal void Cancel()
+        {
+            mCancel = true;
+        }
+
         public void Run()
         {
-            // Reading files back from a store belongs to the restore job, not written yet.
-            throw new NotImplementedException("RestoreCommand.Run");
+            foreach (RestoreItem item in mItems)
+            {
+                if (mCancel)
+                {
+                    DBG.INFO("RestoreCommand::Run() - Cancelled");
+                    Raise(ProgressType.Completed, string.Empty, ResultCode.CancelBackup, string.Empty);
+                    return;
+                }
+                try
+                {
+                    FSFileStore2 store = ((BackupProviderBase)(item.Provider ?? mProvider)).Store;
+                    store.GetInstance(item.Instance, item.Path, store.GetEncryptionKey());
+                    DBG.INFO("RestoreCommand::Run() - Restored " + item.Instance.Name + " to " + item.Path);
+                    Raise(ProgressType.Count, item.Path, ResultCode.Success, string.Empty);
+                }
+                catch (Exception e)
+                {
+                    DBG.ERROR("### RestoreCommand::Run() - " + item.Path + " - " + e.ToString());
+                    Raise(ProgressType.Error, item.Path, ResultCode.Error, e.Message);
+                }
+            }
+            Raise(ProgressType.FinalText, string.Empty, ResultCode.Success, string.Empty);
+        }
+
+        private void Raise(ProgressType type, string fileName, ResultCode result, string message)
+        {
+            if (Notify != null)
+            {
+                Notify(this, new ProgressEventArgs(type, fileName, result, message));
+            }
         }
     }
 
     /// <summary>
-    /// The window shown while a RestoreCommand runs.
+    /// The window shown while a RestoreCommand runs; its Cancel stops the command.
     /// </summary>
     public class RestoreProgress : Form
     {
@@ -152,10 +193,14 @@ namespace Tanagra.BMU.BusinessLogic
             mCommand = command;
             Text = "Restore";
             FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterParent;
+            ClientSize = new System.Drawing.Size(300, 60);
+            ControlBox = false;
+            ShowInTaskbar = false;
             Button cancel = new Button();
             cancel.Text = "Cancel";
             cancel.Dock = DockStyle.Bottom;
-            cancel.Click += delegate { mCancelSelected = true; };
+            cancel.Click += delegate { Cancel(); };
             Controls.Add(cancel);
         }
 
@@ -173,6 +218,7 @@ namespace Tanagra.BMU.BusinessLogic
         public void Cancel()
         {
             mCancelSelected = true;
+            mCommand.Cancel();
             Close();
         }
     }
@@ -238,9 +284,110 @@ namespace Tanagra.BMU.BusinessLogic
             throw new NotImplementedException("RestoreLogic.PromptPassword");
         }
 
+        /// <summary>
+        /// Restores info.Items (null: the newest version of every file the plan keeps) from the
+        /// plan's store, to their original paths or under info.RestorePath (the source path
+        /// without its root, a drive "C:" as "C_"); a second version of one file goes to name.ID.ext.
+        /// A progress window with Cancel shows meanwhile. Fills RestoreCount, AbortProc (cancelled)
+        /// and RestoreResults: restore_count, restore_folder ("" for the original places),
+        /// user_cancelled, restore_errors and restore_msg (RestoreProgressEventArgs), task.
+        /// </summary>
         public static RestoreInfo StartRestore(RestoreInfo info)
         {
-            throw new NotImplementedException("RestoreLogic.StartRestore");
+            BackupProviderBase provider = (BackupProviderBase)info.Provider;
+            ArrayList errors = new ArrayList();
+            ArrayList messages = new ArrayList();
+            Hashtable items = new Hashtable();
+            try
+            {
+                info.Store = provider.Store;
+                foreach (RestoreItem item in (ICollection)info.Items ?? AllItems(provider, null, new ArrayList()))
+                {
+                    string path = info.RestoreToOriginal ? item.Instance.Name
+                        : System.IO.Path.Combine(info.RestorePath, item.Instance.Name.Replace(":", "_").TrimStart('\\', '/'));
+                    if (items.ContainsKey(path))
+                    {
+                        string ext = System.IO.Path.GetExtension(path);
+                        path = path.Substring(0, path.Length - ext.Length) + "." + item.Instance.InstanceID + ext;
+                    }
+                    items[path] = new RestoreItem(item.Provider ?? provider, path, item.Instance);
+                }
+            }
+            catch (Exception e)
+            {
+                DBG.ERROR("### RestoreLogic::StartRestore() - " + e.ToString());
+                errors.Add(new RestoreProgressEventArgs(info.BackupDestPath, ResultCode.DestinationNotPresent, e.Message));
+                items.Clear();
+            }
+            DBG.INFO("RestoreLogic::StartRestore() - Restoring " + items.Count + " files to " + (info.RestoreToOriginal ? "their original location" : info.RestorePath));
+
+            int count = 0;
+            bool cancelled = false;
+            RestoreCommand command = new RestoreCommand(items.Values, provider);
+            command.Notify += delegate(object sender, ProgressEventArgs args)
+            {
+                switch (args.Type)
+                {
+                    case ProgressType.Count:
+                        count++;
+                        break;
+                    case ProgressType.Error:
+                        errors.Add(args);
+                        break;
+                    case ProgressType.Info:
+                        messages.Add(args);
+                        break;
+                    case ProgressType.Completed:
+                        cancelled = true;
+                        break;
+                }
+            };
+            info.ProgressWnd = new RestoreProgress(command);
+            Form owner = info.Owner == null ? null : info.Owner.FindForm();
+            info.ProgressWnd.Show(owner);
+            Thread worker = new Thread(command.Run);
+            worker.IsBackground = true;
+            worker.Start();
+            while (!worker.Join(50))
+            {
+                Application.DoEvents();
+            }
+            if (!info.ProgressWnd.IsDisposed)
+            {
+                info.ProgressWnd.Done();
+            }
+
+            info.RestoreCount = count;
+            info.AbortProc = cancelled;
+            info.RestoreResults["restore_count"] = count;
+            info.RestoreResults["restore_folder"] = info.RestoreToOriginal ? string.Empty : info.RestorePath;
+            info.RestoreResults["user_cancelled"] = cancelled;
+            info.RestoreResults["restore_errors"] = errors;
+            info.RestoreResults["restore_msg"] = messages;
+            // A plan found on a drive may be made active again once its files are back.
+            info.RestoreResults["task"] = info.Task == RuleTask.RESTORE_LIST_INACTIVE || info.Task == RuleTask.RESTORE_SELECT
+                ? RuleTask.RestoreFiles : info.Task;
+            DBG.INFO("RestoreLogic::StartRestore() - Restored " + count + " files, " + errors.Count + " errors" + (cancelled ? ", cancelled" : string.Empty));
+            return info;
+        }
+
+        /// <summary>
+        /// The newest version of every file kept under folder (null: the whole store).
+        /// </summary>
+        private static ArrayList AllItems(BackupProviderBase provider, string folder, ArrayList items)
+        {
+            if (folder != null)
+            {
+                foreach (string file in provider.EnumerateFiles(folder))
+                {
+                    items.Add(new RestoreItem(provider, null, provider.GetLatestInstance(System.IO.Path.Combine(folder, file))));
+                }
+            }
+            foreach (string sub in provider.EnumerateFolders(folder))
+            {
+                AllItems(provider, folder == null ? sub : System.IO.Path.Combine(folder, sub), items);
+            }
+            return items;
         }
     }
 

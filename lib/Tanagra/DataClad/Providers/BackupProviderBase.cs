@@ -199,39 +199,64 @@ namespace Tanagra.DataClad.Providers
             throw new NotImplementedException("BackupProviderBase.RemoveBackupFromDestination");
         }
 
+        /// <summary>
+        /// The plan's folder store, readied first if the plan has not connected yet.
+        /// </summary>
+        internal FSFileStore2 Store
+        {
+            get
+            {
+                if (mStore == null)
+                {
+                    DoConnect(mUserToken);
+                }
+                return (FSFileStore2)mStore;
+            }
+        }
+
         public string[] EnumerateFolders(string folder)
         {
-            throw new NotImplementedException("BackupProviderBase.EnumerateFolders");
+            return Store.EnumerateFolders(folder);
         }
 
         public string[] EnumerateFiles(string folder)
         {
-            throw new NotImplementedException("BackupProviderBase.EnumerateFiles");
+            return Store.EnumerateFiles(folder);
         }
 
+        /// <summary>
+        /// Every kept version; the callers leave out the Deleted ones themselves.
+        /// </summary>
         public FileInstance[] EnumerateInstances(string path, bool includeDeleted = false)
         {
-            throw new NotImplementedException("BackupProviderBase.EnumerateInstances");
+            return Store.EnumerateInstances(path);
         }
 
         public string[] EnumerateFileExtension(string extension)
         {
-            throw new NotImplementedException("BackupProviderBase.EnumerateFileExtension");
+            return Store.EnumerateFileExtension(extension);
         }
 
+        /// <summary>
+        /// The newest kept version, null when the file is not kept.
+        /// </summary>
         public FileInstance GetLatestInstance(string path)
         {
-            throw new NotImplementedException("BackupProviderBase.GetLatestInstance");
+            FileInstance[] instances = Store.EnumerateInstances(path);
+            return instances.Length == 0 ? null : instances[0];
         }
 
         public bool IsFileInManifest(string path)
         {
-            throw new NotImplementedException("BackupProviderBase.IsFileInManifest");
+            return Store.EnumerateInstances(path).Length > 0;
         }
 
+        /// <summary>
+        /// True when a kept folder is gone at its source.
+        /// </summary>
         public bool DirectoryDeleted(string folder)
         {
-            throw new NotImplementedException("BackupProviderBase.DirectoryDeleted");
+            return !Directory.Exists(folder);
         }
 
         #endregion

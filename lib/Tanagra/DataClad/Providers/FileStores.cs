@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Security.Cryptography;
 using Microsoft.Samples.DPAPI;
 using Tanagra.DataClad.DataAccess;
 using Tanagra.Utility;
@@ -25,11 +26,164 @@ namespace Tanagra.DataClad.Providers
             mInstanceId = instanceId;
         }
 
+        #region Restore
+
+        /// <summary>
+        /// Where a stored version lies (InstanceID 0 the newest, n its name.n) and whether it is
+        /// encrypted (the plan's ProviderSettings/secure).
+        /// </summary>
         public StoreFileInstance GetInstanceInfo(FileInstance instance)
         {
-            // Reading versions back belongs to the restore job, not written yet.
-            throw new NotImplementedException("FSFileStore2.GetInstanceInfo");
+            string stored = GetStorePath(instance.Name);
+            return new StoreFileInstance(instance.Name, instance.InstanceID == 0 ? stored : stored + "." + instance.InstanceID,
+                Convert.ToBoolean(InstanceManager.Instance.GetSettingStr(mInstanceId, "ProviderSettings", "secure", bool.FalseString)));
         }
+
+        /// <summary>
+        /// The source folders kept in folder (its names); for null or "" the roots ("/" on this
+        /// host, else the drives "C:").
+        /// </summary>
+        public string[] EnumerateFolders(string folder)
+        {
+            if (string.IsNullOrEmpty(folder))
+            {
+                string[] drives = Names(Directory.GetDirectories(mDestPath));
+                return Path.DirectorySeparatorChar != '/' ? Array.ConvertAll(drives, d => d + ":")
+                    : drives.Length == 0 ? drives : new[] { "/" };
+            }
+            string dir = GetStorePath(folder);
+            return Directory.Exists(dir) ? Names(Directory.GetDirectories(dir)) : new string[0];
+        }
+
+        /// <summary>
+        /// The names of the source files kept in folder, without their older versions (name.n)
+        /// and, at the store's root, without the plan's own files (its ProcessingRules.xml).
+        /// </summary>
+        public string[] EnumerateFiles(string folder)
+        {
+            string dir = GetStorePath(folder);
+            if (!Directory.Exists(dir) || dir.TrimEnd(Path.DirectorySeparatorChar) == mDestPath.TrimEnd(Path.DirectorySeparatorChar))
+            {
+                return new string[0];
+            }
+            return Array.FindAll(Names(Directory.GetFiles(dir)), name => !IsOlderVersion(Path.Combine(dir, name)));
+        }
+
+        /// <summary>
+        /// The kept versions of a source file, newest first (InstanceID 0, then 1 for name.1 ...);
+        /// each is Deleted once the source file is gone.
+        /// </summary>
+        public FileInstance[] EnumerateInstances(string path)
+        {
+            string stored = GetStorePath(path);
+            bool deleted = !File.Exists(path);
+            System.Collections.Generic.List<FileInstance> instances = new System.Collections.Generic.List<FileInstance>();
+            for (string version = stored; File.Exists(version); version = stored + "." + instances.Count)
+            {
+                FileInfo info = new FileInfo(version);
+                instances.Add(new FileInstance(instances.Count, path, deleted, info.Length, info.LastWriteTimeUtc));
+            }
+            return instances.ToArray();
+        }
+
+        /// <summary>
+        /// The source paths of the kept files whose extension is ext ("doc", ".doc" or "*.doc").
+        /// </summary>
+        public string[] EnumerateFileExtension(string extension)
+        {
+            string ext = "." + extension.TrimStart('*', '.');
+            System.Collections.Generic.List<string> files = new System.Collections.Generic.List<string>();
+            foreach (string folder in EnumerateFolders(null))
+            {
+                AddFiles(folder, ext, files);
+            }
+            return files.ToArray();
+        }
+
+        private void AddFiles(string folder, string ext, System.Collections.Generic.List<string> files)
+        {
+            foreach (string file in EnumerateFiles(folder))
+            {
+                if (string.Equals(Path.GetExtension(file), ext, StringComparison.OrdinalIgnoreCase))
+                {
+                    files.Add(Path.Combine(folder, file));
+                }
+            }
+            foreach (string sub in EnumerateFolders(folder))
+            {
+                AddFiles(Path.Combine(folder, sub), ext, files);
+            }
+        }
+
+        /// <summary>
+        /// Writes a kept version of its source file to toPath, decrypted with password when it is
+        /// encrypted, with the write time it had.
+        /// </summary>
+        public void GetInstance(FileInstance instance, string toPath, string password)
+        {
+            StoreFileInstance inst = GetInstanceInfo(instance);
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(toPath)));
+            if (inst.Encrypted)
+            {
+                // Into a temp file first, so that a wrong password leaves toPath as it was.
+                string temp = FileUtilities.GetTempFile();
+                try
+                {
+                    Decrypt(inst.StoreLocation, temp, password);
+                    File.Copy(temp, toPath, true);
+                }
+                finally
+                {
+                    FileUtilities.ReleaseTempFile(temp);
+                }
+            }
+            else
+            {
+                File.Copy(inst.StoreLocation, toPath, true);
+            }
+            File.SetLastWriteTimeUtc(toPath, instance.LastWriteTimeUtc);
+        }
+
+        /// <summary>
+        /// Undoes FileUtilities.Encrypt: 16-byte salt, 16-byte IV, then AES-256-CBC cipher text
+        /// with the key PBKDF2 (SHA-1, 10000 rounds) of the password; a wrong password throws.
+        /// </summary>
+        private static void Decrypt(string inFile, string outFile, string password)
+        {
+            using (FileStream input = File.OpenRead(inFile))
+            {
+                byte[] salt = new byte[16];
+                byte[] iv = new byte[16];
+                if (input.Read(salt, 0, 16) != 16 || input.Read(iv, 0, 16) != 16)
+                {
+                    throw new CryptographicException("Not an encrypted file: " + inFile);
+                }
+                using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(password, salt, 10000))
+                using (Aes aes = Aes.Create())
+                using (CryptoStream crypto = new CryptoStream(input, aes.CreateDecryptor(kdf.GetBytes(32), iv), CryptoStreamMode.Read))
+                using (FileStream output = File.Create(outFile))
+                {
+                    crypto.CopyTo(output);
+                }
+            }
+        }
+
+        /// <summary>
+        /// True for name.n when name is kept too: an older version, not a source file.
+        /// </summary>
+        private static bool IsOlderVersion(string file)
+        {
+            string ext = Path.GetExtension(file).TrimStart('.');
+            int n;
+            return int.TryParse(ext, out n) && n > 0 && ext == n.ToString() && File.Exists(file.Substring(0, file.Length - ext.Length - 1));
+        }
+
+        private static string[] Names(string[] paths)
+        {
+            return Array.ConvertAll(paths, p => Path.GetFileName(p));
+        }
+
+        #endregion
 
         /// <summary>
         /// The plan's password (ProviderSettings/encryption_password, kept protected), "" without one.

@@ -1,0 +1,100 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Windows.Forms;
+using Tanagra.BMU.BusinessLogic;
+using Tanagra.DataClad;
+using Tanagra.DataClad.DataAccess;
+using Tanagra.DataClad.Providers;
+using Xunit;
+
+namespace Gartelix.Tests
+{
+    public class RestoreTests
+    {
+        /// <summary>
+        /// The provider of the plan BackupTests.WithPlan made, as the restore screen takes it from
+        /// the plan's controller.
+        /// </summary>
+        private static IBackupProvider Provider()
+        {
+            IEngineController engine = ProxyEngineControllerFactory.Instance.GetEngineController(BackupTests.ConfigurationUrl());
+            return (IBackupProvider)Array.Find(engine.EnumMessageSinkControllers(), m => m.GetName() == "Plan").GetProvider();
+        }
+
+        /// <summary>
+        /// Runs the restore as RestoreScreenCtrl.StartRestore does: to the original places when
+        /// folder is "", else under folder.
+        /// </summary>
+        private static Hashtable Restore(IBackupProvider provider, string folder, RestoreItem[] items)
+        {
+            using (UserControl owner = new UserControl())
+            {
+                RestoreInfo info = RestoreLogic.StartRestore(new RestoreInfo(owner, new Hashtable(), string.Empty, folder,
+                    folder.Length == 0, items, RuleTask.RESTORE_UNINSTALLED, provider, null));
+                Assert.Equal(info.RestoreCount, info.RestoreResults["restore_count"]);
+                Assert.Empty((ArrayList)info.RestoreResults["restore_errors"]);
+                Assert.False((bool)info.RestoreResults["user_cancelled"]);
+                return info.RestoreResults;
+            }
+        }
+
+        [Fact]
+        public void RestoreAllBringsADeletedFileBackToItsPlaceAndToAnotherFolder()
+        {
+            string src = BackupTests.NewSource("a.txt", Path.Combine("sub", "b.txt"));
+            string other = Path.Combine(Path.GetTempPath(), "GartelixRestore" + Guid.NewGuid().ToString("N"));
+            BackupTests.WithPlan(src, 1, plan =>
+            {
+                string a = Path.Combine(src, "a.txt");
+                BackupTests.WaitFor(plan, a, "a.txt");
+                BackupTests.WaitFor(plan, Path.Combine(src, "sub", "b.txt"), Path.Combine("sub", "b.txt"));
+                File.Delete(a);
+                IBackupProvider provider = Provider();
+
+                Hashtable result = Restore(provider, string.Empty, null);
+                Assert.Equal("a.txt", File.ReadAllText(a));
+                Assert.Equal(2, result["restore_count"]);
+                Assert.Equal(string.Empty, result["restore_folder"]);
+
+                result = Restore(provider, other, null);
+                Assert.Equal("a.txt", File.ReadAllText(other + Path.GetFullPath(a)));
+                Assert.Equal(Path.Combine("sub", "b.txt"), File.ReadAllText(other + Path.GetFullPath(Path.Combine(src, "sub", "b.txt"))));
+                Assert.Equal(other, result["restore_folder"]);
+            });
+            Directory.Delete(other, true);
+        }
+
+        [Fact]
+        public void AChosenOlderVersionComesBackAndTwoVersionsOfAFileBothKeepTheirText()
+        {
+            string src = BackupTests.NewSource("a.txt");
+            string other = Path.Combine(Path.GetTempPath(), "GartelixRestore" + Guid.NewGuid().ToString("N"));
+            BackupTests.WithPlan(src, 1, plan =>
+            {
+                string a = Path.Combine(src, "a.txt");
+                BackupTests.WaitFor(plan, a, "a.txt");
+                BackupTests.Change(a, "v1", 1);
+                BackupTests.WaitFor(plan, a, "v1");
+                IBackupProvider provider = Provider();
+
+                // As the file list shows them: the newest first, the older one deleted with its source.
+                File.Delete(a);
+                FileInstance[] versions = provider.EnumerateInstances(a);
+                Assert.Equal(2, versions.Length);
+                Assert.True(versions[1].Deleted);
+                Assert.Equal(0, provider.GetLatestInstance(a).InstanceID);
+                Assert.Equal(new[] { "a.txt" }, provider.EnumerateFiles(src));
+
+                Restore(provider, other, new[] { new RestoreItem(provider, a, versions[0]), new RestoreItem(provider, a, versions[1]) });
+                string restored = other + Path.GetFullPath(a);
+                Assert.Equal("v1", File.ReadAllText(restored));
+                Assert.Equal("a.txt", File.ReadAllText(Path.ChangeExtension(restored, ".1.txt")));
+
+                Restore(provider, string.Empty, new[] { new RestoreItem(provider, a, versions[1]) });
+                Assert.Equal("a.txt", File.ReadAllText(a));
+            });
+            Directory.Delete(other, true);
+        }
+    }
+}
