@@ -6,6 +6,8 @@ using Tanagra.BMU.BusinessLogic;
 using Tanagra.DataClad;
 using Tanagra.DataClad.DataAccess;
 using Tanagra.DataClad.Providers;
+using Microsoft.Samples.DPAPI;
+using Tanagra.Utility;
 using Xunit;
 
 namespace Gartelix.Tests
@@ -13,13 +15,19 @@ namespace Gartelix.Tests
     public class RestoreTests
     {
         /// <summary>
-        /// The provider of the plan BackupTests.WithPlan made, as the restore screen takes it from
-        /// the plan's controller.
+        /// The provider of the plan BackupTests.WithPlan made in the folder plan, as the restore
+        /// screen takes it from the plan's controller.
         /// </summary>
-        private static IBackupProvider Provider()
+        private static IBackupProvider Provider(string plan)
+        {
+            return (IBackupProvider)Plan(plan).GetProvider();
+        }
+
+        private static IMessageSinkController Plan(string plan)
         {
             IEngineController engine = ProxyEngineControllerFactory.Instance.GetEngineController(BackupTests.ConfigurationUrl());
-            return (IBackupProvider)Array.Find(engine.EnumMessageSinkControllers(), m => m.GetName() == "Plan").GetProvider();
+            return Array.Find(engine.EnumMessageSinkControllers(), m => Path.GetFullPath(Convert.ToString(
+                ((IBackupProvider)m.GetProvider()).GetConfig()["dest"]).Replace('\\', Path.DirectorySeparatorChar)) == plan);
         }
 
         /// <summary>
@@ -50,7 +58,7 @@ namespace Gartelix.Tests
                 BackupTests.WaitFor(plan, a, "a.txt");
                 BackupTests.WaitFor(plan, Path.Combine(src, "sub", "b.txt"), Path.Combine("sub", "b.txt"));
                 File.Delete(a);
-                IBackupProvider provider = Provider();
+                IBackupProvider provider = Provider(plan);
 
                 Hashtable result = Restore(provider, string.Empty, null);
                 Assert.Equal("a.txt", File.ReadAllText(a));
@@ -76,7 +84,7 @@ namespace Gartelix.Tests
                 BackupTests.WaitFor(plan, a, "a.txt");
                 BackupTests.Change(a, "v1", 1);
                 BackupTests.WaitFor(plan, a, "v1");
-                IBackupProvider provider = Provider();
+                IBackupProvider provider = Provider(plan);
 
                 // As the file list shows them: the newest first, the older one deleted with its source.
                 File.Delete(a);
@@ -95,6 +103,32 @@ namespace Gartelix.Tests
                 Assert.Equal("a.txt", File.ReadAllText(a));
             });
             Directory.Delete(other, true);
+        }
+
+        [Fact]
+        public void AFileOfASecurePlanComesBackDecryptedWithThePlansPassword()
+        {
+            string src = BackupTests.NewSource("a.txt");
+            BackupTests.WithPlan(src, 1, plan =>
+            {
+                string a = Path.Combine(src, "a.txt");
+                string stored = BackupTests.WaitFor(plan, a, "a.txt");
+                IMessageSinkController msc = Plan(plan);
+                XMLSettings.Settings settings = new XMLSettings.Settings(string.Empty,
+                    ConfigManager.Instance.PathToInstanceSettings(msc.GetMessageSinkId().ToString()));
+                settings.SaveSettingStr("ProviderSettings", "secure", bool.TrueString);
+                settings.SaveSettingStr("ProviderSettings", "encryption_password", DataProtection.ProtectData("secret", "password", 0));
+                // The stored copy as a secure plan keeps it: encrypted, with the source's write time.
+                DateTime written = File.GetLastWriteTimeUtc(stored);
+                FileUtilities.Encrypt(a, stored + ".enc", "secret");
+                File.Copy(stored + ".enc", stored, true);
+                File.Delete(stored + ".enc");
+                File.SetLastWriteTimeUtc(stored, written);
+                File.Delete(a);
+
+                Restore((IBackupProvider)msc.GetProvider(), string.Empty, null);
+                Assert.Equal("a.txt", File.ReadAllText(a));
+            });
         }
     }
 }

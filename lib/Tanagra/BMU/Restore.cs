@@ -273,10 +273,13 @@ namespace Tanagra.BMU.BusinessLogic
     /// </summary>
     public static class RestoreLogic
     {
+        /// <summary>
+        /// The store of a plan kept in the folder destPath of a drive or share.
+        /// </summary>
         public static IFileStore2 GetFileStore(FTPConfigurations config, string providerType, string destPath,
             string backupName, string jobId)
         {
-            throw new NotImplementedException("RestoreLogic.GetFileStore");
+            return new FSFileStore2(destPath, backupName, jobId);
         }
 
         public static string PromptPassword(RestoreInfo info)
@@ -294,7 +297,13 @@ namespace Tanagra.BMU.BusinessLogic
         /// </summary>
         public static RestoreInfo StartRestore(RestoreInfo info)
         {
-            BackupProviderBase provider = (BackupProviderBase)info.Provider;
+            // A plan found on a drive has no provider running: one is made from its rule config.
+            BackupProviderBase provider = info.Provider as BackupProviderBase;
+            if (provider == null)
+            {
+                provider = new Tanagra.FileCopy.FileCopyBackupProvider2();
+                provider.Config(info.RuleConfig);
+            }
             ArrayList errors = new ArrayList();
             ArrayList messages = new ArrayList();
             Hashtable items = new Hashtable();
@@ -400,6 +409,14 @@ namespace Tanagra.BMU.BusinessLogic
 
         public event AddBackupHandler DoAddBackup;
 
+        internal void AddBackup(Hashtable ruleConfig, ProcessingRules rules, string planName)
+        {
+            if (DoAddBackup != null)
+            {
+                DoAddBackup(ruleConfig, rules, planName);
+            }
+        }
+
         public Control Owner;
         public Hashtable RuleConfig;
         public string PlanName;
@@ -416,9 +433,37 @@ namespace Tanagra.BMU.BusinessLogic
 
     public static class ReactivateLogic
     {
+        /// <summary>
+        /// Makes a plan found on a drive one of this computer's plans again: its rules come from
+        /// the ProcessingRules.xml in its folder (the rule config's "dest") and its settings from the
+        /// rule config (keeping its id, so that it goes on in the same folder), then DoAddBackup
+        /// adds it.
+        /// </summary>
         public static void Reactivate(ReactivateInfo info)
         {
-            throw new NotImplementedException("ReactivateLogic.Reactivate");
+            Hashtable config = info.RuleConfig;
+            string dest = Convert.ToString(config["dest"]);
+            ProcessingRules rules = new ProcessingRules();
+            rules.ReadXml(System.IO.Path.Combine(dest, "ProcessingRules.xml"));
+
+            string temp = System.IO.Path.GetTempFileName();
+            System.IO.File.Delete(temp);
+            XMLSettings.Settings settings = new XMLSettings.Settings(string.Empty, temp);
+            settings.SaveSettingStr("ProviderSettings", "usermachine", info.PlanName);
+            settings.SaveSettingStr("ProviderSettings", "InstanceID", Convert.ToString(config["provider_instance_id"]));
+            // The drive keeps no count of versions: a new plan's one older version (stored as 2).
+            settings.SaveSettingInt("ProviderSettings", "revisions", 2);
+            settings.SaveSettingStr("ProviderSettings", "secure", Convert.ToString(config["secure"] ?? bool.FalseString));
+            if (config["Password"] != null)
+            {
+                settings.SaveSettingStr("ProviderSettings", "encryption_password",
+                    Microsoft.Samples.DPAPI.DataProtection.ProtectData((string)config["Password"], "password", 0));
+            }
+            settings.SaveSettingStr("ProviderSettings", "dest", dest);
+            config["provider_instance_settings"] = settings;
+            config["rules"] = rules;
+            DBG.INFO("ReactivateLogic::Reactivate() - " + info.PlanName + " at " + dest);
+            info.AddBackup(config, rules, info.PlanName);
         }
     }
 

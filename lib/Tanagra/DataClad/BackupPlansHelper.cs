@@ -46,10 +46,74 @@ namespace Tanagra.DataClad
             return ValidateResult.ExistsInactive;
         }
 
+        /// <summary>
+        /// The provider type of a plan kept on an external drive (an external hard drive plan).
+        /// </summary>
+        private const string HardDiskProviderID = "52D09E46-4370-4106-87AC-5025ACFF808F";
+
+        /// <summary>
+        /// Adds to info the inactive plans kept on the external drives in their folder path (the
+        /// user's backup folder, e.g. "ann_Back Up"; "" for every such folder): each plan folder
+        /// holding its ProcessingRules.xml whose plan is not one of this computer's. A plan is
+        /// listed by its folder name with its folder's write time, drive and plan id.
+        /// </summary>
         public static BackupPlanInfo GetAllExternalDevicesBackupsFromPath(string path, BackupPlanInfo info)
         {
-            // Reading plans out of a store belongs to the restore job, not written yet.
-            throw new NotImplementedException("BackupPlansHelper.GetAllExternalDevicesBackupsFromPath");
+            Hashtable active = new Hashtable();
+            foreach (ProcessingRules.ProcessingRuleRow row in ProcessingRulesManager.Instance.Rules.ProcessingRule)
+            {
+                active[(row.ProviderID ?? string.Empty).ToUpperInvariant()] = row;
+            }
+            foreach (MDriveInfo drive in MDriveInfo.GetDrives(false, true, false, false, true))
+            {
+                try
+                {
+                    string[] userFolders = path.Length == 0 ? Directory.GetDirectories(drive.Name)
+                        : new[] { Path.Combine(drive.Name, path) };
+                    foreach (string userFolder in userFolders)
+                    {
+                        if (!Directory.Exists(userFolder))
+                        {
+                            continue;
+                        }
+                        foreach (string plan in Directory.GetDirectories(userFolder))
+                        {
+                            AddInactivePlan(plan, drive.Name, active, info);
+                        }
+                    }
+                }
+                catch (Exception e)
+                {
+                    DBG.ERROR("### BackupPlansHelper::GetAllExternalDevicesBackupsFromPath() - " + drive.Name + " - " + e.Message);
+                }
+            }
+            return info;
+        }
+
+        private static void AddInactivePlan(string plan, string drive, Hashtable active, BackupPlanInfo info)
+        {
+            string rulesFile = Path.Combine(plan, "ProcessingRules.xml");
+            if (!File.Exists(rulesFile))
+            {
+                return;
+            }
+            ProcessingRules rules = new ProcessingRules();
+            rules.ReadXml(rulesFile);
+            if (rules.ProcessingRule.Rows.Count == 0)
+            {
+                return;
+            }
+            string id = ((ProcessingRules.ProcessingRuleRow)rules.ProcessingRule.Rows[0]).ProviderID ?? string.Empty;
+            string name = Path.GetFileName(plan);
+            if (active.ContainsKey(id.ToUpperInvariant()) || info.BackupList.ContainsKey(name))
+            {
+                return;
+            }
+            DBG.INFO("BackupPlansHelper::AddInactivePlan() - " + plan + " is inactive plan " + id);
+            info.BackupList[name] = plan;
+            info.LastBackedUpList[name] = Directory.GetLastWriteTime(plan).ToString();
+            info.DriveList[name] = drive;
+            info.InstanceIDList[name] = id;
         }
 
         public static JobInfo[] GetInactiveBackups(RegisteredProvider provider, string path, ref Hashtable backupList,
@@ -58,9 +122,21 @@ namespace Tanagra.DataClad
             throw new NotImplementedException("BackupPlansHelper.GetInactiveBackups");
         }
 
+        /// <summary>
+        /// Where a plan GetAllExternalDevicesBackupsFromPath found is kept; null for a name it did
+        /// not list.
+        /// </summary>
         public static BackupDestinationInfo GetDestinationInfo(BackupPlanInfo info, string planName)
         {
-            throw new NotImplementedException("BackupPlansHelper.GetDestinationInfo");
+            if (!info.BackupList.ContainsKey(planName))
+            {
+                return null;
+            }
+            BackupDestinationInfo dest = new BackupDestinationInfo();
+            dest.ProviderID = HardDiskProviderID;
+            dest.BackupDestPath = (string)info.BackupList[planName];
+            dest.BackupPlanName = planName;
+            return dest;
         }
     }
 }
