@@ -59,11 +59,7 @@ namespace Tanagra.DataClad
         /// </summary>
         public static BackupPlanInfo GetAllExternalDevicesBackupsFromPath(string path, BackupPlanInfo info)
         {
-            Hashtable active = new Hashtable();
-            foreach (ProcessingRules.ProcessingRuleRow row in ProcessingRulesManager.Instance.Rules.ProcessingRule)
-            {
-                active[(row.ProviderID ?? string.Empty).ToUpperInvariant()] = row;
-            }
+            Hashtable active = ActivePlans();
             foreach (MDriveInfo drive in MDriveInfo.GetDrives(false, true, false, false, true))
             {
                 try
@@ -88,6 +84,19 @@ namespace Tanagra.DataClad
                 }
             }
             return info;
+        }
+
+        /// <summary>
+        /// The ids (upper case) of this computer's plans.
+        /// </summary>
+        private static Hashtable ActivePlans()
+        {
+            Hashtable active = new Hashtable();
+            foreach (ProcessingRules.ProcessingRuleRow row in ProcessingRulesManager.Instance.Rules.ProcessingRule)
+            {
+                active[(row.ProviderID ?? string.Empty).ToUpperInvariant()] = row;
+            }
+            return active;
         }
 
         private static void AddInactivePlan(string plan, string drive, Hashtable active, BackupPlanInfo info)
@@ -116,10 +125,38 @@ namespace Tanagra.DataClad
             info.InstanceIDList[name] = id;
         }
 
+        /// <summary>
+        /// The inactive plans in the folder path the user chose (a plan's folder, a user's backup
+        /// folder or a drive), added to the lists as GetAllExternalDevicesBackupsFromPath does.
+        /// The drive keeps no note of a plan's encryption, so none is listed as encrypted.
+        /// </summary>
         public static JobInfo[] GetInactiveBackups(RegisteredProvider provider, string path, ref Hashtable backupList,
             ref Hashtable lastBackedUpList, ref Hashtable driveList, ref Hashtable instanceIDList)
         {
-            throw new NotImplementedException("BackupPlansHelper.GetInactiveBackups");
+            BackupPlanInfo info = new BackupPlanInfo();
+            info.BackupList = backupList;
+            info.LastBackedUpList = lastBackedUpList;
+            info.DriveList = driveList;
+            info.InstanceIDList = instanceIDList;
+            int known = backupList.Count;
+            Hashtable active = ActivePlans();
+            path = path.Replace('\\', Path.DirectorySeparatorChar);
+            AddInactivePlan(path, path, active, info);
+            foreach (string folder in Directory.GetDirectories(path))
+            {
+                AddInactivePlan(folder, path, active, info);
+                foreach (string plan in Directory.GetDirectories(folder))
+                {
+                    AddInactivePlan(plan, path, active, info);
+                }
+            }
+            DBG.INFO("BackupPlansHelper::GetInactiveBackups() - " + (backupList.Count - known) + " inactive plans in " + path);
+            ArrayList jobs = new ArrayList();
+            foreach (string name in backupList.Keys)
+            {
+                jobs.Add(new JobInfo(name, false, string.Empty));
+            }
+            return (JobInfo[])jobs.ToArray(typeof(JobInfo));
         }
 
         /// <summary>
