@@ -2313,7 +2313,7 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 
             if (string.IsNullOrEmpty(mCurrentCtrlKey) || mCurrentCtrlKey != ReactivateScreenCtrl.CtrlKey)
             {
-                ReactivateScreenCtrl scrnCtrl = new ReactivateScreenCtrl(RuleTask.All);
+                ReactivateScreenCtrl scrnCtrl = new ReactivateScreenCtrl(RuleTask.Reactivate);
                 scrnCtrl.ExitClicked += new ReactivateExitHandler(SwanForm_CancelClicked);
                 scrnCtrl.DoAddBackup += new AddBackupHandler(SwanForm_AddBackup);
 

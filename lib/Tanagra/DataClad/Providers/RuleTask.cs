@@ -14,7 +14,6 @@ namespace Tanagra.DataClad.Providers
         RENAME,
         RELINK_VERIFY,
         REPAIR,
-        All,
         Backup,
         NoBackup,
         Selective,
