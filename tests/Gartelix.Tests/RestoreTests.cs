@@ -118,6 +118,8 @@ namespace Gartelix.Tests
                     ConfigManager.Instance.PathToInstanceSettings(msc.GetMessageSinkId().ToString()));
                 settings.SaveSettingStr("ProviderSettings", "secure", bool.TrueString);
                 settings.SaveSettingStr("ProviderSettings", "encryption_password", DataProtection.ProtectData("secret", "password", 0));
+                // As the program does after changing a plan's settings, the engine reloads the plan.
+                ProxyEngineControllerFactory.Instance.GetEngineController(BackupTests.ConfigurationUrl()).ConfigMessageSink(msc.GetMessageSinkId());
                 // The stored copy as a secure plan keeps it: encrypted, with the source's write time.
                 DateTime written = File.GetLastWriteTimeUtc(stored);
                 FileUtilities.Encrypt(a, stored + ".enc", "secret");
