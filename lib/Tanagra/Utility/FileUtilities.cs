@@ -5,7 +5,7 @@ using System.Security.Cryptography;
 namespace Tanagra.Utility
 {
     /// <summary>
-    /// Temporary files and file encryption for uploads.
+    /// Temporary files, and file encryption for uploads and backups with its decryption.
     /// </summary>
     public static class FileUtilities
     {
@@ -62,6 +62,30 @@ namespace Tanagra.Utility
                     {
                         input.CopyTo(crypto);
                     }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Undoes Encrypt: reads the salt and IV, derives the key from the password the same way
+        /// and writes the plain text; a wrong password throws.
+        /// </summary>
+        public static void Decrypt(string inFile, string outFile, string password)
+        {
+            using (FileStream input = File.OpenRead(inFile))
+            {
+                byte[] salt = new byte[16];
+                byte[] iv = new byte[16];
+                if (input.Read(salt, 0, 16) != 16 || input.Read(iv, 0, 16) != 16)
+                {
+                    throw new CryptographicException("Not an encrypted file: " + inFile);
+                }
+                using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(password, salt, ITERATIONS))
+                using (Aes aes = Aes.Create())
+                using (CryptoStream crypto = new CryptoStream(input, aes.CreateDecryptor(kdf.GetBytes(32), iv), CryptoStreamMode.Read))
+                using (FileStream output = File.Create(outFile))
+                {
+                    crypto.CopyTo(output);
                 }
             }
         }

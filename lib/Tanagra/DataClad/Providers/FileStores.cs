@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Security.Cryptography;
 using Microsoft.Samples.DPAPI;
 using Tanagra.DataClad.DataAccess;
 using Tanagra.Utility;
@@ -129,7 +128,7 @@ namespace Tanagra.DataClad.Providers
                 string temp = FileUtilities.GetTempFile();
                 try
                 {
-                    Decrypt(inst.StoreLocation, temp, password);
+                    FileUtilities.Decrypt(inst.StoreLocation, temp, password);
                     File.Copy(temp, toPath, true);
                 }
                 finally
@@ -142,30 +141,6 @@ namespace Tanagra.DataClad.Providers
                 File.Copy(inst.StoreLocation, toPath, true);
             }
             File.SetLastWriteTimeUtc(toPath, instance.LastWriteTimeUtc);
-        }
-
-        /// <summary>
-        /// Undoes FileUtilities.Encrypt: 16-byte salt, 16-byte IV, then AES-256-CBC cipher text
-        /// with the key PBKDF2 (SHA-1, 10000 rounds) of the password; a wrong password throws.
-        /// </summary>
-        private static void Decrypt(string inFile, string outFile, string password)
-        {
-            using (FileStream input = File.OpenRead(inFile))
-            {
-                byte[] salt = new byte[16];
-                byte[] iv = new byte[16];
-                if (input.Read(salt, 0, 16) != 16 || input.Read(iv, 0, 16) != 16)
-                {
-                    throw new CryptographicException("Not an encrypted file: " + inFile);
-                }
-                using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(password, salt, 10000))
-                using (Aes aes = Aes.Create())
-                using (CryptoStream crypto = new CryptoStream(input, aes.CreateDecryptor(kdf.GetBytes(32), iv), CryptoStreamMode.Read))
-                using (FileStream output = File.Create(outFile))
-                {
-                    crypto.CopyTo(output);
-                }
-            }
         }
 
         /// <summary>
