@@ -52,5 +52,29 @@ namespace Gartelix.Tests
             Assert.Equal(2, tally.TallyThread.TallyInfo.TotalFiles);
             Assert.Equal(30, tally.TallyThread.TallyInfo.TotalBytes);
         }
+
+        [Fact]
+        public void TagRuleTallyCountsOnlyThePicturesCarryingTheTag()
+        {
+            Write("sub/b.jpg", 10);
+            File.WriteAllText(Path.Combine(mRoot, "a.jpg"), "<dc:subject><rdf:Bag><rdf:li>Beach</rdf:li></rdf:Bag></dc:subject>");
+            ProcessingRules rules = new ProcessingRules();
+            ProcessingRules.ProcessingRuleRow row = ProcessingRulesHelper.AddRuleWithFilters(rules, Guid.NewGuid(),
+                true, false, "BackupLite", "Beach", "Include", Guid.NewGuid(),
+                new PathSpec(mRoot, true, "", new string[0], new string[] { "Beach" }, new string[0]));
+
+            ProcessingRuleTallyThread tally = new ProcessingRuleTallyThread(row, new PathSpec[0],
+                ProcessingRuleTallyThread.RuleCategory.Personal);
+            bool done = false;
+            tally.SetNotify(delegate(object sender, FSTally2Command.Tally2ProgressEventArgs args) { done = args.Path.Length == 0; });
+            tally.BeginTally();
+            for (int i = 0; i < 100 && !done; i++)
+            {
+                Thread.Sleep(100);
+            }
+
+            Assert.Equal("Beach", tally.Tag);
+            Assert.Equal(1, tally.TallyThread.TallyInfo.TotalFiles);
+        }
     }
 }

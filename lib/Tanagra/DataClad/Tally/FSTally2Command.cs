@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.IO;
 using System.Threading;
@@ -46,6 +47,7 @@ namespace Tanagra.Utility
         #region Members
 
         private const int NOTIFY_INTERVAL_MS = 250;
+        private const string KEYWORDS = "Keywords";
 
         private ISynchronizeInvoke mParent;
         private FSTally2 mMask;
@@ -130,11 +132,6 @@ namespace Tanagra.Utility
 
         public void Start()
         {
-            if (mTag != null)
-            {
-                // Counting by keyword tag needs the tag index (TaggingDB), which is not written yet.
-                throw new NotImplementedException("FSTally2Command: tally by tag");
-            }
             mCancel = false;
             mThread = new Thread(Run);
             mThread.IsBackground = true;
@@ -177,7 +174,14 @@ namespace Tanagra.Utility
                 {
                     if (!string.IsNullOrEmpty(dir) && Directory.Exists(dir))
                     {
-                        Walk(new DirectoryInfo(dir));
+                        if (mTag != null)
+                        {
+                            WalkTagged(dir);
+                        }
+                        else
+                        {
+                            Walk(new DirectoryInfo(dir));
+                        }
                     }
                 }
             }
@@ -215,20 +219,7 @@ namespace Tanagra.Utility
             }
             foreach (FileInfo file in files)
             {
-                if (Counts(file))
-                {
-                    lock (mInfo)
-                    {
-                        if (mDistribution)
-                        {
-                            mInfo.AddFile(file.Extension.ToLowerInvariant(), file.Length);
-                        }
-                        else
-                        {
-                            mInfo.Add(1, file.Length);
-                        }
-                    }
-                }
+                Count(file);
             }
             RaiseNotify(dir.FullName, false);
             foreach (DirectoryInfo sub in subDirs)
@@ -241,6 +232,45 @@ namespace Tanagra.Utility
                     continue;
                 }
                 Walk(sub);
+            }
+        }
+
+        /// <summary>
+        /// Counts the pictures in dir (and, with subfolders, under it) that carry the keyword tag,
+        /// as the tag index reads them.
+        /// </summary>
+        private void WalkTagged(string dir)
+        {
+            TaggingDB.Instance.GetTagsFromFolder(dir, KEYWORDS);
+            foreach (string file in TaggingDB.Instance.GetTaggedFiles(mTag, KEYWORDS, new ArrayList(new string[] { dir })))
+            {
+                if (mCancel)
+                {
+                    return;
+                }
+                if (mSubFolders || Path.GetDirectoryName(file) == dir.TrimEnd(Path.DirectorySeparatorChar))
+                {
+                    Count(new FileInfo(file));
+                }
+            }
+            RaiseNotify(dir, false);
+        }
+
+        private void Count(FileInfo file)
+        {
+            if (Counts(file))
+            {
+                lock (mInfo)
+                {
+                    if (mDistribution)
+                    {
+                        mInfo.AddFile(file.Extension.ToLowerInvariant(), file.Length);
+                    }
+                    else
+                    {
+                        mInfo.Add(1, file.Length);
+                    }
+                }
             }
         }
 
