@@ -23,14 +23,15 @@ namespace Gartelix.Client.UI.Restore
         }
 
         /// <summary>
-        /// Builds the manifest path as InstanceDir\&lt;id&gt;\manifest.db3. For example, instance
-        /// dir "C:\Inst" and id "p1" give "C:\Inst\p1\manifest.db3".
+        /// Builds the manifest path as InstanceDir\&lt;id&gt;\manifest.db3, the id in lower case as the
+        /// engine names the plan's folder. For example, instance dir "C:\Inst" and id "P1" give
+        /// "C:\Inst\p1\manifest.db3".
         /// </summary>
         public string GetManifestPath()
         {
             string instanceDir = ConfigManager.Instance.InstanceDir;
 
-            string instanceManifestPath = Path.Combine(Path.Combine(instanceDir, mId), "manifest.db3");
+            string instanceManifestPath = Path.Combine(Path.Combine(instanceDir, mId.ToLower()), "manifest.db3");
 
             return (string)instanceManifestPath;
         }

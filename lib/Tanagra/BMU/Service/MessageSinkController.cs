@@ -341,6 +341,7 @@ namespace Tanagra.BMU.Service
             {
                 return false;
             }
+            provider.UpdateDeletedFiles();
             ProcessingRules rules = ProcessingRulesHelper.FilterByProviderID(ProcessingRulesManager.Instance.Rules, mId.ToString(), true);
             PathSpec[] exclusions = ProcessingRulesHelper.ExclusionPathsForRules(rules);
             // Neither the store nor the program's own data (its log, the plans' settings it writes

@@ -13,6 +13,8 @@ namespace Tanagra.DataClad.DataAccess
         string[] EnumDirectoriesForDirectory(string directory);
         string[] EnumDeletedDatesForDirectory(string directory);
         FSItem[] EnumDeletedFileItemsForDirectory(string directory, long from, long to);
+        void AddInstance(string path, long length, DateTime lastWriteTimeUtc);
+        void UpdateDeleted();
     }
 
     /// <summary>
@@ -61,10 +63,13 @@ namespace Tanagra.DataClad.DataAccess
             get { return mInstance; }
         }
 
+        /// <summary>
+        /// The manifest in the file path (kind "sqlite"); with create, the engine's first
+        /// backed-up version makes the file.
+        /// </summary>
         public IManifest GetManifest(string path, string kind, bool create)
         {
-            // The store manifest belongs to the backup run, which is not written yet.
-            throw new NotImplementedException("SqlManifestFactory.GetManifest");
+            return new SQLiteManifest(path, create);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Tanagra.DataClad.DataAccess;
 using Tanagra.DataClad.Utility;
@@ -77,6 +78,10 @@ namespace Tanagra.DataClad.Providers
             {
                 mStore = CreateFileStore();
             }
+            if (mManifest == null)
+            {
+                mManifest = SqlManifestFactory.Instance.GetManifest(PlanFolder("manifest.db3"), "sqlite", true);
+            }
         }
 
         protected abstract IFileStore2 CreateFileStore();
@@ -150,12 +155,23 @@ namespace Tanagra.DataClad.Providers
         }
 
         /// <summary>
-        /// Puts the file in the store as its newest version.
+        /// Puts the file in the store as its newest version and notes it in the plan's manifest.
         /// </summary>
         public bool Backup(string file)
         {
             StoreFileInstance inst = new StoreFileInstance(file, string.Empty, mSecure);
-            return BackupAFile(file, ref inst, UseShadowCopyService(file), !NeedsBackup(file));
+            bool done = BackupAFile(file, ref inst, UseShadowCopyService(file), !NeedsBackup(file));
+            FileInfo source = new FileInfo(file);
+            mManifest.AddInstance(file, source.Length, source.LastWriteTimeUtc);
+            return done;
+        }
+
+        /// <summary>
+        /// Notes in the plan's manifest the backed-up files found deleted since the last scan.
+        /// </summary>
+        public void UpdateDeletedFiles()
+        {
+            mManifest.UpdateDeleted();
         }
 
         protected abstract bool BackupAFile(string fileToBackup, ref StoreFileInstance inst, bool useShadowCopyService,
@@ -189,9 +205,38 @@ namespace Tanagra.DataClad.Providers
                 .SaveSettingStr("Instance", "LastUpdateTime", DateTime.Now.ToString());
         }
 
+        /// <summary>
+        /// Deletes the plan's own folder in the program's data (instances\&lt;id&gt;: its manifest) as
+        /// the plan is removed.
+        /// </summary>
         public void DeleteTempDirectories()
         {
-            throw new NotImplementedException("BackupProviderBase.DeleteTempDirectories");
+            string folder = PlanFolder(string.Empty);
+            if (mInstanceID.Length > 0 && Directory.Exists(folder))
+            {
+                DBG.INFO("BackupProviderBase::DeleteTempDirectories() - " + folder);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// A file in the plan's own folder in the program's data.
+        /// </summary>
+        private string PlanFolder(string file)
+        {
+            return Path.Combine(Path.Combine(ConfigManager.Instance.InstanceDir, mInstanceID), file);
+        }
+
+        /// <summary>
+        /// Deletes kept versions (as PruneBackupsForm gives them), each file's oldest first so that
+        /// the numbers of the others hold.
+        /// </summary>
+        public void RemoveInstances(FileInstance[] instances)
+        {
+            foreach (FileInstance instance in instances.OrderByDescending(i => i.InstanceID))
+            {
+                Store.RemoveInstance(instance);
+            }
         }
 
         public virtual void RemoveBackupFromDestination(string destPath)

@@ -56,10 +56,15 @@ namespace Tanagra.DataClad.Providers
 
         /// <summary>
         /// The names of the source files kept in folder, without their older versions (name.n)
-        /// and, at the store's root, without the plan's own files (its ProcessingRules.xml).
+        /// and, at the store's root, without the plan's own files (its ProcessingRules.xml); none
+        /// above the roots (null or "").
         /// </summary>
         public string[] EnumerateFiles(string folder)
         {
+            if (string.IsNullOrEmpty(folder))
+            {
+                return new string[0];
+            }
             string dir = GetStorePath(folder);
             if (!Directory.Exists(dir) || dir.TrimEnd(Path.DirectorySeparatorChar) == mDestPath.TrimEnd(Path.DirectorySeparatorChar))
             {
@@ -215,9 +220,25 @@ namespace Tanagra.DataClad.Providers
             File.SetLastWriteTimeUtc(stored, File.GetLastWriteTimeUtc(inst.Name));
         }
 
+        /// <summary>
+        /// Stores a file in use (read from its source or its shadow copy path) as PutInstance does.
+        /// </summary>
         public void PutOutlookInstance(StoreFileInstance inst, string path, bool encrypted, bool isNew, bool existsAtDest)
         {
-            throw new NotImplementedException("FSFileStore2.PutOutlookInstance");
+            PutInstance(inst, path, encrypted, isNew, existsAtDest);
+        }
+
+        /// <summary>
+        /// Deletes a kept version; the older ones move up by one (name.(n+1) becomes name.n).
+        /// </summary>
+        public void RemoveInstance(FileInstance instance)
+        {
+            string stored = GetStorePath(instance.Name);
+            File.Delete(GetInstanceInfo(instance).StoreLocation);
+            for (long n = instance.InstanceID + 1; File.Exists(stored + "." + n); n++)
+            {
+                File.Move(stored + "." + n, n == 1 ? stored : stored + "." + (n - 1));
+            }
         }
     }
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Windows.Forms;
 using Tanagra.DataClad.Providers;
+using Tanagra.Utility;
 
 namespace Tanagra.DataClad.UI
 {
@@ -91,12 +92,52 @@ namespace Tanagra.DataClad.UI
     {
         private IBackupProvider mProvider;
         private ArrayList mMatchedFiles = new ArrayList();
+        private CheckedListBox mTags = new CheckedListBox();
 
+        /// <param name="rules">The plan's include rules (ProcessingRuleRows): their tags are listed.</param>
         public TagsListForm(IBackupProvider provider, DataRow[] rules)
         {
             mProvider = provider;
-            // Finding backed-up files by tag needs the tag index (TaggingDB), not written yet.
-            throw new NotImplementedException("TagsListForm");
+            Text = "Tags";
+            StartPosition = FormStartPosition.CenterParent;
+            mTags.Dock = DockStyle.Fill;
+            mTags.CheckOnClick = true;
+            foreach (ProcessingRules.ProcessingRuleRow row in rules)
+            {
+                foreach (string tag in ProcessingRulesHelper.GetTags(row))
+                {
+                    if (!mTags.Items.Contains(tag))
+                    {
+                        mTags.Items.Add(tag);
+                    }
+                }
+            }
+            Button ok = new Button();
+            ok.Text = "OK";
+            ok.Dock = DockStyle.Bottom;
+            ok.Click += delegate
+            {
+                FindFiles();
+                DialogResult = DialogResult.OK;
+            };
+            Controls.Add(mTags);
+            Controls.Add(ok);
+            AcceptButton = ok;
+        }
+
+        /// <summary>
+        /// The backed-up files of the plan that carry any of the checked tags.
+        /// </summary>
+        private void FindFiles()
+        {
+            mMatchedFiles.Clear();
+            foreach (string file in TaggingDB.Instance.GetTaggedFiles(new ArrayList(mTags.CheckedItems), "Keywords", null))
+            {
+                if (mProvider.IsFileInManifest(file))
+                {
+                    mMatchedFiles.Add(file);
+                }
+            }
         }
 
         public ArrayList MatchedFiles

@@ -1,0 +1,169 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Gartelix.Client;
+using Gartelix.Client.UI.ErrorHandlerForms;
+using Gartelix.Client.UI.Restore;
+using Tanagra.DataClad;
+using Tanagra.DataClad.DataAccess;
+using Tanagra.DataClad.Providers;
+using Tanagra.DataClad.UI;
+using Tanagra.Utility;
+using Xunit;
+
+namespace Gartelix.Tests
+{
+    /// <summary>
+    /// The restore by date, tag search, prune and plan removal that the fuller client's screens
+    /// offer, on plans made as BackupTests.WithPlan does.
+    /// </summary>
+    public class PlanToolsTests
+    {
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        private static void WaitUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void AFileDeletedAfterItsBackupIsFoundByItsDeletionDayAndRestored()
+        {
+            string src = BackupTests.NewSource("a.txt", "b.txt");
+            BackupTests.WithPlan(src, 1, plan =>
+            {
+                string a = Path.Combine(src, "a.txt");
+                BackupTests.WaitFor(plan, a, "a.txt");
+                BackupTests.WaitFor(plan, Path.Combine(src, "b.txt"), "b.txt");
+                IMessageSinkController msc = RestoreTests.Plan(plan);
+                // The screen finds the plan's manifest under the plan id its rules give.
+                IManifest manifest = SqlManifestFactory.Instance.GetManifest(new ProviderComboBoxItem(
+                    msc.GetMessageSinkId().ToString().ToUpper(), string.Empty, null).GetManifestPath(), "sqlite", false);
+                File.Delete(a);
+                WaitUntil(() => manifest.EnumDeletedDatesForDirectory(src).Length > 0);
+
+                using (RestoreNamespace form = new RestoreNamespace(src, DateTime.MinValue, new[] { msc }))
+                {
+                    form.Show();
+                    Assert.Equal(DateTime.Now.ToShortDateString(), Field<DevComponents.DotNetBar.ItemPanel>(form, "mDeletedDatesPanel").GetChecked().Text);
+                    ListView list = Field<ListView>(form, "mListView");
+                    Assert.Equal(new[] { "a.txt" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
+                    list.Items[0].Checked = true;
+                    form.GetType().GetMethod("mButton2_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
+                }
+                Assert.Equal("a.txt", File.ReadAllText(a));
+            });
+        }
+
+        [Fact]
+        public void TheTagDialogListsTheBackedUpPicturesWithTheCheckedTag()
+        {
+            string src = BackupTests.NewSource("a.txt");
+            BackupTests.WithPlan(src, 1, plan =>
+            {
+                string xmp = "<dc:subject><rdf:Bag><rdf:li>Beach</rdf:li></rdf:Bag></dc:subject>";
+                string photo = Path.Combine(src, "sea.jpg");
+                File.WriteAllText(photo, xmp);
+                Directory.CreateDirectory(Path.Combine(src, "excluded"));
+                File.WriteAllText(Path.Combine(src, "excluded", "left.jpg"), xmp);
+                TaggingDB.Instance.GetTagsFromFolder(src, "Keywords");
+                // The plan's tag rule, as the tag page adds it; the engine backs the pictures up.
+                Guid id = RestoreTests.Plan(plan).GetMessageSinkId();
+                ProcessingRulesHelper.AddRuleWithFilters(ProcessingRulesManager.Instance.Rules, Guid.NewGuid(), true, false,
+                    "BackupLite", "Beach", "Include", id, new PathSpec(src, true, "", new[] { "*.jpg" }, new[] { "Beach" }, new string[0]));
+                BackupTests.WaitFor(plan, photo, xmp);
+
+                // The rows RestoreSelectedFilesCtrl hands to the dialog.
+                System.Data.DataRow[] rows = ProcessingRulesManager.Instance.Rules.ProcessingRule.Select(
+                    "ProviderID = '" + id.ToString().ToUpper() + "' AND Action = 'Include'");
+                using (TagsListForm form = new TagsListForm((IBackupProvider)RestoreTests.Plan(plan).GetProvider(), rows))
+                {
+                    form.Show();
+                    CheckedListBox tags = form.Controls.OfType<CheckedListBox>().Single();
+                    Assert.Equal(new object[] { "Beach" }, tags.Items.Cast<object>());
+                    tags.SetItemChecked(0, true);
+                    form.Controls.OfType<Button>().Single().PerformClick();
+                    Assert.Equal(new object[] { photo }, form.MatchedFiles.ToArray());
+                }
+            });
+        }
+
+        [Fact]
+        public void PruneRemovesTheCheckedOldVersionAndTheOlderOneTakesItsPlace()
+        {
+            string src = BackupTests.NewSource("a.txt");
+            BackupTests.WithPlan(src, 2, plan =>
+            {
+                string a = Path.Combine(src, "a.txt");
+                string stored = BackupTests.WaitFor(plan, a, "a.txt");
+                BackupTests.Change(a, "v1", 1);
+                BackupTests.WaitFor(plan, a, "v1");
+                BackupTests.Change(a, "v2", 2);
+                BackupTests.WaitFor(plan, a, "v2");
+                IMessageSinkController msc = RestoreTests.Plan(plan);
+
+                using (PruneBackupsForm form = new PruneBackupsForm(msc))
+                {
+                    form.Show();
+                    ListView list = Field<ListView>(form, "mBackupItemsListView");
+                    Assert.Equal(3, list.Items.Count);
+                    list.Items[1].Checked = true;
+                    ((BackupProviderBase)msc.GetProvider()).RemoveInstances(form.SelectedInstances);
+                }
+                Assert.Equal("v2", File.ReadAllText(stored));
+                Assert.Equal("a.txt", File.ReadAllText(stored + ".1"));
+                Assert.False(File.Exists(stored + ".2"));
+            });
+        }
+
+        [Fact]
+        public void AFileInUseIsKeptAsTheNewestVersion()
+        {
+            string src = BackupTests.NewSource("a.txt");
+            BackupTests.WithPlan(src, 1, plan =>
+            {
+                string a = Path.Combine(src, "a.txt");
+                string stored = BackupTests.WaitFor(plan, a, "a.txt");
+                IMessageSinkController msc = RestoreTests.Plan(plan);
+                msc.Pause(-1, false);
+                BackupTests.Change(a, "in use", 1);
+
+                IFileStore2 store = new FSFileStore2(plan, "Plan", msc.GetMessageSinkId().ToString());
+                store.PutOutlookInstance(new StoreFileInstance(a, string.Empty, false), a, false, false, true);
+                Assert.Equal("in use", File.ReadAllText(stored));
+                Assert.Equal("a.txt", File.ReadAllText(stored + ".1"));
+            });
+        }
+
+        [Fact]
+        public void APlanRemovedThroughTheFacadeLeavesNoSettingsRulesOrManifest()
+        {
+            string src = BackupTests.NewSource("a.txt");
+            BackupTests.WithPlan(src, 1, plan =>
+            {
+                BackupTests.WaitFor(plan, Path.Combine(src, "a.txt"), "a.txt");
+                IMessageSinkController msc = RestoreTests.Plan(plan);
+                Guid id = msc.GetMessageSinkId();
+                string folder = Path.Combine(ConfigManager.Instance.InstanceDir, id.ToString());
+                WaitUntil(() => File.Exists(Path.Combine(folder, "manifest.db3")));
+
+                GartelixClientFacade facade = new GartelixClientFacade();
+                facade.RemoveJob(id);
+                Assert.False(Directory.Exists(folder));
+                Assert.False(File.Exists(msc.PathToSettings()));
+                Assert.Null(facade.GetEngineController().GetMessageSinkControllerById(id));
+                Assert.Empty(ProcessingRulesHelper.FilterByProviderID(ProcessingRulesManager.Instance.Rules, id.ToString(), true).ProcessingRule);
+            });
+        }
+    }
+}
