@@ -77,16 +77,27 @@ namespace Gartelix.Tests
                 Directory.CreateDirectory(Path.Combine(src, "excluded"));
                 File.WriteAllText(Path.Combine(src, "excluded", "left.jpg"), xmp);
                 TaggingDB.Instance.GetTagsFromFolder(src, "Keywords");
-                // The plan's tag rule, as the tag page adds it; the engine backs the pictures up.
-                Guid id = RestoreTests.Plan(plan).GetMessageSinkId();
+                // The plan's tag rule, as the tag page adds and saves it; the engine backs the pictures up.
+                IMessageSinkController msc = RestoreTests.Plan(plan);
                 ProcessingRulesHelper.AddRuleWithFilters(ProcessingRulesManager.Instance.Rules, Guid.NewGuid(), true, false,
-                    "BackupLite", "Beach", "Include", id, new PathSpec(src, true, "", new[] { "*.jpg" }, new[] { "Beach" }, new string[0]));
+                    "BackupLite", "Beach", "Include", msc.GetMessageSinkId(), new PathSpec(src, true, "", new[] { "*.jpg" }, new[] { "Beach" }, new string[0]));
+                ProcessingRulesManager.Instance.SafeSave(ConfigManager.Instance.AppDataPath("BackupRules.xml"));
                 BackupTests.WaitFor(plan, photo, xmp);
 
-                // The rows RestoreSelectedFilesCtrl hands to the dialog.
-                System.Data.DataRow[] rows = ProcessingRulesManager.Instance.Rules.ProcessingRule.Select(
-                    "ProviderID = '" + id.ToString().ToUpper() + "' AND Action = 'Include'");
-                using (TagsListForm form = new TagsListForm((IBackupProvider)RestoreTests.Plan(plan).GetProvider(), rows))
+                // Switching the restore screen's search to tags shows its tags button, whose dialog
+                // gets the plan's rules.
+                System.Data.DataRow[] rows;
+                using (Form host = new Form())
+                {
+                    RestoreSelectedFilesCtrl screen = new RestoreSelectedFilesCtrl(msc);
+                    host.Controls.Add(screen);
+                    host.Show();
+                    screen.GetType().GetMethod("mSearchTextBox_ButtonCustom2Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(screen, new object[] { null, null });
+                    Assert.True(Field<Button>(screen, "mDisplayTagsButton").Visible);
+                    rows = Field<System.Data.DataRow[]>(screen, "mRuleRows");
+                }
+                using (TagsListForm form = new TagsListForm((IBackupProvider)msc.GetProvider(), rows))
                 {
                     form.Show();
                     CheckedListBox tags = form.Controls.OfType<CheckedListBox>().Single();

@@ -1175,6 +1175,7 @@ namespace Gartelix.Client.UI.Restore
                 mSearchTextBox.ButtonCustom2.Text = mByTagText;
                 bSearchByFileName = false;
 
+                GetTags();
                 CheckDisplayTagsButton();
             }
             else

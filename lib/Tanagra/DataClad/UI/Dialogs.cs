@@ -138,6 +138,8 @@ namespace Tanagra.DataClad.UI
                     mMatchedFiles.Add(file);
                 }
             }
+            DBG.INFO("TagsListForm::FindFiles() - " + mMatchedFiles.Count + " files with " + String.Join(", ",
+                (string[])new ArrayList(mTags.CheckedItems).ToArray(typeof(string))));
         }
 
         public ArrayList MatchedFiles
