@@ -145,5 +145,31 @@ namespace Gartelix.Tests
                 Assert.False(File.Exists(plan + Path.GetFullPath(Path.Combine(src, "excluded", "c.txt"))));
             });
         }
+
+        [Fact]
+        public void APlanKeepsEverySettingWhileTheMainWindowReadsItAsTheEngineCopies()
+        {
+            string[] names = new string[40];
+            for (int i = 0; i < names.Length; i++)
+            {
+                names[i] = "f" + i + ".txt";
+            }
+            WithPlan(NewSource(names), 1, plan =>
+            {
+                IMessageSinkController msc = RestoreTests.Plan(plan);
+                string id = msc.GetMessageSinkId().ToString();
+                // The main window reads the plan's settings each second while the engine notes the
+                // time of each file it copies.
+                DateTime end = DateTime.Now.AddSeconds(20);
+                while (msc.GetBackedUpCount() < names.Length && DateTime.Now < end)
+                {
+                    InstanceManager.Instance.GetSettingStr(id, "Instance", "LastUpdateTime", null);
+                }
+
+                XMLSettings.Settings settings = new XMLSettings.Settings(string.Empty, msc.PathToSettings());
+                Assert.Equal("Plan", settings.GetSettingStr("ProviderSettings", "usermachine", null));
+                Assert.Equal(msc.GetMessageSinkId(), new Guid(settings.GetSettingStr("Instance", "ID", null)));
+            });
+        }
     }
 }

@@ -23,7 +23,7 @@ namespace Gartelix.Tests
             return (IBackupProvider)Plan(plan).GetProvider();
         }
 
-        private static IMessageSinkController Plan(string plan)
+        internal static IMessageSinkController Plan(string plan)
         {
             IEngineController engine = ProxyEngineControllerFactory.Instance.GetEngineController(BackupTests.ConfigurationUrl());
             return Array.Find(engine.EnumMessageSinkControllers(), m => Path.GetFullPath(Convert.ToString(

@@ -37,7 +37,8 @@ namespace Tanagra.BMU.Configuration
         /// Saves a new plan's settings as ConfigManager.PathToInstanceSettings(id): the settings
         /// the caller wrote (provider_instance_settings, a file that is moved in place), plus the
         /// Instance section (provider_type, provider_name, provider_instance_id,
-        /// provider_instance_name) by which the engine loads the plan's provider. Returns the id.
+        /// provider_instance_name) by which the engine loads the plan's provider, and the id as the
+        /// plan's rules name it (ID), by which the screens find the rules. Returns the id.
         /// </summary>
         public static string CreateInstance(Hashtable config)
         {
@@ -60,6 +61,7 @@ namespace Tanagra.BMU.Configuration
             settings.SaveSettingStr("Instance", "provider_name", Convert.ToString(config["provider_name"]));
             settings.SaveSettingStr("Instance", "provider_instance_id", new Guid(id).ToString());
             settings.SaveSettingStr("Instance", "provider_instance_name", Convert.ToString(config["provider_instance_name"]));
+            settings.SaveSettingStr("Instance", "ID", id);
             DBG.INFO("ConfigLogic::CreateInstance() - " + id + " " + config["provider_name"]);
             return id;
         }

@@ -8,13 +8,16 @@ namespace XMLSettings
     /// A settings file in plain XML, values by section and key:
     /// <c>&lt;settings name="..."&gt;&lt;section name="S"&gt;&lt;key name="K"&gt;value&lt;/key&gt;&lt;/section&gt;&lt;/settings&gt;</c>.
     /// Names go in attributes, so any text (spaces, Guids, ".ext") can be a section or key.
-    /// Every save writes the file back at once; a missing file reads as empty.
+    /// Every save writes the file back at once; a missing file reads as empty. All the objects of one
+    /// file share one lock, so threads that each open the file read and write it one at a time.
     /// </summary>
     public class Settings
     {
         #region Members
 
-        private readonly object mLock = new object();
+        private static readonly System.Collections.Generic.Dictionary<string, object> mFileLocks =
+            new System.Collections.Generic.Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        private readonly object mLock;
         private readonly string mName;
         private readonly string mFileName;
 
@@ -28,6 +31,14 @@ namespace XMLSettings
         {
             mName = name ?? String.Empty;
             mFileName = fileName;
+            lock (mFileLocks)
+            {
+                string path = Path.GetFullPath(fileName);
+                if (!mFileLocks.TryGetValue(path, out mLock))
+                {
+                    mFileLocks[path] = mLock = new object();
+                }
+            }
         }
 
         #endregion
