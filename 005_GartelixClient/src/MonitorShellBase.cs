@@ -23,7 +23,6 @@ using Tanagra.DataClad;
 using Tanagra.DataClad.Providers;
 using Tanagra.DataClad.Utility;
 using Tanagra.Utility;
-using XMLSettings;
 
 namespace Gartelix.Client
 {
@@ -116,7 +115,6 @@ namespace Gartelix.Client
         protected System.Windows.Forms.Timer mUpdateTimer, mExitTimer, mDailySummaryTimer, mStartupTimer, mDailyMidnightTimer,
             mExpireTimer, mSystemIdleTimer;
 
-        private Settings mBackMeUp;
         private ArrayList mMountList;
         private System.Windows.Forms.Timer mDeviceWatchTimer;
         private int mIconFrame;
@@ -585,16 +583,19 @@ namespace Gartelix.Client
         {
             using (Form form = new Form())
             {
+                Label label = new Label();
                 TextBox box = new TextBox();
                 Button ok = new Button();
-                form.Text = resourcesFormStrings.GetString("EnterProductKeyDesc.Text");
-                form.ClientSize = new Size(320, 70);
+                form.Text = resourcesFormStrings.GetString("RegistrationTitle.Text");
+                label.Text = resourcesFormStrings.GetString("EnterProductKeyDesc.Text");
+                form.ClientSize = new Size(320, 95);
                 form.FormBorderStyle = FormBorderStyle.FixedDialog;
-                box.SetBounds(10, 10, 300, 20);
-                ok.SetBounds(235, 40, 75, 23);
+                label.SetBounds(10, 10, 300, 20);
+                box.SetBounds(10, 35, 300, 20);
+                ok.SetBounds(235, 65, 75, 23);
                 ok.Text = "OK";
                 ok.DialogResult = DialogResult.OK;
-                form.Controls.AddRange(new Control[] { box, ok });
+                form.Controls.AddRange(new Control[] { label, box, ok });
                 form.AcceptButton = ok;
                 return form.ShowDialog(this) == DialogResult.OK ? box.Text.Trim() : null;
             }
@@ -662,7 +663,8 @@ namespace Gartelix.Client
         #region Handlers given to the main window
 
         /// <summary>
-        /// Signs in at the account server; the error delegate gets the server's refusal.
+        /// Signs in at the account server, which tells the account's names, e-mail and storage;
+        /// the error delegate gets the server's refusal.
         /// </summary>
         public bool LoginUser(Control parentCtrl, Control emailCtrl, Control passwordCtrl, int retries, SetErrorDelegate errorDelegate)
         {
@@ -677,9 +679,12 @@ namespace Gartelix.Client
         private bool AskAccount(Control parentCtrl, string action, string email, string password, string more, SetErrorDelegate errorDelegate)
         {
             string answer = AskServer("AccountServer", action + "=" + Uri.EscapeDataString(email) + "&password=" + Uri.EscapeDataString(password) + more);
-            if (answer == "ok")
+            ResponseParser reply = new ResponseParser(answer);
+            if (reply.isValidStatus())
             {
-                ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.UserSettings, "Account", "UserName", email);
+                ConfigManager.Instance.UserName = email;
+                foreach (string key in new string[] { "FirstName", "LastName", "ClientEmail", "MaxStorage", "AvailableStorage" })
+                    ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.Session, "Account", key, reply.GetValue(key));
                 DoUIUpdateAccountInformation();
                 return true;
             }
@@ -1097,11 +1102,12 @@ namespace Gartelix.Client
         private string mPurchaseUrl = String.Empty;
         private string mHelpUrl = String.Empty;
 
+        /// <summary>
+        /// A setting of BackMeUp.xml: the user's own, else the one shipped in config\.
+        /// </summary>
         private string BackMeUp(string section, string key, string defaultValue)
         {
-            if (mBackMeUp == null)
-                mBackMeUp = new Settings(String.Empty, ConfigManager.Instance.PathToConfig(@"config\BackMeUp.xml"));
-            return mBackMeUp.GetSettingStr(section, key, defaultValue);
+            return ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.Backup, section, key, defaultValue);
         }
 
         private static bool UserSetting(string key, bool defaultValue)
