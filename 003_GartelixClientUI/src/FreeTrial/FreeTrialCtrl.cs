@@ -7,7 +7,7 @@ namespace Gartelix.Client.UI.FreeTrial
 {
     /// <summary>
     /// Strip at the bottom of the main window that tells how long the trial lasts, with a buy-now
-    /// button. The host sizes and places it.
+    /// button; its text ("Click here to purchase") buys too. The host sizes and places it.
     /// </summary>
     public class FreeTrialCtrl : UserControl
     {
@@ -18,7 +18,7 @@ namespace Gartelix.Client.UI.FreeTrial
 
         #region Events
         /// <summary>
-        /// Raised when the user clicks the buy-now button.
+        /// Raised when the user clicks the buy-now button or the text.
         /// </summary>
         public event BuyNowActionHandler OnBuyNowAction;
         #endregion
@@ -36,6 +36,8 @@ namespace Gartelix.Client.UI.FreeTrial
             mExpirationLabel = new Label();
             mExpirationLabel.Dock = DockStyle.Fill;
             mExpirationLabel.TextAlign = ContentAlignment.MiddleLeft;
+            mExpirationLabel.Cursor = Cursors.Hand;
+            mExpirationLabel.Click += new EventHandler(mBuyNowPic_Click);
 
             Controls.Add(mExpirationLabel);
             Controls.Add(mBuyNowPic);
