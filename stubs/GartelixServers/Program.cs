@@ -1,4 +1,4 @@
-// Stand-in for the online servers the client asks (config/BackMeUp.xml, section Servers): the account server (sign-up, sign-in, names, news choice), the licence server (refuses every key), the billing server (unpaid) and the update server (the newest version from its setting).
+// Stand-in for the online servers the client asks (config/BackMeUp.xml, sections Servers and ErrorReport): the account server (sign-up, sign-in, names, news choice), the licence server (refuses every key), the billing server (unpaid), the update server (the newest version from its setting) and the feedback and error report address.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -48,7 +48,7 @@ namespace GartelixServers
             {
                 HttpListenerContext context = listener.GetContext();
                 string server = context.Request.Url.AbsolutePath.Trim('/');
-                string answer = Answer(server, context.Request.QueryString);
+                string answer = Answer(server, context.Request);
                 Console.WriteLine(server + ": " + (answer ?? "not found").Split('\n')[0]);
                 byte[] body = Encoding.UTF8.GetBytes(answer ?? "not found");
                 context.Response.StatusCode = answer == null ? 404 : 200;
@@ -62,18 +62,20 @@ namespace GartelixServers
 
         #region Servers
 
-        private static string Answer(string server, NameValueCollection query)
+        private static string Answer(string server, HttpListenerRequest request)
         {
             switch (server)
             {
                 case "account":
-                    return Account(query);
+                    return Account(request.QueryString);
                 case "licence":
                     return "refused";
                 case "billing":
                     return "unpaid";
                 case "update":
                     return mSettings["UpdateVersion"];
+                case "feedback":
+                    return Feedback(request);
                 default:
                     return null;
             }
@@ -111,6 +113,17 @@ namespace GartelixServers
             WriteAccounts(accounts);
             return "ok\nFirstName=" + account[3] + "\nLastName=" + account[4] + "\nClientEmail=" + account[0]
                 + "\nMaxStorage=" + account[5] + "\nAvailableStorage=" + (UInt64.Parse(account[5]) - UInt64.Parse(account[6]));
+        }
+
+        /// <summary>
+        /// A feedback or error report (posted as text by ErrorReport.Submit) is kept at the end of
+        /// the Feedback file.
+        /// </summary>
+        private static string Feedback(HttpListenerRequest request)
+        {
+            using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                File.AppendAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, mSettings["Feedback"]), reader.ReadToEnd() + Environment.NewLine);
+            return "ok";
         }
 
         #endregion
