@@ -82,7 +82,9 @@ namespace Tanagra.Utility
             Debug.WriteLine(line);
             lock (mLock)
             {
-                if (mWriter != null)
+                // Once the runtime shuts down, the finalizers that still log may run after the
+                // log file's own one has closed it.
+                if (mWriter != null && !Environment.HasShutdownStarted)
                 {
                     mWriter.WriteLine(line);
                 }
