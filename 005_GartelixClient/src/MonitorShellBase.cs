@@ -203,14 +203,15 @@ namespace Gartelix.Client
         }
 
         /// <summary>
-        /// Product and company names from Branding.xml; OEM, feedback and support addresses and the
-        /// prompt options from config\BackMeUp.xml.
+        /// Product and company names from Branding.xml; the OEM from the product info of the user
+        /// settings, where the controls read it; feedback and support addresses and the prompt options
+        /// from config\BackMeUp.xml.
         /// </summary>
         protected void DoBranding()
         {
             mProductName = Branding.Instance.GetName(Branding.NameType.ProductName);
             mCompanyName = Branding.Instance.GetName(Branding.NameType.Company);
-            mOEM = BackMeUp("Branding", "OEM", String.Empty);
+            mOEM = ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.UserSettings, ConfigManager.Section.ProductInfo.ToString(), ConfigManager.Key.OEM.ToString(), String.Empty);
             mFeedbackURL = BackMeUp("Branding", "FeedbackURL", String.Empty);
             mErrorReportEmail = BackMeUp("Branding", "ErrorReportEmail", String.Empty);
             bConfigShowEval = Convert.ToBoolean(BackMeUp("Behavior", "ShowEvalForm", bool.TrueString));

@@ -72,9 +72,36 @@ namespace Gartelix.Tests
             }
         }
 
-        private Process Start()
+        [Fact]
+        public void WithTheSeagateOemTheStartListsTheDrivesOfTheDashboardService()
         {
-            ProcessStartInfo info = new ProcessStartInfo("mono", "Gartelix.Client.BackupLite.exe");
+            Directory.CreateDirectory(Path.Combine(mHome, ".local/share/Gartelix"));
+            File.WriteAllText(Path.Combine(mHome, ".local/share/Gartelix/UserPrefs.xml"),
+                "<settings name=\"UserSettings\"><section name=\"ProductInfo\"><key name=\"OEM\">sgm</key></section></settings>");
+            using (MediaMount mount = new MediaMount())
+            using (Process service = Start("GartelixDashboardService.exe"))
+            {
+                Assert.True(SpinWait.SpinUntil(() => File.Exists(Path.Combine(mHome, "GartelixDashRChannel")), 10000));
+                using (Process shell = Start())
+                {
+                    try
+                    {
+                        WaitFor("GetPidVidFromService - Product Name");
+                        WaitFor("added to combo box = " + Path.GetFileName(mount.Root.TrimEnd('/')) + " (" + mount.Root + ")");
+                    }
+                    finally
+                    {
+                        shell.Kill();
+                        MediaMount.Run("kill", "-TERM " + service.Id);
+                        service.WaitForExit();
+                    }
+                }
+            }
+        }
+
+        private Process Start(string program = "Gartelix.Client.BackupLite.exe")
+        {
+            ProcessStartInfo info = new ProcessStartInfo("mono", program);
             info.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
             info.UseShellExecute = false;
             info.EnvironmentVariables["HOME"] = mHome;
