@@ -2447,7 +2447,8 @@ namespace Gartelix.Client.BackupLite
                 foreach (DriveItem s in mDriveItemManager.DriveItems)
                 {
                     drive = new DriveInfo(s.Drive.Name);
-                    if (drive != null && !drive.IsReady)
+                    // A root no longer mounted is seen as the drive that holds its folder.
+                    if (drive != null && (!drive.IsReady || drive.Name.TrimEnd('/') != s.Drive.Name.TrimEnd('/')))
                     {
                         arrayList.Add(s);
                         // Removal runs over a copy so the drive manager's collection is not

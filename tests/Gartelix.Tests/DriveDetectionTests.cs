@@ -3,7 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
+using Gartelix.Client.BackupLite;
 using Gartelix.Client.DriveDetection;
 using Gartelix.Common;
 using Gartelix.Dashboard.Remote;
@@ -90,6 +93,21 @@ namespace Gartelix.Tests
             Directory.Delete(root);
             manager.RemoveDevice(new MDriveInfo(root));
             Assert.DoesNotContain(manager.GetAllDevices(), d => d.Location == root);
+        }
+
+        [Fact]
+        public void AnUnmountedDriveLeavesTheMainWindowsDriveList()
+        {
+            BackupLiteMonitorShell shell = (BackupLiteMonitorShell)FormatterServices.GetUninitializedObject(typeof(BackupLiteMonitorShell));
+            GC.SuppressFinalize(shell);
+            MediaMount gone = new MediaMount();
+            DriveItemManager drives = new DriveItemManager(MDriveInfo.GetDrives(false, true, false, false, true),
+                new ExternalDeviceProperties[0], new ExternalDeviceProperties[0], new ArrayList());
+            typeof(BackupLiteMonitorShell).GetField("mDriveItemManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(shell, drives);
+            gone.Dispose();
+            typeof(BackupLiteMonitorShell).GetMethod("RemoveDrivesNotReady", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(shell, null);
+            Assert.DoesNotContain(drives.DriveItems.Cast<DriveItem>(), d => d.Drive.Name == gone.Root);
+            Assert.Contains(drives.DriveItems.Cast<DriveItem>(), d => d.Drive.Name == mMount.Root);
         }
 
         private class DashboardService : IRemoteServer
