@@ -94,8 +94,19 @@ namespace Gartelix.Tests
         internal static string WaitFor(string plan, string file, string text)
         {
             string stored = plan + Path.GetFullPath(file);
-            for (int i = 0; i < 100 && !(File.Exists(stored) && File.ReadAllText(stored) == text); i++)
+            // The engine may still be writing the copy: a read it shares no access with is tried again.
+            for (int i = 0; i < 100; i++)
             {
+                try
+                {
+                    if (File.ReadAllText(stored) == text)
+                    {
+                        break;
+                    }
+                }
+                catch (IOException)
+                {
+                }
                 Thread.Sleep(200);
             }
             Assert.Equal(text, File.ReadAllText(stored));
