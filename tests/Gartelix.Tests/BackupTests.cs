@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -7,6 +8,7 @@ using Gartelix.Client;
 using Gartelix.Client.UI;
 using Tanagra.BMU;
 using Tanagra.DataClad;
+using Tanagra.DataClad.Utility;
 using Tanagra.Utility;
 using Xunit;
 
@@ -169,6 +171,25 @@ namespace Gartelix.Tests
                 XMLSettings.Settings settings = new XMLSettings.Settings(string.Empty, msc.PathToSettings());
                 Assert.Equal("Plan", settings.GetSettingStr("ProviderSettings", "usermachine", null));
                 Assert.Equal(msc.GetMessageSinkId(), new Guid(settings.GetSettingStr("Instance", "ID", null)));
+            });
+        }
+
+        [Fact]
+        public void APlanCopyingAFileIsCopyingForTheMainWindowAndBackingUpForTheShell()
+        {
+            string src = NewSource("a.txt");
+            WithPlan(src, 1, plan =>
+            {
+                WaitFor(plan, Path.Combine(src, "a.txt"), "a.txt");
+                IMessageSinkController msc = RestoreTests.Plan(plan);
+                List<StatusCode> statuses = new List<StatusCode>();
+                msc.OnStatusChanged += (sender, args) => statuses.Add(args.Status);
+                File.WriteAllText(Path.Combine(src, "b.txt"), "b.txt");
+                WaitFor(plan, Path.Combine(src, "b.txt"), "b.txt");
+
+                // BackupLiteMonitorShell tests the backing_up bit, SwanForm.UpdateView switches on Copying.
+                StatusCode running = statuses.Find(s => (StatusCode.backing_up & s) == StatusCode.backing_up);
+                Assert.Equal(StatusCode.Copying, running & StatusCode.StatusField);
             });
         }
     }

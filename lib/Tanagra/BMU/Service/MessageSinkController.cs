@@ -174,7 +174,7 @@ namespace Tanagra.BMU.Service
 
         public StatusCode GetStatus()
         {
-            return mPaused ? StatusCode.Paused : mRunning ? StatusCode.Backup : mIdle ? StatusCode.Idle : StatusCode.Waiting;
+            return mPaused ? StatusCode.Paused : mRunning ? StatusCode.backing_up : mIdle ? StatusCode.Idle : StatusCode.Waiting;
         }
 
         /// <summary>

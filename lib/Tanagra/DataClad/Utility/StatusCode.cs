@@ -22,9 +22,10 @@ namespace Tanagra.DataClad.Utility
         Pending = Waiting,
         Scanning = 0x4,
         Backup = 0x8,
-        Executing = Backup,
-        backing_up = Backup,
+        /// <summary>A plan copies its files: the main window's Copying, the shell's backing_up.</summary>
         Copying = 0x10,
+        Executing = Copying,
+        backing_up = Copying,
         Paused = 0x20,
         paused = Paused,
         PausedStop = 0x40,
