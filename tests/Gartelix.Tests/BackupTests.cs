@@ -4,8 +4,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
+using System.Windows.Forms;
 using Gartelix.Client;
 using Gartelix.Client.UI;
+using Gartelix.Client.UI.ErrorHandlerForms;
 using Tanagra.BMU;
 using Tanagra.DataClad;
 using Tanagra.DataClad.Utility;
@@ -190,6 +192,31 @@ namespace Gartelix.Tests
                 // BackupLiteMonitorShell tests the backing_up bit, SwanForm.UpdateView switches on Copying.
                 StatusCode running = statuses.Find(s => (StatusCode.backing_up & s) == StatusCode.backing_up);
                 Assert.Equal(StatusCode.Copying, running & StatusCode.StatusField);
+            });
+        }
+
+        [Fact]
+        public void AFileThatCannotBeCopiedIsListedInThePlansErrorLog()
+        {
+            string src = NewSource("a.txt");
+            WithPlan(src, 1, plan =>
+            {
+                string stored = WaitFor(plan, Path.Combine(src, "a.txt"), "a.txt");
+                // A file in the place of the stored copy's folder: the next copy of a.txt fails.
+                Directory.Delete(Path.GetDirectoryName(stored), true);
+                File.WriteAllText(Path.GetDirectoryName(stored), string.Empty);
+                IMessageSinkController msc = RestoreTests.Plan(plan);
+                for (int i = 0; i < 100 && msc.GetFileErrorCount() == 0; i++)
+                {
+                    Thread.Sleep(100);
+                }
+
+                using (ErrorLogDlg dlg = new ErrorLogDlg(msc, true))
+                {
+                    dlg.Show();
+                    ListView list = (ListView)dlg.Controls.Find("mListView", true)[0];
+                    Assert.Equal(Path.Combine(src, "a.txt"), list.Items[0].SubItems[4].Text);
+                }
             });
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using Gartelix.Client.UI.SwanUserControls;
 using Mono.Data.Sqlite;
 using Tanagra.DataClad;
 using Xunit;
@@ -53,6 +54,16 @@ namespace Gartelix.Tests
             finally
             {
                 Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void TheMainWindowsMoreInfoLinkWaitsForAnError()
+        {
+            // SwanForm starts with the link hidden (bShowMoreInfo false); ShowErrorsWarnings shows it.
+            using (BackupChartCtrl chart = new BackupChartCtrl())
+            {
+                Assert.False(chart.Controls.Find("mMoreInfoLinkLabel", true)[0].Visible);
             }
         }
     }

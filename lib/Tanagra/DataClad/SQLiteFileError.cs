@@ -43,8 +43,8 @@ namespace Tanagra.DataClad
     /// <summary>
     /// The file error log of a plan: the SQLite database
     /// &lt;AppData&gt;\instances\&lt;jobId&gt;\&lt;jobId&gt;-errors.db3, table FileErrors (FileName TEXT
-    /// PRIMARY KEY, ErrorID INTEGER, FileTimeStamp INTEGER = UTC FILETIME). A log that does not
-    /// exist yet reads as empty.
+    /// PRIMARY KEY, ErrorID INTEGER, FileTimeStamp INTEGER = UTC FILETIME), which the engine fills
+    /// and the error log screen reads and clears. A log that does not exist yet reads as empty.
     /// </summary>
     public class SQLiteFileError
     {
@@ -63,7 +63,7 @@ namespace Tanagra.DataClad
             mPath = path.Replace('\\', Path.DirectorySeparatorChar);
         }
 
-        #region Reading and clearing
+        #region Writing, reading and clearing
 
         /// <summary>
         /// Every entry, as AutoBackupErrorItems.
@@ -88,6 +88,28 @@ namespace Tanagra.DataClad
                 }
             }
             return items;
+        }
+
+        /// <summary>
+        /// Notes that a file failed now with the error (an ErrorDefinitions.FileErrorResultCode),
+        /// in place of its earlier entry; the log is made when it does not exist yet.
+        /// </summary>
+        public void Add(string fileName, int errorId)
+        {
+            if (!File.Exists(mPath))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(mPath));
+                File.WriteAllBytes(mPath, new byte[0]);
+            }
+            using (SqliteConnection connection = Open())
+            using (SqliteCommand command = new SqliteCommand(
+                "INSERT OR REPLACE INTO FileErrors (FileName, ErrorID, FileTimeStamp) VALUES (@name, @id, @time)", connection))
+            {
+                command.Parameters.Add(new SqliteParameter("@name", fileName));
+                command.Parameters.Add(new SqliteParameter("@id", errorId));
+                command.Parameters.Add(new SqliteParameter("@time", DateTime.Now.ToFileTime()));
+                command.ExecuteNonQuery();
+            }
         }
 
         /// <summary>

@@ -331,7 +331,8 @@ namespace Tanagra.BMU.Service
         }
 
         /// <summary>
-        /// One scan: the plan's files that the store lacks as they are now are copied, one by one.
+        /// One scan: the plan's files that the store lacks as they are now are copied, one by one;
+        /// a file that fails goes in the plan's error log (instances\&lt;id&gt;\&lt;id&gt;-errors.db3).
         /// False when the plan is paused or its destination cannot be reached.
         /// </summary>
         private bool BackupChangedFiles()
@@ -394,6 +395,8 @@ namespace Tanagra.BMU.Service
                 {
                     DBG.ERROR("### MessageSinkController::BackupChangedFiles() - " + file + " - " + e.Message);
                     mErrors.Add(file);
+                    new SQLiteFileError(Path.Combine(ConfigManager.Instance.InstanceDir, Path.Combine(mId.ToString(), mId + "-errors.db3")))
+                        .Add(file, (int)ErrorDefinitions.FileErrorResultCode.Error);
                     result = ResultCode.Error;
                 }
                 mPending.count--;
