@@ -95,8 +95,11 @@ namespace Gartelix.Tests
                 engine.HandleDeviceEvent(new DeviceEventArgs(DeviceEventArgs.EventType.DBT_DEVICEREMOVECOMPLETE, dest + "x"));
                 engine.Resume();
                 plan.SetIdle(false);
-                Assert.Equal(new List<StatusCode> { StatusCode.Idle, StatusCode.Waiting }, statuses);
-                Assert.Equal(new List<NotifyDestinationStatusEventArgs.State> { NotifyDestinationStatusEventArgs.State.NotAvailable }, states);
+                // Verify reports the destination, then the plan's status for the main window to show again.
+                engine.VerifyMessageSink(id, false);
+                Assert.Equal(new List<StatusCode> { StatusCode.Idle, StatusCode.Waiting, StatusCode.Waiting }, statuses);
+                Assert.Equal(new List<NotifyDestinationStatusEventArgs.State> { NotifyDestinationStatusEventArgs.State.NotAvailable,
+                    NotifyDestinationStatusEventArgs.State.Available }, states);
 
                 List<Guid> deleted = new List<Guid>();
                 engine.OnMessageSinkDeleted += (sender, args) => deleted.Add(args.MessageSinkId);

@@ -257,12 +257,14 @@ namespace Tanagra.BMU.Service
         #region Destination
 
         /// <summary>
-        /// Checks that the destination folder can be reached and reports it by OnNotifyDestinationStatus.
+        /// Checks that the destination folder can be reached and reports it by OnNotifyDestinationStatus,
+        /// then the plan's status by OnStatusChanged, which the main window shows again.
         /// </summary>
         internal void Verify()
         {
             NotifyDestinationStatus(Directory.Exists(Destination)
                 ? NotifyDestinationStatusEventArgs.State.Available : NotifyDestinationStatusEventArgs.State.NotAvailable);
+            StatusChanged();
         }
 
         internal void NotifyDestinationStatus(NotifyDestinationStatusEventArgs.State state)
