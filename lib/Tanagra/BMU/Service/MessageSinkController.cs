@@ -174,7 +174,7 @@ namespace Tanagra.BMU.Service
 
         public StatusCode GetStatus()
         {
-            return mPaused ? StatusCode.Paused : mRunning ? StatusCode.Backup : mIdle ? StatusCode.Idle : StatusCode.Waiting;
+            return mPaused ? StatusCode.Paused : mRunning ? StatusCode.backing_up : mIdle ? StatusCode.Idle : StatusCode.Waiting;
         }
 
         /// <summary>
@@ -257,12 +257,14 @@ namespace Tanagra.BMU.Service
         #region Destination
 
         /// <summary>
-        /// Checks that the destination folder can be reached and reports it by OnNotifyDestinationStatus.
+        /// Checks that the destination folder can be reached and reports it by OnNotifyDestinationStatus,
+        /// then the plan's status by OnStatusChanged, which the main window shows again.
         /// </summary>
         internal void Verify()
         {
             NotifyDestinationStatus(Directory.Exists(Destination)
                 ? NotifyDestinationStatusEventArgs.State.Available : NotifyDestinationStatusEventArgs.State.NotAvailable);
+            StatusChanged();
         }
 
         internal void NotifyDestinationStatus(NotifyDestinationStatusEventArgs.State state)
@@ -331,7 +333,8 @@ namespace Tanagra.BMU.Service
         }
 
         /// <summary>
-        /// One scan: the plan's files that the store lacks as they are now are copied, one by one.
+        /// One scan: the plan's files that the store lacks as they are now are copied, one by one;
+        /// a file that fails goes in the plan's error log (instances\&lt;id&gt;\&lt;id&gt;-errors.db3).
         /// False when the plan is paused or its destination cannot be reached.
         /// </summary>
         private bool BackupChangedFiles()
@@ -395,6 +398,8 @@ namespace Tanagra.BMU.Service
                 {
                     DBG.ERROR("### MessageSinkController::BackupChangedFiles() - " + file + " - " + e.Message);
                     mErrors.Add(file);
+                    new SQLiteFileError(Path.Combine(ConfigManager.Instance.InstanceDir, Path.Combine(mId.ToString(), mId + "-errors.db3")))
+                        .Add(file, (int)ErrorDefinitions.FileErrorResultCode.Error);
                     result = ResultCode.Error;
                 }
                 mPending.count--;
