@@ -473,6 +473,8 @@ namespace Gartelix.Client.BackupLite
                     try
                     {
                         ProcessingRulesManager.Instance.DeleteRulesByInstanceId(id);
+                        // Saved, so that after a restart the plan's folder counts as inactive.
+                        ProcessingRulesManager.Instance.SafeSave(ConfigManager.Instance.AppDataPath("BackupRules.xml"));
                         File.Delete(mMessageSinkController.PathToSettings());
                     }
                     catch (Exception ex)

@@ -2421,6 +2421,9 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 			mSwanFormCrtl.ShowCounterLabel(false);
 			ShowDestMsg(false);
 			SetViewState(ViewState.Initial);
+			// The removal resumed the engine, which showed the Pause button: with no plan left the
+			// button starts a new one.
+			SetInitStateControls();
 			PopulateDriveList(driveItemManager);
 		}
 

@@ -1,0 +1,90 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Gartelix.Client;
+using Gartelix.Client.BackupLite;
+using Gartelix.Client.BackupLite.SwanCustomForms;
+using Gartelix.Client.UI;
+using Gartelix.Client.UI.Destinations;
+using Gartelix.Client.UI.Reactivate;
+using Gartelix.Client.UI.Restore;
+using Gartelix.Client.UI.SwanUserControls;
+using Tanagra.BMU.BusinessLogic;
+using Tanagra.DataClad;
+using Tanagra.DataClad.Providers;
+using Tanagra.Utility;
+using Xunit;
+
+namespace Gartelix.Tests
+{
+    /// <summary>
+    /// Remove, restore and reactivate as the main window reaches them.
+    /// </summary>
+    public class MainWindowRestoreTests : IClassFixture<MediaMount>
+    {
+        private readonly MediaMount mMount;
+
+        public MainWindowRestoreTests(MediaMount mount)
+        {
+            mMount = mount;
+        }
+
+        private static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+        }
+
+        private static SwanForm MainWindow()
+        {
+            return new SwanForm(null, new DriveItemManager(new ArrayList(), new ExternalDeviceProperties[0],
+                new ExternalDeviceProperties[0], new ArrayList()), new ArrayList());
+        }
+
+        private static string ButtonText(SwanForm form)
+        {
+            return ((SwanFormCrtl)form.Controls.Find("mSwanFormCrtl", true)[0]).ButtonText;
+        }
+
+        [Fact]
+        public void AfterRemoveBackupTheMainButtonStartsABackupAgain()
+        {
+            using (SwanForm form = MainWindow())
+            {
+                // The removal resumes the engine, then resets the window.
+                form.ShowPauseBackupsOption();
+                form.ResetForm(new DriveItemManager(new ArrayList(), new ExternalDeviceProperties[0], new ExternalDeviceProperties[0], new ArrayList()));
+                Assert.Equal("Start Backup", ButtonText(form));
+            }
+        }
+
+        [Fact]
+        public void RemoveBackupLeavesThePlansFolderInactiveForTheNextStart()
+        {
+            string src = BackupTests.NewSource("a.txt");
+            BackupTests.WithPlan(src, 1, plan =>
+            {
+                // The shell lets go of the engine through the facade when it closes (see FormsOpenTests).
+                FieldInfo facade = typeof(ClientShell).GetField("mFacade", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (facade.GetValue(BackupLiteShell.Instance) == null)
+                    facade.SetValue(BackupLiteShell.Instance, new GartelixClientFacadeStub());
+                using (BackupLiteMonitorShell shell = new BackupLiteMonitorShell(new string[0]))
+                {
+                    FieldInfo engine = typeof(MonitorShellBase).GetField("mEngineController", BindingFlags.NonPublic | BindingFlags.Instance);
+                    engine.SetValue(shell, ProxyEngineControllerFactory.Instance.GetEngineController(BackupTests.ConfigurationUrl()));
+                    typeof(MonitorShellBase).GetField("mMessageSinkController", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .SetValue(shell, RestoreTests.Plan(plan));
+                    Call(shell, "DoRemoveProviderInstance");
+                }
+                // The rules as the next start reads them.
+                ProcessingRulesManager.PathToRules = ConfigManager.Instance.AppDataPath("BackupRules.xml");
+                ProcessingRulesManager.Instance.LoadRules();
+                BackupPlanInfo info = new BackupPlanInfo();
+                BackupPlansHelper.GetInactiveBackups(null, plan, ref info.BackupList, ref info.LastBackedUpList, ref info.DriveList, ref info.InstanceIDList);
+                Assert.Equal(new object[] { plan }, info.BackupList.Values.Cast<object>());
+            });
+        }
+    }
+}
