@@ -86,5 +86,37 @@ namespace Gartelix.Tests
                 Assert.Equal(new object[] { plan }, info.BackupList.Values.Cast<object>());
             });
         }
+
+        [Fact]
+        public void RestoreWithNoPlanListsTheInactivePlansOfTheDrivesOrSaysThereAreNone()
+        {
+            string folder = Path.Combine(mMount.Root, "GxUser_Back Up", "Old");
+            Directory.CreateDirectory(folder);
+            ProcessingRules rules = new ProcessingRules();
+            ProcessingRulesHelper.AddRuleWithFilters(rules, Guid.NewGuid(), true, false, "BackupLite", "Text", "Include",
+                Guid.NewGuid(), new PathSpec("/tmp", true, "Text"));
+            rules.WriteXml(Path.Combine(folder, "ProcessingRules.xml"));
+            try
+            {
+                foreach (string name in new[] { "GxUser_Back Up", "GxNobody_Back Up" })
+                {
+                    using (Form form = new Form())
+                    using (RestoreScreenCtrl screen = new RestoreScreenCtrl((IMessageSinkController)null, name))
+                    {
+                        form.Controls.Add(screen);
+                        form.Show();
+                        Control label = screen.Controls.Find("mRightPanel", false)[0].Controls["mBoldLabel"];
+                        bool none = name == "GxNobody_Back Up";
+                        Assert.Equal(none, label.Visible);
+                        Assert.Equal("No inactive backups were found to restore.", label.Text);
+                        Assert.Equal(!none, screen.Controls.Find("RestoreInactiveCtrl", true).Length == 1);
+                    }
+                }
+            }
+            finally
+            {
+                Directory.Delete(Path.Combine(mMount.Root, "GxUser_Back Up"), true);
+            }
+        }
     }
 }
