@@ -118,5 +118,22 @@ namespace Gartelix.Tests
                 Directory.Delete(Path.Combine(mMount.Root, "GxUser_Back Up"), true);
             }
         }
+
+        [Fact]
+        public void ChoosingUsbKeySearchesTheConnectedDrive()
+        {
+            using (SelectDestinationCtrl ctrl = new SelectDestinationCtrl(true))
+            {
+                string searched = null;
+                ctrl.NextClicked += (destination, path) => { searched = path; return true; };
+                ProviderSelectionButton usb = ctrl.Controls.Find("mDestinationPanel", false)[0].Controls.Cast<ProviderSelectionButton>()
+                    .Single(b => ((RegisteredProvider)b.Tag).Id == "2F91BF94-F772-4308-B1D7-5ACA820543F8");
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(usb, new object[] { EventArgs.Empty });
+                // Next with no destination shows a message, so the destination is checked first.
+                Assert.Equal(mMount.Root, ctrl.Controls.Find("mDestinationPathLabel", true)[0].Text);
+                ((Button)ctrl.Controls.Find("mRightButton", false)[0]).PerformClick();
+                Assert.Equal(mMount.Root, searched);
+            }
+        }
     }
 }

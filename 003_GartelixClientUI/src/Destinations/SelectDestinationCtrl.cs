@@ -594,7 +594,10 @@ namespace Gartelix.Client.UI.Destinations
 				}
 				else
 				{
-					mDestinationPathLabel.Text = String.Empty;
+					// With one drive of this kind connected, that drive is searched unless the
+					// user browses to another folder.
+					ArrayList driveLetters = GetDriveList();
+					mDestinationPathLabel.Text = (driveLetters.Count == 1) ? driveLetters[0].ToString() : String.Empty;
 				}
 				mSelectDestinationLocPanel.Visible = true;
 			}
