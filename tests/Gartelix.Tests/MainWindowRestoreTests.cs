@@ -61,6 +61,20 @@ namespace Gartelix.Tests
         }
 
         [Fact]
+        public void TheRestoreAndReactivateScreensFitInTheMainWindow()
+        {
+            using (SwanForm form = MainWindow())
+            using (RestoreScreenCtrl restore = new RestoreScreenCtrl((IMessageSinkController)null, string.Empty))
+            using (ReactivateScreenCtrl reactivate = new ReactivateScreenCtrl(RuleTask.Reactivate))
+            {
+                foreach (Control screen in new Control[] { restore, reactivate })
+                {
+                    Assert.True(screen.Width <= form.ClientSize.Width && screen.Height <= form.ClientSize.Height, screen.Size.ToString());
+                }
+            }
+        }
+
+        [Fact]
         public void RemoveBackupLeavesThePlansFolderInactiveForTheNextStart()
         {
             string src = BackupTests.NewSource("a.txt");
