@@ -61,6 +61,19 @@ namespace Gartelix.Tests
         }
 
         [Fact]
+        public void AReactivatedPlanShowsTheButtonOfARunningBackup()
+        {
+            using (SwanForm form = MainWindow())
+            {
+                string added = null;
+                form.OnAddBackup += (config, rules, name) => added = name;
+                Call(form, "SwanForm_AddBackup", new Hashtable(), new ProcessingRules(), "Plan");
+                Assert.Equal("Plan", added);
+                Assert.Equal("Pause Backup", ButtonText(form));
+            }
+        }
+
+        [Fact]
         public void TheRestoreAndReactivateScreensFitInTheMainWindow()
         {
             using (SwanForm form = MainWindow())

@@ -2373,6 +2373,8 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 				mSwanFormCrtl.SwitchStatusImage(StatusImage.Icon_Loading);
 				UpdateText(mPreparingToBackupText, string.Empty);
 				aa.Invoke(ruleConfig, rules, backupName);
+				// As after Start Backup, the view takes the state of the plan that now runs.
+				DoUpdateStartUIView();
 			}
             // The reactivate item is hidden even when no add-backup handler is attached.
             mReactivateBackupMenuItem.Visible = false;
