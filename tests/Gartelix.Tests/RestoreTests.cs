@@ -1,7 +1,11 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
+using Gartelix.Client.UI.Reactivate;
 using Tanagra.BMU.BusinessLogic;
 using Tanagra.DataClad;
 using Tanagra.DataClad.DataAccess;
@@ -131,6 +135,57 @@ namespace Gartelix.Tests
                 Restore((IBackupProvider)msc.GetProvider(), string.Empty, null);
                 Assert.Equal("a.txt", File.ReadAllText(a));
             });
+        }
+
+        [Fact]
+        public void ASecurePlanFoundOnADriveIsListedAsEncryptedAndComesBackDecryptedWithThePasswordTyped()
+        {
+            string src = BackupTests.NewSource("a.txt");
+            string other = Path.Combine(Path.GetTempPath(), "GartelixRestore" + Guid.NewGuid().ToString("N"));
+            BackupTests.WithPlan(src, 1, plan =>
+            {
+                string a = Path.Combine(src, "a.txt");
+                BackupTests.WaitFor(plan, a, "a.txt");
+                IMessageSinkController msc = Plan(plan);
+                string settingsFile = ConfigManager.Instance.PathToInstanceSettings(msc.GetMessageSinkId().ToString());
+                XMLSettings.Settings settings = new XMLSettings.Settings(string.Empty, settingsFile);
+                settings.SaveSettingStr("ProviderSettings", "secure", bool.TrueString);
+                settings.SaveSettingStr("ProviderSettings", "encryption_password", DataProtection.ProtectData("secret", "password", 0));
+                IEngineController engine = ProxyEngineControllerFactory.Instance.GetEngineController(BackupTests.ConfigurationUrl());
+                engine.ConfigMessageSink(msc.GetMessageSinkId());
+                // A changed file is stored encrypted; the plan's folder then notes its password.
+                BackupTests.Change(a, "v1", 1);
+                for (int i = 0; i < 100 && !File.Exists(Path.Combine(plan, FSFileStore2.PasswordFile)); i++)
+                {
+                    Thread.Sleep(200);
+                }
+                // Removed as Remove Backup does: the computer keeps nothing of the plan.
+                string id = msc.GetMessageSinkId().ToString().ToUpper();
+                engine.DeleteMessageSink(msc.GetMessageSinkId());
+                File.Delete(settingsFile);
+                ProcessingRulesManager.Instance.DeleteRulesByInstanceId(id);
+
+                using (ReactivateScreenCtrl screen = new ReactivateScreenCtrl(RuleTask.Reactivate))
+                {
+                    screen.GetType().GetMethod("DoGetInactiveBackups", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(screen, new object[] { null, plan });
+                    BackupPlanInfo info = (BackupPlanInfo)screen.GetType().GetField("mPlanInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+                    Assert.True(info.BackupInfoList.Single().IsEncrypted);
+                }
+                FSFileStore2 store = (FSFileStore2)RestoreLogic.GetFileStore(null, string.Empty, plan, "Plan", id);
+                Assert.False(store.IsPasswordValid("wrong"));
+                Assert.True(store.IsPasswordValid("secret"));
+                Hashtable config = new Hashtable();
+                config["provider_instance_id"] = id;
+                config["provider_instance_name"] = "Plan";
+                config["dest"] = plan;
+                config["Password"] = "secret";
+                using (UserControl owner = new UserControl())
+                {
+                    RestoreLogic.StartRestore(new RestoreInfo(owner, config, plan, other, false, null, RuleTask.RESTORE_SELECT, null, store));
+                }
+                Assert.Equal("v1", File.ReadAllText(other + Path.GetFullPath(a)));
+            });
+            Directory.Delete(other, true);
         }
     }
 }

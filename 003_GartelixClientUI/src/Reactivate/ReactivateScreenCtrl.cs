@@ -273,6 +273,9 @@ namespace Gartelix.Client.UI.Reactivate
                     ref mPlanInfo.LastBackedUpList, 
                     ref mPlanInfo.DriveList, 
                     ref mPlanInfo.InstanceIDList);
+                // Kept as the restore screen keeps it: GetBackupInfo asks a password for the
+                // plans listed as encrypted.
+                mPlanInfo.BackupInfoList = jobInfoList;
 
                 if (jobInfoList != null && jobInfoList.Length > 0)
 				{

@@ -157,8 +157,10 @@ namespace Tanagra.BMU.BusinessLogic
                 }
                 try
                 {
-                    FSFileStore2 store = ((BackupProviderBase)(item.Provider ?? mProvider)).Store;
-                    store.GetInstance(item.Instance, item.Path, store.GetEncryptionKey());
+                    BackupProviderBase provider = (BackupProviderBase)(item.Provider ?? mProvider);
+                    FSFileStore2 store = provider.Store;
+                    // A plan found on a drive has no key here: the password typed for it comes in its config.
+                    store.GetInstance(item.Instance, item.Path, Convert.ToString(provider.GetConfig()["Password"] ?? store.GetEncryptionKey()));
                     DBG.INFO("RestoreCommand::Run() - Restored " + item.Instance.Name + " to " + item.Path);
                     Raise(ProgressType.Count, item.Path, ResultCode.Success, string.Empty);
                 }
@@ -282,9 +284,28 @@ namespace Tanagra.BMU.BusinessLogic
             return new FSFileStore2(destPath, backupName, jobId);
         }
 
+        /// <summary>
+        /// Asks for the password of a secure plan found on a drive (info.Store) until the plan's
+        /// folder accepts it; "" when the user cancels.
+        /// </summary>
         public static string PromptPassword(RestoreInfo info)
         {
-            throw new NotImplementedException("RestoreLogic.PromptPassword");
+            while (true)
+            {
+                using (Tanagra.DataClad.UI.SetPasswordDialog dialog = new Tanagra.DataClad.UI.SetPasswordDialog())
+                {
+                    if (dialog.ShowDialog(info.Owner) != DialogResult.OK)
+                    {
+                        return string.Empty;
+                    }
+                    if (((FSFileStore2)info.Store).IsPasswordValid(dialog.Password.Text))
+                    {
+                        return dialog.Password.Text;
+                    }
+                }
+                DBG.WARNING("*** RestoreLogic::PromptPassword() - Wrong password");
+                MsgBox.ShowMsg(info.Owner, "Restore", "This is not the password of the backup.", MsgBox.MsgIcons.Error, MsgBox.MsgButtons.OK);
+            }
         }
 
         /// <summary>

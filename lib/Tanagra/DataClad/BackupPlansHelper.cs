@@ -83,7 +83,22 @@ namespace Tanagra.DataClad
                     DBG.ERROR("### BackupPlansHelper::GetAllExternalDevicesBackupsFromPath() - " + drive.Name + " - " + e.Message);
                 }
             }
+            info.BackupInfoList = Jobs(info.BackupList);
             return info;
+        }
+
+        /// <summary>
+        /// The listed plans as jobs; a plan is encrypted when its folder holds the note of its
+        /// password (FSFileStore2.PasswordFile).
+        /// </summary>
+        private static JobInfo[] Jobs(Hashtable backupList)
+        {
+            ArrayList jobs = new ArrayList();
+            foreach (string name in backupList.Keys)
+            {
+                jobs.Add(new JobInfo(name, File.Exists(Path.Combine((string)backupList[name], FSFileStore2.PasswordFile)), string.Empty));
+            }
+            return (JobInfo[])jobs.ToArray(typeof(JobInfo));
         }
 
         /// <summary>
@@ -128,7 +143,6 @@ namespace Tanagra.DataClad
         /// <summary>
         /// The inactive plans in the folder path the user chose (a plan's folder, a user's backup
         /// folder or a drive), added to the lists as GetAllExternalDevicesBackupsFromPath does.
-        /// The drive keeps no note of a plan's encryption, so none is listed as encrypted.
         /// </summary>
         public static JobInfo[] GetInactiveBackups(RegisteredProvider provider, string path, ref Hashtable backupList,
             ref Hashtable lastBackedUpList, ref Hashtable driveList, ref Hashtable instanceIDList)
@@ -151,12 +165,7 @@ namespace Tanagra.DataClad
                 }
             }
             DBG.INFO("BackupPlansHelper::GetInactiveBackups() - " + (backupList.Count - known) + " inactive plans in " + path);
-            ArrayList jobs = new ArrayList();
-            foreach (string name in backupList.Keys)
-            {
-                jobs.Add(new JobInfo(name, false, string.Empty));
-            }
-            return (JobInfo[])jobs.ToArray(typeof(JobInfo));
+            return Jobs(backupList);
         }
 
         /// <summary>

@@ -28,14 +28,44 @@ namespace Tanagra.DataClad.Providers
         #region Restore
 
         /// <summary>
+        /// The file in a secure plan's folder that notes its password (a salted hash), so that a
+        /// plan found on a drive is known as secure and the password typed for it can be checked.
+        /// </summary>
+        public const string PasswordFile = "PasswordHash";
+
+        /// <summary>
         /// Where a stored version lies (InstanceID 0 the newest, n its name.n) and whether it is
-        /// encrypted (the plan's ProviderSettings/secure).
+        /// encrypted (the plan's ProviderSettings/secure; for a plan this computer lacks, its
+        /// PasswordFile).
         /// </summary>
         public StoreFileInstance GetInstanceInfo(FileInstance instance)
         {
             string stored = GetStorePath(instance.Name);
             return new StoreFileInstance(instance.Name, instance.InstanceID == 0 ? stored : stored + "." + instance.InstanceID,
-                Convert.ToBoolean(InstanceManager.Instance.GetSettingStr(mInstanceId, "ProviderSettings", "secure", bool.FalseString)));
+                Convert.ToBoolean(InstanceManager.Instance.GetSettingStr(mInstanceId, "ProviderSettings", "secure",
+                File.Exists(Path.Combine(mDestPath, PasswordFile)).ToString())));
+        }
+
+        /// <summary>
+        /// Whether password is the one the plan's files were encrypted with, as its PasswordFile notes.
+        /// </summary>
+        public bool IsPasswordValid(string password)
+        {
+            string note = Path.Combine(mDestPath, PasswordFile);
+            if (!File.Exists(note))
+            {
+                return false;
+            }
+            string text = File.ReadAllText(note);
+            return text == PasswordNote(password, Convert.FromBase64String(text.Split(' ')[0]));
+        }
+
+        private static string PasswordNote(string password, byte[] salt)
+        {
+            using (System.Security.Cryptography.Rfc2898DeriveBytes kdf = new System.Security.Cryptography.Rfc2898DeriveBytes(password, salt, 10000))
+            {
+                return Convert.ToBase64String(salt) + " " + Convert.ToBase64String(kdf.GetBytes(32));
+            }
         }
 
         /// <summary>
@@ -218,6 +248,10 @@ namespace Tanagra.DataClad.Providers
             }
             File.Copy(path, stored, true);
             File.SetLastWriteTimeUtc(stored, File.GetLastWriteTimeUtc(inst.Name));
+            if (encrypted && !File.Exists(Path.Combine(mDestPath, PasswordFile)))
+            {
+                File.WriteAllText(Path.Combine(mDestPath, PasswordFile), PasswordNote(GetEncryptionKey(), Guid.NewGuid().ToByteArray()));
+            }
         }
 
         /// <summary>
