@@ -466,6 +466,8 @@ namespace Gartelix.Client
 					string configFile = controller.PathToSettings();
 					// Clean up the provider before deleting
 					Tanagra.DataClad.Providers.IProvider bmp = controller.GetProvider();
+					// An online plan's objects go with it; a drive's backup stays where it is.
+					bmp.RemoveBackupFromDestination(Convert.ToString(bmp.GetConfig()["dest"]));
 					bmp.DeleteTempDirectories();
 					
 					// Try to delete the snapshot DB. If it's locked or someone else has it open, 

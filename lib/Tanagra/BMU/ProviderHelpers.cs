@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using Tanagra.DataClad.Providers;
 using Tanagra.Utility;
 using XMLSettings;
 
@@ -64,9 +65,27 @@ namespace Tanagra.BMU.Configuration
             mRuleConfig = ruleConfig;
         }
 
+        /// <summary>
+        /// Readies the plan in the online store of the signed-in account: the plan's settings get
+        /// the account (ProviderSettings/user) and the destination "Online"; the store gets the plan
+        /// (owner token, whether it is encrypted, its password) and its rules.
+        /// </summary>
         public void CreateOnlineBackupPlan(Settings settings)
         {
-            throw new NotImplementedException("OCBOnlineBackupProviderHelper.CreateOnlineBackupPlan");
+            string name = Convert.ToString(mRuleConfig["provider_instance_name"]);
+            DBG.INFO("OCBOnlineBackupProviderHelper::CreateOnlineBackupPlan() - " + name + " for " + ConfigManager.Instance.UserName);
+            settings.SaveSettingStr("ProviderSettings", "user", ConfigManager.Instance.UserName);
+            settings.SaveSettingStr("ProviderSettings", "dest", "Online");
+            using (S3HttpFileStore store = new S3HttpFileStore(name, Convert.ToString(mRuleConfig["provider_instance_id"]),
+                Convert.ToBoolean(settings.GetSettingStr("ProviderSettings", "secure", bool.FalseString)),
+                Convert.ToInt32(settings.GetSettingStr("ProviderSettings", "revisions", "1"))))
+            {
+                string productKey = ConfigManager.Instance.ProductKey;
+                store.InitJob(productKey.Length == 0 ? string.Empty : Encryptor.HashFromString(productKey),
+                    Convert.ToString(mRuleConfig["Password"]), productKey, true);
+                store.Initialize(false);
+                store.PutMetaData((ProcessingRules)mRuleConfig["rules"]);
+            }
         }
     }
 }

@@ -157,7 +157,7 @@ namespace Tanagra.BMU.BusinessLogic
                 }
                 try
                 {
-                    FSFileStore2 store = ((BackupProviderBase)(item.Provider ?? mProvider)).Store;
+                    IFileStore2 store = ((BackupProviderBase)(item.Provider ?? mProvider)).Store;
                     store.GetInstance(item.Instance, item.Path, store.GetEncryptionKey());
                     DBG.INFO("RestoreCommand::Run() - Restored " + item.Instance.Name + " to " + item.Path);
                     Raise(ProgressType.Count, item.Path, ResultCode.Success, string.Empty);

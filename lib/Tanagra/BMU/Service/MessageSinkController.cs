@@ -95,6 +95,7 @@ namespace Tanagra.BMU.Service
         /// </summary>
         internal void Reload()
         {
+            StopProvider();
             mProvider = null;
             mWake.Set();
         }
@@ -105,6 +106,7 @@ namespace Tanagra.BMU.Service
         /// </summary>
         internal void Stop()
         {
+            StopProvider();
             mStopped = true;
             mWake.Set();
             mRunner.Join(RESCAN_MS);
@@ -144,8 +146,21 @@ namespace Tanagra.BMU.Service
                     }
                     provider.Config(config);
                 }
+                mProvider.Start();
             }
             return mProvider;
+        }
+
+        /// <summary>
+        /// Ends the provider's periodic work (its store's space updates).
+        /// </summary>
+        private void StopProvider()
+        {
+            IProvider provider = mProvider;
+            if (provider != null)
+            {
+                provider.Stop(0);
+            }
         }
 
         /// <summary>
@@ -275,20 +290,42 @@ namespace Tanagra.BMU.Service
         }
 
         /// <summary>
-        /// Bytes free on the drive of the destination, 0 when it cannot be reached (on this host a
-        /// folder of a removed drive would be taken for one of the drive above it).
+        /// Bytes free on the drive of the destination (for the account in an online store), 0 when
+        /// it cannot be reached (on this host a folder of a removed drive would be taken for one of
+        /// the drive above it).
         /// </summary>
         public ulong GetFreeSpace()
         {
+            if (OnlineStore != null)
+            {
+                return OnlineStore.GetAvailableSpace();
+            }
             string dest = Destination;
             return Directory.Exists(dest) ? new MDriveInfo(dest).FreeSpace : 0;
         }
 
         /// <summary>
-        /// Bytes of the backup held in the destination folder, 0 when it cannot be reached.
+        /// The store of a plan that backs up online, else null.
+        /// </summary>
+        private S3HttpFileStore OnlineStore
+        {
+            get
+            {
+                BackupProviderBase provider = GetProvider() as BackupProviderBase;
+                return provider == null ? null : provider.Store as S3HttpFileStore;
+            }
+        }
+
+        /// <summary>
+        /// Bytes of the backup held in the destination folder (those of the account in an online
+        /// store), 0 when it cannot be reached.
         /// </summary>
         public ulong GetUsedSpace()
         {
+            if (OnlineStore != null)
+            {
+                return OnlineStore.GetUsedSpace();
+            }
             ulong used = 0;
             string dest = Destination;
             if (Directory.Exists(dest))

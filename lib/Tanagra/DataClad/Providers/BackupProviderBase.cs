@@ -141,12 +141,11 @@ namespace Tanagra.DataClad.Providers
         }
 
         /// <summary>
-        /// Whether the file is not yet in the store as it is now; the base store keeps no record, so
-        /// every file is.
+        /// Whether the file is not yet in the store as it is now.
         /// </summary>
         public virtual bool NeedsBackup(string file)
         {
-            return true;
+            return !Store.IsCurrent(file);
         }
 
         /// <summary>
@@ -175,9 +174,19 @@ namespace Tanagra.DataClad.Providers
 
         #region Backup job
 
+        /// <summary>
+        /// Notes the online account's space as its store tells it (ConfigManager's AvailableStorage
+        /// and MaxStorage); a drive's free space is read where it is shown.
+        /// </summary>
         protected void UpdateFreeSpace()
         {
-            throw new NotImplementedException("BackupProviderBase.UpdateFreeSpace");
+            S3HttpFileStore store = Store as S3HttpFileStore;
+            if (store != null)
+            {
+                ulong available = store.GetAvailableSpace();
+                ConfigManager.Instance.AvailableStorage = available;
+                ConfigManager.Instance.MaxStorage = available + store.GetUsedSpace();
+            }
         }
 
         /// <summary>
@@ -194,15 +203,17 @@ namespace Tanagra.DataClad.Providers
             throw new NotImplementedException("BackupProviderBase.DeleteTempDirectories");
         }
 
+        /// <summary>
+        /// A drive's backup stays at its destination when its plan is removed.
+        /// </summary>
         public virtual void RemoveBackupFromDestination(string destPath)
         {
-            throw new NotImplementedException("BackupProviderBase.RemoveBackupFromDestination");
         }
 
         /// <summary>
-        /// The plan's folder store, readied first if the plan has not connected yet.
+        /// The plan's store, readied first if the plan has not connected yet.
         /// </summary>
-        internal FSFileStore2 Store
+        internal IFileStore2 Store
         {
             get
             {
@@ -210,7 +221,7 @@ namespace Tanagra.DataClad.Providers
                 {
                     DoConnect(mUserToken);
                 }
-                return (FSFileStore2)mStore;
+                return mStore;
             }
         }
 

@@ -19,6 +19,7 @@ namespace Tanagra.DataClad.Providers
         void Start();
         void Stop(int timeoutMs);
         void DeleteTempDirectories();
+        void RemoveBackupFromDestination(string destPath);
     }
 
     /// <summary>
@@ -175,6 +176,12 @@ namespace Tanagra.DataClad.Providers
     {
         string GetEncryptionKey();
         bool Ping();
+        bool IsCurrent(string file);
+        string[] EnumerateFolders(string folder);
+        string[] EnumerateFiles(string folder);
+        FileInstance[] EnumerateInstances(string path);
+        string[] EnumerateFileExtension(string extension);
+        void GetInstance(FileInstance instance, string toPath, string password);
         void PutInstance(StoreFileInstance inst, string path, bool encrypted, bool isNew, bool existsAtDest);
         void PutOutlookInstance(StoreFileInstance inst, string path, bool encrypted, bool isNew, bool existsAtDest);
     }

@@ -112,9 +112,12 @@ namespace Tanagra.Utility
             }
         }
 
+        /// <summary>
+        /// The kind of drive; "On" (as a plan's destination "Online" begins) is the online store.
+        /// </summary>
         public DeviceType DriveType
         {
-            get { return mDriveInfo == null ? DeviceType.Unknown : GetDeviceType(mDriveInfo.Name, mDriveInfo.DriveType); }
+            get { return mName == "On" ? DeviceType.Online : mDriveInfo == null ? DeviceType.Unknown : GetDeviceType(mDriveInfo.Name, mDriveInfo.DriveType); }
         }
 
         /// <summary>
