@@ -186,9 +186,9 @@ namespace Gartelix.Server.Providers
             }
             else
             {
-                // The text was already formatted in DoBranding, so this only changes it if
-                // placeholders remain.
-                this.mCurrentlySignedInLinkLabel.Text = String.Format(mCurrentlySignedInLinkLabel.Text, this.mAbbrCompanyName);                                
+                // The signed-in text of the panel's resources, which the not-signed-in text may
+                // have replaced.
+                this.mCurrentlySignedInLinkLabel.Text = String.Format(new ComponentResourceManager(typeof(BackupOnlineProviderConfigPanel)).GetString("mCurrentlySignedInLinkLabel.Text"), this.mAbbrCompanyName);
                 // A zero-length link area leaves no clickable text once the user is signed in.
                 this.mCurrentlySignedInLinkLabel.LinkArea = new LinkArea(0, 0);
                 

@@ -1,6 +1,20 @@
 using System;
+using System.Collections;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using Gartelix.Client;
+using Gartelix.Client.UI;
 using Gartelix.Server.Providers;
+using Microsoft.Samples.DPAPI;
+using OnlineStore;
+using Tanagra.BMU;
+using Tanagra.BMU.BusinessLogic;
+using Tanagra.DataClad;
 using Tanagra.DataClad.Providers;
+using Tanagra.Utility;
 using Xunit;
 
 namespace Gartelix.Tests
@@ -22,6 +36,56 @@ namespace Gartelix.Tests
                 Assert.Equal(ProviderDestinationStatus.Good, space.Status);
                 Assert.Equal(UInt64.MaxValue, space.Available);
             }
+        }
+
+        /// <summary>
+        /// Starts the store stand-in in a new folder on a free port, points the program's StoreUrl
+        /// at it and signs in as an account; runs the check with the account's folder in the store,
+        /// then puts things back.
+        /// </summary>
+        private static void WithStore(Action<string> check)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "GartelixStore" + Guid.NewGuid().ToString("N"));
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            ObjectStore store = new ObjectStore(folder, port, 1UL << 30);
+            store.Start();
+            string url = ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.OnlineBackupSettingsFile, "OnlineBackup", "StoreUrl", string.Empty);
+            ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.OnlineBackupSettingsFile, "OnlineBackup", "StoreUrl", "http://127.0.0.1:" + port + "/");
+            ConfigManager.Instance.UserName = "ann@example.com";
+            try
+            {
+                check(Path.Combine(folder, "ann@example.com"));
+            }
+            finally
+            {
+                ConfigManager.Instance.UserName = string.Empty;
+                ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.OnlineBackupSettingsFile, "OnlineBackup", "StoreUrl", url);
+                store.Stop();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void AWrongPasswordOfAnOnlinePlanIsRefused()
+        {
+            WithStore(account =>
+            {
+                string file = Path.GetTempFileName();
+                XMLSettings.Settings settings = new XMLSettings.Settings(string.Empty, file);
+                settings.SaveSettingStr("ProviderSettings", "secure", bool.TrueString);
+                settings.SaveSettingStr("ProviderSettings", "encryption_password", DataProtection.ProtectData("secret", "password", 0));
+                using (BackupOnlineProviderConfigPanel panel = new BackupOnlineProviderConfigPanel())
+                {
+                    panel.SetJobName("Plan");
+                    Assert.True(panel.CommitConfiguration(settings, RuleTask.CreateNew));
+                    Assert.False(panel.IsPasswordValid("wrong"));
+                    Assert.True(panel.IsPasswordValid("secret"));
+                }
+                File.Delete(file);
+            });
         }
     }
 }

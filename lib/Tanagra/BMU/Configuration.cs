@@ -100,14 +100,73 @@ namespace Tanagra.BMU.Login
     using System.Windows.Forms;
 
     /// <summary>
-    /// Signs the user in to the online account.
+    /// Signs the user in to the online account: a dialog asks for the e-mail address and the
+    /// password and the account server answers (HttpConnect.Login); a refusal is shown in the
+    /// dialog. OK once signed in (ConfigManager's UserName is the address), Cancel when the user
+    /// gives up.
     /// </summary>
     public class LoginWizard
     {
         public DialogResult RunWizard(Hashtable settings)
         {
-            // The online account belongs to the online backup job, not written yet.
-            throw new NotImplementedException("LoginWizard.RunWizard");
+            using (Form form = new Form())
+            {
+                form.Text = "Sign In";
+                form.FormBorderStyle = FormBorderStyle.FixedDialog;
+                form.StartPosition = FormStartPosition.CenterScreen;
+                form.MinimizeBox = form.MaximizeBox = form.ShowInTaskbar = false;
+                form.ClientSize = new System.Drawing.Size(330, 145);
+                TextBox email = AddField(form, "E-mail address:", 12);
+                TextBox password = AddField(form, "Password:", 42);
+                password.UseSystemPasswordChar = true;
+                Label error = new Label();
+                error.ForeColor = System.Drawing.Color.Red;
+                error.SetBounds(12, 72, 306, 30);
+                Button signIn = new Button();
+                signIn.Text = "Sign In";
+                signIn.SetBounds(162, 108, 75, 25);
+                Button cancel = new Button();
+                cancel.Text = "Cancel";
+                cancel.DialogResult = DialogResult.Cancel;
+                cancel.SetBounds(243, 108, 75, 25);
+                signIn.Click += delegate
+                {
+                    string answer;
+                    using (HttpConnect connect = new HttpConnect())
+                    {
+                        answer = connect.Login(email.Text, password.Text).Split('\n')[0].Trim();
+                    }
+                    DBG.INFO("LoginWizard::RunWizard() - " + email.Text + ": " + answer);
+                    if (answer == "ok")
+                    {
+                        ConfigManager.Instance.UserName = email.Text;
+                        form.DialogResult = DialogResult.OK;
+                    }
+                    else
+                    {
+                        error.Text = answer.Length == 0 ? "The account server cannot be reached." : answer;
+                    }
+                };
+                form.Controls.AddRange(new Control[] { error, signIn, cancel });
+                form.AcceptButton = signIn;
+                form.CancelButton = cancel;
+                return form.ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// A label and a text box beside it, one line of the dialog.
+        /// </summary>
+        private static TextBox AddField(Form form, string text, int top)
+        {
+            Label label = new Label();
+            label.Text = text;
+            label.SetBounds(12, top + 3, 100, 20);
+            TextBox box = new TextBox();
+            box.SetBounds(118, top, 200, 20);
+            form.Controls.Add(label);
+            form.Controls.Add(box);
+            return box;
         }
     }
 }

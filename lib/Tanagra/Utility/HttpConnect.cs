@@ -41,6 +41,24 @@ namespace Tanagra.Utility
             }
         }
 
+        /// <summary>
+        /// Signs in at the server: GET url?login=user&amp;password=.. The reply (its first line "ok",
+        /// else the refusal), or "" when the server can't be reached.
+        /// </summary>
+        public string Login(string user, string password)
+        {
+            string url = ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.Backup, "Servers", "AccountServerUrl", String.Empty);
+            try
+            {
+                return mClient.DownloadString(url + "?login=" + Uri.EscapeDataString(user) + "&password=" + Uri.EscapeDataString(password));
+            }
+            catch (Exception ex)
+            {
+                DBG.ERROR("### HttpConnect::Login() - " + url + " - " + ex.Message);
+                return String.Empty;
+            }
+        }
+
         public void Dispose()
         {
             mClient.Dispose();
