@@ -182,6 +182,7 @@ namespace Tanagra.DataClad.Providers
         FileInstance[] EnumerateInstances(string path);
         string[] EnumerateFileExtension(string extension);
         void GetInstance(FileInstance instance, string toPath, string password);
+        void RemoveInstance(FileInstance instance);
         void PutInstance(StoreFileInstance inst, string path, bool encrypted, bool isNew, bool existsAtDest);
         void PutOutlookInstance(StoreFileInstance inst, string path, bool encrypted, bool isNew, bool existsAtDest);
     }
