@@ -68,6 +68,73 @@ namespace Gartelix.Tests
             }
         }
 
+        /// <summary>
+        /// The stored versions in a plan's folder of the store, once there are count of them.
+        /// </summary>
+        private static string[] WaitForObjects(string plan, int count)
+        {
+            string[] objects = new string[0];
+            for (int i = 0; i < 100 && objects.Length != count; i++)
+            {
+                Thread.Sleep(200);
+                objects = Directory.Exists(plan) ? Directory.GetFiles(plan, "*;*", SearchOption.AllDirectories) : objects;
+            }
+            Assert.Equal(count, objects.Length);
+            return objects;
+        }
+
+        [Fact]
+        public void OnlinePlanKeepsItsFilesEncryptedInTheStoreWithANewVersionOfAChangedOneAndRestoresADeletedOne()
+        {
+            string src = BackupTests.NewSource("a.txt", "b.txt", Path.Combine("sub", "c.txt"));
+            BMUService service = new BMUService("GartelixBackupService");
+            try
+            {
+                WithStore(account =>
+                {
+                    service.DoOnStart();
+                    CreateBackupController controller = new CreateBackupController();
+                    ProcessingRules rules = new ProcessingRules();
+                    ProcessingRulesHelper.AddRuleWithFilters(rules, Guid.NewGuid(), true, false, "BackupLite", "Text", "Include",
+                        Guid.Empty, new PathSpec(src, true, "Text", new[] { "*.txt" }, new string[0]));
+                    controller.CurrentProcessingRules = rules;
+                    controller.Encrypt = true;
+                    controller.Password = "secret";
+                    controller.EncryptedPassword = DataProtection.ProtectData("secret", "password", 0);
+                    Hashtable a = null, b = null, c = null, d = null;
+                    CreateBackupResponse response = controller.CreateBackup(new DestinationItem(
+                        new DriveItem(new MDriveInfo("On"), "Online", "Online"), "Plan", string.Empty, false), "Back Up", ref a, ref b, ref c, ref d);
+                    GartelixClientFacade facade = new GartelixClientFacade();
+                    facade.AddJob(response.RuleConfig, response.ProcessingRules);
+                    Guid id = new Guid((string)response.RuleConfig["provider_instance_id"]);
+
+                    string plan = Path.Combine(account, "Plan");
+                    string stored = Array.Find(WaitForObjects(plan, 3), o => o.Contains("a.txt;"));
+                    Assert.NotEqual("a.txt", File.ReadAllText(stored));
+                    BackupTests.Change(Path.Combine(src, "a.txt"), "changed", 1);
+                    WaitForObjects(plan, 4);
+
+                    File.Delete(Path.Combine(src, "b.txt"));
+                    IBackupProvider provider = (IBackupProvider)ProxyEngineControllerFactory.Instance.GetEngineController(BackupTests.ConfigurationUrl()).GetMessageSinkControllerById(id).GetProvider();
+                    using (UserControl owner = new UserControl())
+                    {
+                        RestoreLogic.StartRestore(new RestoreInfo(owner, new Hashtable(), string.Empty, string.Empty, true, null,
+                            RuleTask.RESTORE_UNINSTALLED, provider, null));
+                    }
+                    Assert.Equal("b.txt", File.ReadAllText(Path.Combine(src, "b.txt")));
+                    Assert.Equal("changed", File.ReadAllText(Path.Combine(src, "a.txt")));
+
+                    facade.RemoveJob(id);
+                    Assert.False(Directory.Exists(plan));
+                });
+            }
+            finally
+            {
+                service.Dispose();
+                Directory.Delete(src, true);
+            }
+        }
+
         [Fact]
         public void AWrongPasswordOfAnOnlinePlanIsRefused()
         {
