@@ -124,6 +124,9 @@ namespace Gartelix.Examples
                     {
                         destinations.Add(new DestinationItem(drive, DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"), drive.DriveDescription, false));
                     }
+                    // The online store ("On", as an online plan's destination "Online" begins).
+                    destinations.Add(new DestinationItem(new DriveItem(new MDriveInfo("On"), "Online", "Online"),
+                        DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"), "Online", false));
                     create.AddToDestinationList(destinations);
                     create.OnCreateBackup += CreateBackup;
                     Show(create, create.Text);
@@ -186,7 +189,10 @@ namespace Gartelix.Examples
                     info.ExitClicked += delegate { infoForm.Close(); };
                     break;
                 case 10:
-                    Show(new BackupOnlineProviderConfigPanel(), "BackupOnlineProviderConfigPanel");
+                    // A user not signed in is asked to sign in to the online account first.
+                    BackupOnlineProviderConfigPanel online = new BackupOnlineProviderConfigPanel();
+                    Show(online, "BackupOnlineProviderConfigPanel");
+                    online.Initialize(RuleTask.CreateNew, null, String.Empty);
                     break;
             }
         }

@@ -441,13 +441,13 @@ namespace Tanagra.DataClad.Providers
         }
 
         /// <summary>
-        /// True when the store holds the file as it is now (its newest version has the file's
-        /// write time).
+        /// True when the store holds the file as it is now: its newest version has the file's write
+        /// time, to the millisecond (a restored file gets its time to the microsecond).
         /// </summary>
         public bool IsCurrent(string file)
         {
             List<long[]> versions = Versions(file);
-            return versions.Count > 0 && versions[0][0] == File.GetLastWriteTimeUtc(file).Ticks;
+            return versions.Count > 0 && Math.Abs(versions[0][0] - File.GetLastWriteTimeUtc(file).Ticks) < TimeSpan.TicksPerMillisecond;
         }
 
         /// <summary>
