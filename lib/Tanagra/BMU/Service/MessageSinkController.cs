@@ -27,6 +27,7 @@ namespace Tanagra.BMU.Service
         private readonly ActiveArrayList2 mLog = new ActiveArrayList2();
         private readonly ActiveArrayList2 mErrors = new ActiveArrayList2();
         private IProvider mProvider;
+        private readonly object mProviderLock = new object();
         private bool mPaused;
         private bool mIdle = true;
         private bool mBackupComplete;
@@ -128,25 +129,30 @@ namespace Tanagra.BMU.Service
         public IProvider GetProvider()
         {
             RegisteredProvider registered;
-            if (mProvider == null && (registered = GetRegisteredProvider()) != null)
+            // One thread makes the provider; it is handed out only once configured.
+            lock (mProviderLock)
             {
-                mProvider = RegisteredProvider.LoadProvider(ConfigManager.Instance.PathToConfig("providers"), registered);
-                BackupProviderBase provider = mProvider as BackupProviderBase;
-                if (provider != null)
+                if (mProvider == null && (registered = GetRegisteredProvider()) != null)
                 {
-                    Settings settings = new Settings(string.Empty, PathToSettings());
-                    Hashtable config = new Hashtable();
-                    foreach (string section in new string[] { "ProviderSettings", "Instance" })
+                    IProvider loaded = RegisteredProvider.LoadProvider(ConfigManager.Instance.PathToConfig("providers"), registered);
+                    BackupProviderBase provider = loaded as BackupProviderBase;
+                    if (provider != null)
                     {
-                        string[,] values = settings.GetSettingAll(section);
-                        for (int i = 0; values != null && i < values.GetLength(0); i++)
+                        Settings settings = new Settings(string.Empty, PathToSettings());
+                        Hashtable config = new Hashtable();
+                        foreach (string section in new string[] { "ProviderSettings", "Instance" })
                         {
-                            config[values[i, 0]] = values[i, 1];
+                            string[,] values = settings.GetSettingAll(section);
+                            for (int i = 0; values != null && i < values.GetLength(0); i++)
+                            {
+                                config[values[i, 0]] = values[i, 1];
+                            }
                         }
+                        provider.Config(config);
                     }
-                    provider.Config(config);
+                    loaded.Start();
+                    mProvider = loaded;
                 }
-                mProvider.Start();
             }
             return mProvider;
         }
