@@ -158,7 +158,7 @@ namespace Tanagra.BMU.BusinessLogic
                 try
                 {
                     BackupProviderBase provider = (BackupProviderBase)(item.Provider ?? mProvider);
-                    FSFileStore2 store = provider.Store;
+                    IFileStore2 store = provider.Store;
                     // A plan found on a drive has no key here: the password typed for it comes in its config.
                     store.GetInstance(item.Instance, item.Path, Convert.ToString(provider.GetConfig()["Password"] ?? store.GetEncryptionKey()));
                     DBG.INFO("RestoreCommand::Run() - Restored " + item.Instance.Name + " to " + item.Path);

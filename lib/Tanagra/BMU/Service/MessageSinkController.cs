@@ -27,6 +27,7 @@ namespace Tanagra.BMU.Service
         private readonly ActiveArrayList2 mLog = new ActiveArrayList2();
         private readonly ActiveArrayList2 mErrors = new ActiveArrayList2();
         private IProvider mProvider;
+        private readonly object mProviderLock = new object();
         private bool mPaused;
         private bool mIdle = true;
         private bool mBackupComplete;
@@ -95,6 +96,7 @@ namespace Tanagra.BMU.Service
         /// </summary>
         internal void Reload()
         {
+            StopProvider();
             mProvider = null;
             mWake.Set();
         }
@@ -105,6 +107,7 @@ namespace Tanagra.BMU.Service
         /// </summary>
         internal void Stop()
         {
+            StopProvider();
             mStopped = true;
             mWake.Set();
             mRunner.Join(RESCAN_MS);
@@ -126,26 +129,44 @@ namespace Tanagra.BMU.Service
         public IProvider GetProvider()
         {
             RegisteredProvider registered;
-            if (mProvider == null && (registered = GetRegisteredProvider()) != null)
+            // One thread makes the provider; it is handed out only once configured.
+            lock (mProviderLock)
             {
-                mProvider = RegisteredProvider.LoadProvider(ConfigManager.Instance.PathToConfig("providers"), registered);
-                BackupProviderBase provider = mProvider as BackupProviderBase;
-                if (provider != null)
+                if (mProvider == null && (registered = GetRegisteredProvider()) != null)
                 {
-                    Settings settings = new Settings(string.Empty, PathToSettings());
-                    Hashtable config = new Hashtable();
-                    foreach (string section in new string[] { "ProviderSettings", "Instance" })
+                    IProvider loaded = RegisteredProvider.LoadProvider(ConfigManager.Instance.PathToConfig("providers"), registered);
+                    BackupProviderBase provider = loaded as BackupProviderBase;
+                    if (provider != null)
                     {
-                        string[,] values = settings.GetSettingAll(section);
-                        for (int i = 0; values != null && i < values.GetLength(0); i++)
+                        Settings settings = new Settings(string.Empty, PathToSettings());
+                        Hashtable config = new Hashtable();
+                        foreach (string section in new string[] { "ProviderSettings", "Instance" })
                         {
-                            config[values[i, 0]] = values[i, 1];
+                            string[,] values = settings.GetSettingAll(section);
+                            for (int i = 0; values != null && i < values.GetLength(0); i++)
+                            {
+                                config[values[i, 0]] = values[i, 1];
+                            }
                         }
+                        provider.Config(config);
                     }
-                    provider.Config(config);
+                    loaded.Start();
+                    mProvider = loaded;
                 }
             }
             return mProvider;
+        }
+
+        /// <summary>
+        /// Ends the provider's periodic work (its store's space updates).
+        /// </summary>
+        private void StopProvider()
+        {
+            IProvider provider = mProvider;
+            if (provider != null)
+            {
+                provider.Stop(0);
+            }
         }
 
         /// <summary>
@@ -277,20 +298,42 @@ namespace Tanagra.BMU.Service
         }
 
         /// <summary>
-        /// Bytes free on the drive of the destination, 0 when it cannot be reached (on this host a
-        /// folder of a removed drive would be taken for one of the drive above it).
+        /// Bytes free on the drive of the destination (for the account in an online store), 0 when
+        /// it cannot be reached (on this host a folder of a removed drive would be taken for one of
+        /// the drive above it).
         /// </summary>
         public ulong GetFreeSpace()
         {
+            if (OnlineStore != null)
+            {
+                return OnlineStore.GetAvailableSpace();
+            }
             string dest = Destination;
             return Directory.Exists(dest) ? new MDriveInfo(dest).FreeSpace : 0;
         }
 
         /// <summary>
-        /// Bytes of the backup held in the destination folder, 0 when it cannot be reached.
+        /// The store of a plan that backs up online, else null.
+        /// </summary>
+        private S3HttpFileStore OnlineStore
+        {
+            get
+            {
+                BackupProviderBase provider = GetProvider() as BackupProviderBase;
+                return provider == null ? null : provider.Store as S3HttpFileStore;
+            }
+        }
+
+        /// <summary>
+        /// Bytes of the backup held in the destination folder (those of the account in an online
+        /// store), 0 when it cannot be reached.
         /// </summary>
         public ulong GetUsedSpace()
         {
+            if (OnlineStore != null)
+            {
+                return OnlineStore.GetUsedSpace();
+            }
             ulong used = 0;
             string dest = Destination;
             if (Directory.Exists(dest))
