@@ -31,8 +31,8 @@ namespace Tanagra.DataClad.Providers
         #region Restore
 
         /// <summary>
-        /// The file in a secure plan's folder that notes its password (a salted hash), so that a
-        /// plan found on a drive is known as secure and the password typed for it can be checked.
+        /// The file in a secure plan's folder that notes its password (Encryptor's hash of it), so
+        /// that a plan found on a drive is known as secure and the password typed for it can be checked.
         /// </summary>
         public const string PasswordFile = "PasswordHash";
 
@@ -55,20 +55,7 @@ namespace Tanagra.DataClad.Providers
         public bool IsPasswordValid(string password)
         {
             string note = Path.Combine(mDestPath, PasswordFile);
-            if (!File.Exists(note))
-            {
-                return false;
-            }
-            string text = File.ReadAllText(note);
-            return text == PasswordNote(password, Convert.FromBase64String(text.Split(' ')[0]));
-        }
-
-        private static string PasswordNote(string password, byte[] salt)
-        {
-            using (System.Security.Cryptography.Rfc2898DeriveBytes kdf = new System.Security.Cryptography.Rfc2898DeriveBytes(password, salt, 10000))
-            {
-                return Convert.ToBase64String(salt) + " " + Convert.ToBase64String(kdf.GetBytes(32));
-            }
+            return File.Exists(note) && File.ReadAllText(note) == Encryptor.HashFromString(password);
         }
 
         /// <summary>
@@ -258,7 +245,7 @@ namespace Tanagra.DataClad.Providers
             File.SetLastWriteTimeUtc(stored, File.GetLastWriteTimeUtc(inst.Name));
             if (encrypted && !File.Exists(Path.Combine(mDestPath, PasswordFile)))
             {
-                File.WriteAllText(Path.Combine(mDestPath, PasswordFile), PasswordNote(GetEncryptionKey(), Guid.NewGuid().ToByteArray()));
+                File.WriteAllText(Path.Combine(mDestPath, PasswordFile), Encryptor.HashFromString(GetEncryptionKey()));
             }
         }
 
