@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Windows.Forms;
@@ -51,6 +52,30 @@ namespace Gartelix.Tests
             Assert.Equal(email, ConfigManager.Instance.UserName);
             Assert.Equal(email, ConfigManager.Instance.ClientEmail);
             Assert.Equal(2147483648UL, ConfigManager.Instance.MaxStorage);
+        }
+
+        [Fact]
+        public void SigningInFromTheOnlineSettingsKeepsTheAccountAsTheHelpMenuDoes()
+        {
+            Start("1.0");
+            string email = Guid.NewGuid().ToString("N") + "@example.com";
+            mShell.CreateUser(null, new TextBox { Text = email }, new TextBox { Text = "pw" }, false, null);
+            ConfigManager.Instance.ClientEmail = String.Empty;
+            EventHandler signIn = null;
+            signIn = delegate
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Sign In");
+                if (dialog == null)
+                    return;
+                Application.Idle -= signIn;
+                TextBox[] boxes = dialog.Controls.OfType<TextBox>().ToArray();
+                boxes[0].Text = email;
+                boxes[1].Text = "pw";
+                dialog.Controls.OfType<Button>().First(b => b.Text == "Sign In").PerformClick();
+            };
+            Application.Idle += signIn;
+            Assert.Equal(DialogResult.OK, new Tanagra.BMU.Login.LoginWizard().RunWizard(null));
+            Assert.Equal(email, ConfigManager.Instance.ClientEmail);
         }
 
         [Fact]

@@ -104,8 +104,9 @@ namespace Tanagra.BMU.Login
     /// <summary>
     /// Signs the user in to the online account: a dialog asks for the e-mail address and the
     /// password and the account server answers (HttpConnect.Login); a refusal is shown in the
-    /// dialog. OK once signed in (ConfigManager's UserName is the address), Cancel when the user
-    /// gives up.
+    /// dialog. OK once signed in (ConfigManager's UserName is the address, and the names, e-mail
+    /// and storage the server tells are kept as the Help menu's sign-in keeps them), Cancel when
+    /// the user gives up.
     /// </summary>
     public class LoginWizard
     {
@@ -133,15 +134,20 @@ namespace Tanagra.BMU.Login
                 cancel.SetBounds(243, 108, 75, 25);
                 signIn.Click += delegate
                 {
-                    string answer;
+                    string reply;
                     using (HttpConnect connect = new HttpConnect())
                     {
-                        answer = connect.Login(email.Text, password.Text).Split('\n')[0].Trim();
+                        reply = connect.Login(email.Text, password.Text);
                     }
+                    string answer = reply.Split('\n')[0].Trim();
                     DBG.INFO("LoginWizard::RunWizard() - " + email.Text + ": " + answer);
                     if (answer == "ok")
                     {
                         ConfigManager.Instance.UserName = email.Text;
+                        foreach (string key in new string[] { "FirstName", "LastName", "ClientEmail", "MaxStorage", "AvailableStorage" })
+                        {
+                            ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.Session, "Account", key, new ResponseParser(reply).GetValue(key));
+                        }
                         form.DialogResult = DialogResult.OK;
                     }
                     else
