@@ -2,10 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Gartelix.Client;
+using Gartelix.Client.BackupLite.SwanCustomForms;
 using Gartelix.Client.UI;
 using Gartelix.Client.UI.ErrorHandlerForms;
 using Tanagra.BMU;
@@ -227,6 +229,31 @@ namespace Gartelix.Tests
                     dlg.Show();
                     ListView list = (ListView)dlg.Controls.Find("mListView", true)[0];
                     Assert.Equal(Path.Combine(src, "a.txt"), list.Items[0].SubItems[4].Text);
+                }
+            });
+        }
+
+        [Fact]
+        public void AnIdlePlanWithAFailedFileShowsTheCountOfItsBackedUpFiles()
+        {
+            string src = NewSource("b.txt", Path.Combine("sub", "a.txt"));
+            WithPlan(src, 1, plan =>
+            {
+                string stored = WaitFor(plan, Path.Combine(src, "sub", "a.txt"), Path.Combine("sub", "a.txt"));
+                Directory.Delete(Path.GetDirectoryName(stored), true);
+                File.WriteAllText(Path.GetDirectoryName(stored), string.Empty);
+                IMessageSinkController msc = RestoreTests.Plan(plan);
+                for (int i = 0; i < 100 && (msc.GetFileErrorCount() == 0 || (msc.GetStatus() & StatusCode.StatusField) != StatusCode.Idle); i++)
+                {
+                    Thread.Sleep(100);
+                }
+
+                // An idle plan with errors is drawn as pending (SwanForm.UpdateView); b.txt is backed up.
+                using (SwanForm form = MainWindowRestoreTests.MainWindow())
+                {
+                    typeof(SwanForm).GetField("mMSC", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, msc);
+                    form.UpdateView();
+                    Assert.Contains("\n1 ", form.Controls.Find("mBackedUpLabel", true)[0].Text);
                 }
             });
         }

@@ -37,7 +37,7 @@ namespace Gartelix.Tests
             return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
         }
 
-        private static SwanForm MainWindow()
+        internal static SwanForm MainWindow()
         {
             return new SwanForm(null, new DriveItemManager(new ArrayList(), new ExternalDeviceProperties[0],
                 new ExternalDeviceProperties[0], new ArrayList()), new ArrayList());

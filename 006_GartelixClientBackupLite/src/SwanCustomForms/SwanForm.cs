@@ -1492,6 +1492,7 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 
 				case ViewState.ScanningComplete:
 					mSwanFormCrtl.ShowSpaceInfo();
+					UpdateBackupInfo();
 					EnableButtons(true);
 					break;
 
