@@ -1038,9 +1038,9 @@ namespace Gartelix.Client
         /// </summary>
         protected void mSendLogFilesMenuItem_Click(object sender, EventArgs e)
         {
-            string log = Path.Combine(Application.StartupPath, Path.GetFileName(Application.ExecutablePath) + ".log");
+            string log = Path.Combine(ConfigManager.Instance.LogDir, Path.GetFileName(Application.ExecutablePath) + ".log");
             string packed = File.Exists(log) ? Kompressor.CompressFile(log) : log;
-            Process.Start("mailto:" + mErrorReportEmail + "?subject=" + Uri.EscapeDataString(mProductName) + "&body=" + Uri.EscapeDataString(packed));
+            InternetBrowser.LaunchBrowser("mailto:" + mErrorReportEmail + "?subject=" + Uri.EscapeDataString(mProductName) + "&body=" + Uri.EscapeDataString(packed));
         }
 
         protected void mExitMenuItem_Click(object sender, EventArgs e)
@@ -1127,19 +1127,7 @@ namespace Gartelix.Client
         /// </summary>
         private string AskServer(string server, string query)
         {
-            string url = BackMeUp("Servers", server + "Url", String.Empty);
-            if (url.Length == 0)
-                return null;
-            try
-            {
-                using (WebClient client = new WebClient())
-                    return client.DownloadString(url + "?" + query).Trim();
-            }
-            catch (Exception ex)
-            {
-                DBG.ERROR("### MonitorShellBase::AskServer() - " + server + ": " + ex.Message);
-                return null;
-            }
+            return HttpConnect.AskServer(server, query);
         }
 
         /// <summary>

@@ -257,5 +257,75 @@ namespace Gartelix.Tests
                 }
             });
         }
+
+        [Fact]
+        public void AnExpiredUnregisteredCopyCopiesNothingAndKeepsTheFilePendingUntilTheTrialRunsAgain()
+        {
+            ConfigManager cm = ConfigManager.Instance;
+            string saved = cm.GetSettingStr(ConfigManager.ConfigFile.Session, "Trial", "FirstRun", string.Empty);
+            string src = NewSource("a.txt");
+            cm.SaveSettingStr(ConfigManager.ConfigFile.Session, "Trial", "FirstRun", DateTime.Now.AddDays(-60).ToString("o"));
+            try
+            {
+                WithPlan(src, 1, plan =>
+                {
+                    IMessageSinkController msc = RestoreTests.Plan(plan);
+                    for (int i = 0; i < 100 && msc.GetPendingQueueStats().count == 0; i++)
+                    {
+                        Thread.Sleep(100);
+                    }
+                    Thread.Sleep(1000);
+                    Assert.Equal(1, msc.GetPendingQueueStats().count);
+                    Assert.False(File.Exists(plan + Path.GetFullPath(Path.Combine(src, "a.txt"))));
+
+                    cm.SaveSettingStr(ConfigManager.ConfigFile.Session, "Trial", "FirstRun", DateTime.Now.ToString("o"));
+                    WaitFor(plan, Path.Combine(src, "a.txt"), "a.txt");
+                });
+            }
+            finally
+            {
+                cm.SaveSettingStr(ConfigManager.ConfigFile.Session, "Trial", "FirstRun", saved);
+            }
+        }
+
+        [Fact]
+        public void ADestinationOutOfSpaceStopsThePlanUntilItHasRoomAgain()
+        {
+            string src = NewSource();
+            Directory.CreateDirectory(src);
+            WithPlan(src, 1, plan =>
+            {
+                IMessageSinkController msc = RestoreTests.Plan(plan);
+                HUD hud = ((ProxyMessageSinkController)msc).HUD;
+                string big = Path.Combine(src, "big.txt"), text = new string('x', 512 * 1024), image = src + ".img";
+                int tries = 0;
+                msc.OnProcessingBegin += (sender, e) => tries += e.File == big ? 1 : 0;
+                // A 256 KB drive in the place of the plan's drive: the file of 512 KB does not fit.
+                string drive = Path.GetDirectoryName(Path.GetDirectoryName(plan));
+                MediaMount.Run("dd", "if=/dev/zero of=" + image + " bs=1K count=256");
+                MediaMount.Run("mkfs.ext2", "-F -q " + image);
+                Assert.Equal(0, MediaMount.Run("mount", "-o loop " + image + " " + drive));
+                try
+                {
+                    Directory.CreateDirectory(plan);
+                    File.WriteAllText(big, text);
+                    for (int i = 0; i < 100 && hud.GetUserInterventionTaskCount() == 0; i++)
+                    {
+                        Thread.Sleep(100);
+                    }
+                    Assert.IsType<OutOfDestinationSpaceUserInterventionTask>(hud.GetUserInterventionTasks()[0]);
+                    Thread.Sleep(6000);
+                    Assert.Equal(1, tries);
+                    Assert.Equal(1, msc.GetPendingQueueStats().count);
+                }
+                finally
+                {
+                    MediaMount.Run("umount", "-l " + drive);
+                    File.Delete(image);
+                }
+                WaitFor(plan, big, text);
+                Assert.Equal(0, hud.GetUserInterventionTaskCount());
+            });
+        }
     }
 }

@@ -1,12 +1,14 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using Gartelix.Client;
 using Gartelix.Client.UI;
+using Gartelix.Client.UI.ErrorHandlerForms;
 using Gartelix.Server.Providers;
 using Microsoft.Samples.DPAPI;
 using OnlineStore;
@@ -84,7 +86,7 @@ namespace Gartelix.Tests
         }
 
         [Fact]
-        public void OnlinePlanKeepsItsFilesEncryptedInTheStoreWithANewVersionOfAChangedOneAndRestoresADeletedOne()
+        public void OnlinePlanKeepsItsFilesEncryptedInTheStoreWithANewVersionOfAChangedOnePrunesTheOlderAndRestoresADeletedOne()
         {
             string src = BackupTests.NewSource("a.txt", "b.txt", Path.Combine("sub", "c.txt"));
             BMUService service = new BMUService("GartelixBackupService");
@@ -114,8 +116,21 @@ namespace Gartelix.Tests
                     BackupTests.Change(Path.Combine(src, "a.txt"), "changed", 1);
                     WaitForObjects(plan, 4);
 
+                    // Remove Old Versions lists both versions of a.txt and removes the checked older one.
+                    IMessageSinkController msc = ProxyEngineControllerFactory.Instance.GetEngineController(BackupTests.ConfigurationUrl()).GetMessageSinkControllerById(id);
+                    using (PruneBackupsForm form = new PruneBackupsForm(msc))
+                    {
+                        form.Show();
+                        ListView list = (ListView)form.Controls.Find("mBackupItemsListView", true)[0];
+                        Assert.Equal(4, list.Items.Count);
+                        list.Items.Cast<ListViewItem>().Single(i => i.Text == "  a.txt").Checked = true;
+                        ((BackupProviderBase)msc.GetProvider()).RemoveInstances(form.SelectedInstances);
+                    }
+                    Assert.False(File.Exists(stored));
+                    WaitForObjects(plan, 3);
+
                     File.Delete(Path.Combine(src, "b.txt"));
-                    IBackupProvider provider = (IBackupProvider)ProxyEngineControllerFactory.Instance.GetEngineController(BackupTests.ConfigurationUrl()).GetMessageSinkControllerById(id).GetProvider();
+                    IBackupProvider provider = (IBackupProvider)msc.GetProvider();
                     using (UserControl owner = new UserControl())
                     {
                         RestoreLogic.StartRestore(new RestoreInfo(owner, new Hashtable(), string.Empty, string.Empty, true, null,

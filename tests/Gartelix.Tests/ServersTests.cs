@@ -40,6 +40,8 @@ namespace Gartelix.Tests
             public bool Register() { return CheckRegistration(); }
 
             public void Updates() { CheckUpdates(); }
+
+            public void SendLogFiles() { mSendLogFilesMenuItem_Click(null, EventArgs.Empty); }
         }
 
         [Fact]
@@ -112,6 +114,35 @@ namespace Gartelix.Tests
             Start(Application.ProductVersion);
             mShell.Updates();
             Assert.Equal("No Updates", mShell.Shown);
+        }
+
+        [Fact]
+        public void SendLogFilesHandsOnAMailWithTheProgramsPackedLog()
+        {
+            // An xdg-open of the test's own notes the link it is handed.
+            string bin = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), said = Path.Combine(bin, "said");
+            Directory.CreateDirectory(bin);
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + said + ".new && mv " + said + ".new " + said + "\n");
+            MediaMount.Run("chmod", "+x " + Path.Combine(bin, "xdg-open"));
+            string log = Path.Combine(ConfigManager.Instance.LogDir, Path.GetFileName(Application.ExecutablePath) + ".log");
+            Directory.CreateDirectory(ConfigManager.Instance.LogDir);
+            File.AppendAllText(log, "a line\n");
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+            try
+            {
+                mShell.SendLogFiles();
+                for (int i = 0; i < 100 && !File.Exists(said); i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.StartsWith("mailto:", File.ReadAllText(said));
+                Assert.Contains(Uri.EscapeDataString(log + ".gz"), File.ReadAllText(said));
+                Assert.True(File.Exists(log + ".gz"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(bin, true);
+            }
         }
 
         /// <summary>

@@ -83,6 +83,14 @@ namespace Tanagra.DataClad
             mTasks.Add(task);
         }
 
+        /// <summary>
+        /// The user did what the tasks waited for.
+        /// </summary>
+        public void Clear()
+        {
+            mTasks.Clear();
+        }
+
         public int GetUserInterventionTaskCount()
         {
             return mTasks.Count;

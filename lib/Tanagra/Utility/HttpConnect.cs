@@ -59,6 +59,31 @@ namespace Tanagra.Utility
             }
         }
 
+        /// <summary>
+        /// Asks a server named in the Servers section of BackMeUp.xml (setting &lt;server&gt;Url):
+        /// GET url?query. Its trimmed answer, or null when it has no address or can't be reached.
+        /// </summary>
+        public static string AskServer(string server, string query)
+        {
+            string url = ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.Backup, "Servers", server + "Url", String.Empty);
+            if (url.Length == 0)
+            {
+                return null;
+            }
+            try
+            {
+                using (WebClient client = new WebClient())
+                {
+                    return client.DownloadString(url + "?" + query).Trim();
+                }
+            }
+            catch (Exception ex)
+            {
+                DBG.ERROR("### HttpConnect::AskServer() - " + server + ": " + ex.Message);
+                return null;
+            }
+        }
+
         public void Dispose()
         {
             mClient.Dispose();

@@ -36,6 +36,7 @@ namespace Tanagra.BMU.Service
         private int mBackedUpCount;
         private QueueStats mPending;
         private string mCurrentFile = string.Empty;
+        private string mNoRoomFor;
         private long mCurrentFileSize;
         private readonly AutoResetEvent mWake = new AutoResetEvent(false);
         private readonly Thread mRunner;
@@ -309,7 +310,7 @@ namespace Tanagra.BMU.Service
                 return OnlineStore.GetAvailableSpace();
             }
             string dest = Destination;
-            return Directory.Exists(dest) ? new MDriveInfo(dest).FreeSpace : 0;
+            return Directory.Exists(dest) ? new MDriveInfo(Path.GetFullPath(dest)).FreeSpace : 0;
         }
 
         /// <summary>
@@ -415,9 +416,19 @@ namespace Tanagra.BMU.Service
             pending.count = files.Count;
             mPending = pending;
             mBackedUpCount = total - files.Count;
-            if (files.Count == 0)
+            if (files.Count == 0 || !Licensed())
             {
                 return true;
+            }
+            // A plan out of space tries again only once there is room for the file that did not fit.
+            if (HUD.GetUserInterventionTaskCount() > 0)
+            {
+                if (files.Contains(mNoRoomFor) && OutOfSpace(new FileInfo(mNoRoomFor).Length) != null)
+                {
+                    return true;
+                }
+                DBG.INFO("MessageSinkController::BackupChangedFiles() - " + mId + " has room again");
+                HUD.Clear();
             }
             DBG.INFO("MessageSinkController::BackupChangedFiles() - " + mId + " " + files.Count + " of " + total + " files");
             mErrors.Clear();
@@ -440,6 +451,17 @@ namespace Tanagra.BMU.Service
                 catch (Exception e)
                 {
                     DBG.ERROR("### MessageSinkController::BackupChangedFiles() - " + file + " - " + e.Message);
+                    IUserInterventionTask task = provider.Connect() ? OutOfSpace(mCurrentFileSize) : null;
+                    if (task != null)
+                    {
+                        // The rest stays pending until there is room; the main window shows the task.
+                        HUD.Add(task);
+                        mNoRoomFor = file;
+                        mCurrentFile = string.Empty;
+                        mCurrentFileSize = 0;
+                        Raise(OnProcessingFinish, file, ResultCode.Error);
+                        return true;
+                    }
                     mErrors.Add(file);
                     new SQLiteFileError(Path.Combine(ConfigManager.Instance.InstanceDir, Path.Combine(mId.ToString(), mId + "-errors.db3")))
                         .Add(file, (int)ErrorDefinitions.FileErrorResultCode.Error);
@@ -453,6 +475,40 @@ namespace Tanagra.BMU.Service
             mCurrentFileSize = 0;
             mPending = new QueueStats();
             return true;
+        }
+
+        /// <summary>
+        /// False while this copy is unregistered and its trial is over: then no file is copied and
+        /// the changed ones stay pending. Only a product key that the licence server accepts lifts it.
+        /// </summary>
+        private static bool Licensed()
+        {
+            if (!TimeBomb.Expired())
+            {
+                return true;
+            }
+            string key = ConfigManager.Instance.ProductKey;
+            string answer = string.IsNullOrEmpty(key) ? null : HttpConnect.AskServer("LicenceServer", "key=" + Uri.EscapeDataString(key));
+            return answer != null && answer.StartsWith("accepted");
+        }
+
+        /// <summary>
+        /// The task that waits for room for a file of size bytes: on the destination or, for a
+        /// secure plan, whose files are first encrypted into a temp file, on this computer; null
+        /// when both have room.
+        /// </summary>
+        private IUserInterventionTask OutOfSpace(long size)
+        {
+            if (GetFreeSpace() < (ulong)size)
+            {
+                return new OutOfDestinationSpaceUserInterventionTask();
+            }
+            if (string.Equals(Setting("ProviderSettings", "secure"), bool.TrueString, StringComparison.OrdinalIgnoreCase)
+                && new MDriveInfo(Path.GetTempPath()).FreeSpace < (ulong)size)
+            {
+                return new OutOfLocalSpaceUserInterventionTask();
+            }
+            return null;
         }
 
         /// <summary>

@@ -513,11 +513,15 @@ namespace Tanagra.DataClad.Providers
         }
 
         /// <summary>
-        /// The names of the source files kept in folder.
+        /// The names of the source files kept in folder; none above the roots (null or "").
         /// </summary>
         public string[] EnumerateFiles(string folder)
         {
             List<string> files = new List<string>();
+            if (string.IsNullOrEmpty(folder))
+            {
+                return files.ToArray();
+            }
             foreach (string name in Names(List(Key(folder)), false))
             {
                 int version = name.LastIndexOf(';');
