@@ -317,6 +317,7 @@ namespace Gartelix.Tests
                     Thread.Sleep(6000);
                     Assert.Equal(1, tries);
                     Assert.Equal(1, msc.GetPendingQueueStats().count);
+                    Assert.Empty(Directory.GetFiles(plan, "big.txt*", SearchOption.AllDirectories));
                 }
                 finally
                 {

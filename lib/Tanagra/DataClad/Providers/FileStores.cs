@@ -232,6 +232,18 @@ namespace Tanagra.DataClad.Providers
             string stored = GetStorePath(inst.Name);
             int revisions = Math.Max(1, Convert.ToInt32(InstanceManager.Instance.GetSettingStr(mInstanceId, "ProviderSettings", "revisions", "1")));
             Directory.CreateDirectory(Path.GetDirectoryName(stored));
+            // The new version is copied whole before the kept ones move up: a copy that fails (the
+            // destination is full) leaves them as they were.
+            string part = stored + ".part";
+            try
+            {
+                File.Copy(path, part, true);
+            }
+            catch
+            {
+                File.Delete(part);
+                throw;
+            }
             for (int n = revisions - 1; n >= 1; n--)
             {
                 string older = n == 1 ? stored : stored + "." + (n - 1);
@@ -241,7 +253,8 @@ namespace Tanagra.DataClad.Providers
                     File.Move(older, stored + "." + n);
                 }
             }
-            File.Copy(path, stored, true);
+            File.Delete(stored);
+            File.Move(part, stored);
             File.SetLastWriteTimeUtc(stored, File.GetLastWriteTimeUtc(inst.Name));
             if (encrypted && !File.Exists(Path.Combine(mDestPath, PasswordFile)))
             {
