@@ -235,8 +235,7 @@ namespace Gartelix.Client
         protected bool CheckRegistration()
         {
             string key = ConfigManager.Instance.ProductKey ?? String.Empty;
-            string answer = key.Length == 0 ? null : AskServer("LicenceServer", "key=" + Uri.EscapeDataString(key));
-            mProductKey = answer != null && answer.StartsWith("accepted") ? key : String.Empty;
+            mProductKey = HttpConnect.IsKeyAccepted(key) ? key : String.Empty;
             DBG.INFO("MonitorShellBase::CheckRegistration() - Registered = " + IsRegistered());
             return IsRegistered();
         }

@@ -84,6 +84,16 @@ namespace Tanagra.Utility
             }
         }
 
+        /// <summary>
+        /// Whether the licence server accepts the product key; an empty key, or a server that
+        /// can't be reached, counts as refused.
+        /// </summary>
+        public static bool IsKeyAccepted(string key)
+        {
+            string answer = String.IsNullOrEmpty(key) ? null : AskServer("LicenceServer", "key=" + Uri.EscapeDataString(key));
+            return answer != null && answer.StartsWith("accepted");
+        }
+
         public void Dispose()
         {
             mClient.Dispose();

@@ -483,13 +483,7 @@ namespace Tanagra.BMU.Service
         /// </summary>
         private static bool Licensed()
         {
-            if (!TimeBomb.Expired())
-            {
-                return true;
-            }
-            string key = ConfigManager.Instance.ProductKey;
-            string answer = string.IsNullOrEmpty(key) ? null : HttpConnect.AskServer("LicenceServer", "key=" + Uri.EscapeDataString(key));
-            return answer != null && answer.StartsWith("accepted");
+            return !TimeBomb.Expired() || HttpConnect.IsKeyAccepted(ConfigManager.Instance.ProductKey);
         }
 
         /// <summary>
