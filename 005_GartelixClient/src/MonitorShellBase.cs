@@ -678,13 +678,9 @@ namespace Gartelix.Client
 
         private bool AskAccount(Control parentCtrl, string action, string email, string password, string more, SetErrorDelegate errorDelegate)
         {
-            string answer = AskServer("AccountServer", action + "=" + Uri.EscapeDataString(email) + "&password=" + Uri.EscapeDataString(password) + more);
-            ResponseParser reply = new ResponseParser(answer);
-            if (reply.isValidStatus())
+            string answer;
+            if (HttpConnect.Login(action, email, password, more, out answer))
             {
-                ConfigManager.Instance.UserName = email;
-                foreach (string key in new string[] { "FirstName", "LastName", "ClientEmail", "MaxStorage", "AvailableStorage" })
-                    ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.Session, "Account", key, reply.GetValue(key));
                 DoUIUpdateAccountInformation();
                 return true;
             }

@@ -135,19 +135,11 @@ namespace Tanagra.BMU.Login
                 signIn.Click += delegate
                 {
                     string reply;
-                    using (HttpConnect connect = new HttpConnect())
-                    {
-                        reply = connect.Login(email.Text, password.Text);
-                    }
-                    string answer = reply.Split('\n')[0].Trim();
+                    bool signedIn = HttpConnect.Login("login", email.Text, password.Text, String.Empty, out reply);
+                    string answer = (reply ?? String.Empty).Split('\n')[0].Trim();
                     DBG.INFO("LoginWizard::RunWizard() - " + email.Text + ": " + answer);
-                    if (answer == "ok")
+                    if (signedIn)
                     {
-                        ConfigManager.Instance.UserName = email.Text;
-                        foreach (string key in new string[] { "FirstName", "LastName", "ClientEmail", "MaxStorage", "AvailableStorage" })
-                        {
-                            ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.Session, "Account", key, new ResponseParser(reply).GetValue(key));
-                        }
                         form.DialogResult = DialogResult.OK;
                     }
                     else

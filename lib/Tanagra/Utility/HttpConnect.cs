@@ -7,18 +7,12 @@ using System.Text;
 namespace Tanagra.Utility
 {
     /// <summary>
-    /// Calls to the account server, whose address is the setting Servers/AccountServerUrl of
-    /// BackMeUp.xml (ConfigManager.ConfigFile.Backup), and OAuth 1.0 signing of links to the
-    /// account pages.
+    /// Calls to the servers named in the Servers section of BackMeUp.xml (ConfigManager.ConfigFile.Backup):
+    /// the account server (Servers/AccountServerUrl) and the licence server; and OAuth 1.0 signing
+    /// of links to the account pages.
     /// </summary>
     public class HttpConnect : IDisposable
     {
-        #region Members
-
-        private readonly WebClient mClient = new WebClient();
-
-        #endregion
-
         #region Account server
 
         /// <summary>
@@ -27,36 +21,31 @@ namespace Tanagra.Utility
         /// </summary>
         public string ModifyUser(string user, string firstName, string lastName)
         {
-            string url = ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.Backup, "Servers", "AccountServerUrl", String.Empty);
-            try
-            {
-                return mClient.DownloadString(url + "?modify=" + Uri.EscapeDataString(user ?? String.Empty)
-                    + "&first=" + Uri.EscapeDataString(firstName ?? String.Empty)
-                    + "&last=" + Uri.EscapeDataString(lastName ?? String.Empty));
-            }
-            catch (Exception ex)
-            {
-                DBG.ERROR("### HttpConnect::ModifyUser() - " + url + " - " + ex.Message);
-                return String.Empty;
-            }
+            return AskServer("AccountServer", "modify=" + Uri.EscapeDataString(user ?? String.Empty)
+                + "&first=" + Uri.EscapeDataString(firstName ?? String.Empty)
+                + "&last=" + Uri.EscapeDataString(lastName ?? String.Empty)) ?? String.Empty;
         }
 
         /// <summary>
-        /// Signs in at the server: GET url?login=user&amp;password=.. The reply (its first line "ok",
-        /// else the refusal), or "" when the server can't be reached.
+        /// Signs in ("login") or opens an account ("create") at the account server:
+        /// GET url?action=user&amp;password=..more. True when the server says ok; then ConfigManager's
+        /// UserName is the address, and the names, e-mail and storage the server tells are kept
+        /// (Session, Account). reply is the server's answer, null when it can't be reached.
         /// </summary>
-        public string Login(string user, string password)
+        public static bool Login(string action, string user, string password, string more, out string reply)
         {
-            string url = ConfigManager.Instance.GetSettingStr(ConfigManager.ConfigFile.Backup, "Servers", "AccountServerUrl", String.Empty);
-            try
+            reply = AskServer("AccountServer", action + "=" + Uri.EscapeDataString(user) + "&password=" + Uri.EscapeDataString(password) + more);
+            ResponseParser parser = new ResponseParser(reply);
+            if (!parser.isValidStatus())
             {
-                return mClient.DownloadString(url + "?login=" + Uri.EscapeDataString(user) + "&password=" + Uri.EscapeDataString(password));
+                return false;
             }
-            catch (Exception ex)
+            ConfigManager.Instance.UserName = user;
+            foreach (string key in new string[] { "FirstName", "LastName", "ClientEmail", "MaxStorage", "AvailableStorage" })
             {
-                DBG.ERROR("### HttpConnect::Login() - " + url + " - " + ex.Message);
-                return String.Empty;
+                ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.Session, "Account", key, parser.GetValue(key));
             }
+            return true;
         }
 
         /// <summary>
@@ -96,7 +85,6 @@ namespace Tanagra.Utility
 
         public void Dispose()
         {
-            mClient.Dispose();
         }
 
         #endregion
