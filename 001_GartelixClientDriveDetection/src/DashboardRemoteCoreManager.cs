@@ -93,6 +93,9 @@ namespace Gartelix.Client.DriveDetection
                     DBG.INFO(string.Format("DashboardRemoteCoreManager::GetPidVidFromService - Product Name:{0}    PID:{1}    VID:{2}   Serial No:{3}",
                                               deviceInfo.cProductID, PID, VID, deviceInfo.cSerialNo));
 
+                    if (driveLetter == string.Empty)
+                        continue;
+
                     SeagateExternalDeviceProperties pvInfo =
                     new SeagateExternalDeviceProperties("ExternalHardDrive", driveLetter, disk.Description, (long)disk.GetFreeSpace(), PID, VID, deviceInfo.cSerialNo);
                     devices[driveLetter] = pvInfo;
