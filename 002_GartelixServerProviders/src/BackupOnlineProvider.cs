@@ -311,7 +311,7 @@ namespace Gartelix.Server.Providers
             ulong destFreeBytes = ConfigManager.Instance.AvailableStorage;
 
             ulong fileSize = (ulong)fileInfo.Length;
-            destFreeBytes -= fileSize;
+            destFreeBytes = (destFreeBytes > fileSize) ? (destFreeBytes - fileSize) : 0;
 
             ConfigManager.Instance.AvailableStorage = destFreeBytes;
 
