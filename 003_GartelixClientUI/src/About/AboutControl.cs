@@ -109,7 +109,7 @@ namespace Gartelix.Client.UI.About
          mCopyright.Text = b.GetName(Branding.NameType.AboutCopyright);
 
          // Set the background image of the about window
-         b.SetImage(mLogoPic, Branding.ImageType.AboutBackground);
+         b.SetImage(this, Branding.ImageType.AboutBackground);
 
          // Set the okay button style
          mOKBtn.SetButtonStyle(CustomButton.ButtonStyle.ButtonStyleCancel);

@@ -372,6 +372,18 @@ namespace Tanagra.Utility
             return LoadImage(Find("Images", value, suffix));
         }
 
+        /// <summary>
+        /// Gives a control a branded background image; without one it keeps its own.
+        /// </summary>
+        public void SetImage(Control control, ImageType type)
+        {
+            Image img = LoadImage(Find("Images", type));
+            if (img != null)
+            {
+                control.BackgroundImage = img;
+            }
+        }
+
         public void SetAppLogo(PictureBox box, ImageType type)
         {
             SetImage(box, type);
