@@ -443,8 +443,7 @@ namespace Gartelix.Client.UI
 			{
 				if( backupDrive == "Online" )
 				{
-					MDriveInfo driveInfo = new MDriveInfo( backupDrive.Substring(0,2) );
-					mDestinationDeviceLabel.Text = mDestinationName = String.Format( "{0} ", driveInfo.Label );
+					mDestinationDeviceLabel.Text = mDestinationName = String.Format( "{0} ", backupDrive );
 				}
 				else
 				{
