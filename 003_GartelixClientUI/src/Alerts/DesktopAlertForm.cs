@@ -260,8 +260,12 @@ namespace Gartelix.Client.UI.Alerts
 
         private void DesktopAlertForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing is always cancelled and turned into a hide, so the same instance survives
-            // for the next message. The owner must dispose it.
+            // Closing is cancelled and turned into a hide, so the same instance survives for the
+            // next message, except when the application exits or the session ends. The owner
+            // must dispose it.
+            if (e.CloseReason == CloseReason.ApplicationExitCall ||
+                e.CloseReason == CloseReason.WindowsShutDown)
+                return;
             e.Cancel = true;
             Hide();
         }
