@@ -24,9 +24,9 @@ namespace Gartelix.Client.UI.Configuration
 
         #region Property and Methods to add and remove a specific popup controls.
         /// <summary>
-        /// A control already hosted is only brought to the front and keeps its key. A new control
-        /// is renamed to ctrlKey, and that name becomes the key for ContainsKey, RemoveByKey and
-        /// mUserControls.
+        /// A control already hosted is only brought to the front and its name becomes the current
+        /// key. A new control is renamed to ctrlKey, and that name becomes the key for ContainsKey,
+        /// RemoveByKey and mUserControls.
         /// </summary>
         public void AddUserControl (UserControl ctrl, string ctrlKey)
         {                   
@@ -36,6 +36,7 @@ namespace Gartelix.Client.UI.Configuration
                 if (cCtrl != null)
                 {
                     cCtrl[0].BringToFront();
+                    mCurrentCtrlKey = cCtrl[0].Name;
                     mUserControlPanel.BringToFront();
                     return;
                 }
