@@ -135,7 +135,7 @@ namespace Gartelix.Client.UI.Configuration
 
                 foreach (string folder in mFoldersToScan)
                 {
-                    mSelectedTagFolderListView.Items.Add(folder, 0);
+                    mSelectedTagFolderListView.Items.Add(folder.EndsWith("\\") ? folder : folder + "\\", folder, 0);
                     mScannedFilesCount[folder] = 0;
                     mTagScanThread.AddFolderToScan(folder);
                     // Counting walks each folder tree on the calling thread before the scan
@@ -163,12 +163,18 @@ namespace Gartelix.Client.UI.Configuration
 
         private void AddFolderToTagScanThread(string folder)
         {
-            mScannedFilesCount[folder] = 0;
+            lock (mScannedFilesCount)
+            {
+                mScannedFilesCount[folder] = 0;
+            }
             mTagScanThread.AddFolderToScan(folder);
 
             int count = GetTotalFiles(folder);
-            mFilesToScanCount[folder] = count;
-            mTotalFilesToScanCount += count;
+            lock (mScannedFilesCount)
+            {
+                mFilesToScanCount[folder] = count;
+                mTotalFilesToScanCount += count;
+            }
 
             if (mTotalFilesToScanCount > 0 && mTotalFilesScannedCount < mTotalFilesToScanCount)
             {
@@ -200,8 +206,13 @@ namespace Gartelix.Client.UI.Configuration
         {
             // This handler is raised by TagScanThread, so the counters are updated here, off the
             // UI thread, while all list and label changes go through BeginInvoke.
-            mScannedFilesCount[args.InitFolder] = (int)mScannedFilesCount[args.InitFolder] + 1;
-            mTotalFilesScannedCount++;
+            bool stillScanning;
+            lock (mScannedFilesCount)
+            {
+                mScannedFilesCount[args.InitFolder] = (int)mScannedFilesCount[args.InitFolder] + 1;
+                mTotalFilesScannedCount++;
+                stillScanning = mTotalFilesScannedCount < mTotalFilesToScanCount;
+            }
 
             if (args.TagList.Length > 0)
             {
@@ -228,7 +239,7 @@ namespace Gartelix.Client.UI.Configuration
             // Once every counted file has been scanned, the progress panel is hidden. Totals come
             // from GetTotalFiles, so a scan that reports more or fewer files than counted moves
             // this point.
-            if (mTotalFilesScannedCount < mTotalFilesToScanCount)
+            if (stillScanning)
             {
                 if (this.InvokeRequired)
                 {
@@ -479,9 +490,9 @@ namespace Gartelix.Client.UI.Configuration
                 DialogResult result = mFolderBrowserDialog.ShowDialog();
                 string selectedFolder = mFolderBrowserDialog.SelectedPath;
 
-                // Duplicate folders are refused by comparing the dialog path as returned, before
-                // the trailing backslash is added below.
-                if (result == DialogResult.OK && !mSelectedTagFolderListView.Items.ContainsKey(selectedFolder))
+                // Duplicate folders are refused by comparing the dialog path with the trailing
+                // backslash that is added below.
+                if (result == DialogResult.OK && !mSelectedTagFolderListView.Items.ContainsKey(selectedFolder.EndsWith("\\") ? selectedFolder : selectedFolder + "\\"))
                 {
                     string folder = selectedFolder;
                     // Folder entries always end with a backslash, so the same text is used as the
@@ -491,7 +502,7 @@ namespace Gartelix.Client.UI.Configuration
                         folder += "\\";
                     }
 
-                    mSelectedTagFolderListView.Items.Add(folder, 0);
+                    mSelectedTagFolderListView.Items.Add(folder, folder, 0);
                     mSelectedTagFolderListView.Items[mSelectedTagFolderListView.Items.Count - 1].ToolTipText = folder;
 
                     AddFolderToTagScanThread(folder);
@@ -560,14 +571,17 @@ namespace Gartelix.Client.UI.Configuration
 
                     // The removed folder's scanned and total counts are taken off the totals, so
                     // the progress label reflects only folders still listed.
-                    if (mScannedFilesCount[selected.Text] != null)
+                    lock (mScannedFilesCount)
                     {
-                        this.mTotalFilesScannedCount -= (int)mScannedFilesCount[selected.Text];
-                    }
+                        if (mScannedFilesCount[selected.Text] != null)
+                        {
+                            this.mTotalFilesScannedCount -= (int)mScannedFilesCount[selected.Text];
+                        }
 
-                    if (mFilesToScanCount[selected.Text] != null)
-                    {
-                        this.mTotalFilesToScanCount -= (int)mFilesToScanCount[selected.Text];
+                        if (mFilesToScanCount[selected.Text] != null)
+                        {
+                            this.mTotalFilesToScanCount -= (int)mFilesToScanCount[selected.Text];
+                        }
                     }
                 }
 
