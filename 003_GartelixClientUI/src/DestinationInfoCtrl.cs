@@ -76,9 +76,12 @@ namespace Gartelix.Client.UI
                     Hashtable destinationHash = this.mDestinationTypeComboBox.Tag == null ? new Hashtable() : (Hashtable)this.mDestinationTypeComboBox.Tag;
                     // Copies the current text box value into the stored item before returning it,
                     // so callers get the name the user typed. Returns null until a destination
-                    // list has been added.
+                    // list has been added and one of its destinations is selected.
+                    if (this.mDestinationTypeComboBox.SelectedItem == null)
+                        return null;
                     DestinationItem destinationItem = (DestinationItem)destinationHash[this.mDestinationTypeComboBox.SelectedItem];
-                    destinationItem.BackupName = mBackupNameTextBox.Text;
+                    if (destinationItem != null)
+                        destinationItem.BackupName = mBackupNameTextBox.Text;
                     return destinationItem;
                 }
                 return null;
