@@ -78,7 +78,7 @@ namespace Gartelix.Client {
               PathSpec[] pathSpecList = ProcessingRulesHelper.GetPathsForRule( processingRuleRow );
               // Remove dupes from the path list to keep from over-tallying
               ArrayList paths = new ArrayList();
-              // Keeps only the outermost folders, using a substring test. With "C:\Docs\Work"
+              // Keeps only the outermost folders, using a folder-prefix test. With "C:\Docs\Work"
               // stored, adding "C:\Docs" removes the stored path and adds "C:\Docs"; adding
               // "C:\Docs\Work\A" after that is skipped. Exact repeats are skipped first.
               foreach ( PathSpec ps in pathSpecList ) {  // do an O(n^2) check for dupes. Shouldn't be too bad a number.
@@ -94,8 +94,8 @@ namespace Gartelix.Client {
                       // enumerator over paths itself.
                       ArrayList tmpList = (ArrayList)paths.Clone();
                       foreach ( string pp in tmpList ) {
-                          if ( pp.Contains( specialPath ) ) paths.Remove( pp );
-                          else if ( specialPath.Contains( pp ) ) {
+                          if ( IsSameOrUnder( pp, specialPath ) ) paths.Remove( pp );
+                          else if ( IsSameOrUnder( specialPath, pp ) ) {
                               // Don't need to add new path.
                               bNeedToAddPath = false;
                               break;
@@ -161,6 +161,17 @@ namespace Gartelix.Client {
         public void SetNotify( FSTally2Thread.Tally2ProgressEventHandler notify ) {
             // Each call adds another handler, so calling twice delivers each notification twice.
             mTallyThread.Notify += notify;
+        }
+
+        private static bool IsSameOrUnder( string path, string folder ) {
+            if ( !path.StartsWith( folder, StringComparison.Ordinal ) ) return false;
+            if ( path.Length == folder.Length ) return true;
+            char sep = System.IO.Path.DirectorySeparatorChar;
+            char alt = System.IO.Path.AltDirectorySeparatorChar;
+            char last = folder.Length > 0 ? folder[folder.Length - 1] : '\0';
+            if ( last == sep || last == alt ) return true;
+            char next = path[folder.Length];
+            return next == sep || next == alt;
         }
 
         #region Private Fields
