@@ -18,16 +18,6 @@ namespace Gartelix.Client.UI.OnlineAccount
     /// </summary>
     public delegate void LoginCancelHandler();
 
-    /// <summary>
-    /// Handler for user login was successful
-    /// </summary>
-    public delegate void OnSuccessfulLoginhandler();
-
-    /// <summary>
-    /// Handler for closing login request
-    /// </summary>
-    public delegate void LoginCloseHandler();
-
     public partial class LoginUserCtrl : UserControl
     {
         private CultureInfo ci;
