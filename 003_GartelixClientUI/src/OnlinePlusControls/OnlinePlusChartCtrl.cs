@@ -957,11 +957,10 @@ namespace Gartelix.Client.UI.OnlinePlusControls
 			try
 			{
 				// Bytes are truncated: 1500 bytes becomes 1 KB, and anything under 1024 bytes
-				// becomes 0 and draws no bar. SizeText is formatted from size as passed, not from
-				// kbsize.
+				// becomes 0 and draws no bar. SizeText is formatted from the size in bytes.
 				ulong kbsize = ConvertToKiloBytes(size, unit);
 
-				_chartItemList[(int)ft].SizeText = Formatter.Instance.BytesToKBMBGB(size);
+				_chartItemList[(int)ft].SizeText = Formatter.Instance.BytesToKBMBGB(unit == Unit.Bytes ? size : kbsize * 1024);
 				_chartItemList[(int)ft].ChartValue = kbsize;
 
 				this.Invalidate();
