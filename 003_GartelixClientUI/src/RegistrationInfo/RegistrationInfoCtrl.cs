@@ -110,8 +110,8 @@ namespace Gartelix.Client.UI.RegistrationInfo {
                                         this.mFirstNameTextBox.Text, this.mLastNameTextBox.Text, this.mUsernameInfo.Text, this.mEmailInfo.Text);
             Tanagra.Utility.DBG.INFO("RegistrationInfo::RegistrationInfo_Load() - " + msg);
 
-            // Pixel height of rows hidden below. Both the group box and this control shrink by
-            // this amount at the end.
+            // Pixel height of rows hidden below. The group box, and this control when the storage
+            // box is shown, shrink by this amount at the end.
             int deleta = 0;
             bool isEmailVisible = true;
             if (!string.IsNullOrEmpty(ConfigManager.Instance.UserName)) {
@@ -226,7 +226,7 @@ namespace Gartelix.Client.UI.RegistrationInfo {
                 this.mProductKeyLinkLabel.TextAlign = ContentAlignment.MiddleLeft;
             }
             this.mStorageInfoGroupBox.Size = new Size(mStorageInfoGroupBox.Size.Width, this.mStorageInfoGroupBox.Size.Height - deleta);
-            this.Size = new Size(this.Size.Width, this.Size.Height - deleta);
+            this.Size = new Size(this.Size.Width, this.Size.Height - (mShowStorageInfo ? deleta : 0));
         }
 
         /// <summary>
