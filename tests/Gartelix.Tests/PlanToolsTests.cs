@@ -39,25 +39,30 @@ namespace Gartelix.Tests
         [Fact]
         public void AFileDeletedAfterItsBackupIsFoundByItsDeletionDayAndRestored()
         {
-            string src = BackupTests.NewSource("a.txt", "b.txt");
+            string deep = Path.Combine("x", "y", "c.txt");
+            string src = BackupTests.NewSource("a.txt", "b.txt", deep);
             BackupTests.WithPlan(src, 1, plan =>
             {
                 string a = Path.Combine(src, "a.txt");
                 BackupTests.WaitFor(plan, a, "a.txt");
                 BackupTests.WaitFor(plan, Path.Combine(src, "b.txt"), "b.txt");
+                BackupTests.WaitFor(plan, Path.Combine(src, deep), deep);
                 IMessageSinkController msc = RestoreTests.Plan(plan);
                 // The screen finds the plan's manifest under the plan id its rules give.
                 IManifest manifest = SqlManifestFactory.Instance.GetManifest(new ProviderComboBoxItem(
                     msc.GetMessageSinkId().ToString().ToUpper(), string.Empty, null).GetManifestPath(), "sqlite", false);
                 File.Delete(a);
+                // A file two folders down is listed on its deletion day too.
+                File.Delete(Path.Combine(src, deep));
                 WaitUntil(() => manifest.EnumDeletedDatesForDirectory(src).Length > 0);
+                WaitUntil(() => manifest.EnumDeletedDatesForDirectory(Path.Combine(src, "x", "y")).Length > 0);
 
                 using (RestoreNamespace form = new RestoreNamespace(src, DateTime.MinValue, new[] { msc }))
                 {
                     form.Show();
                     Assert.Equal(DateTime.Now.ToShortDateString(), Field<DevComponents.DotNetBar.ItemPanel>(form, "mDeletedDatesPanel").GetChecked().Text);
                     ListView list = Field<ListView>(form, "mListView");
-                    Assert.Equal(new[] { "a.txt" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
+                    Assert.Equal(new[] { "a.txt", "c.txt" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
                     list.Items[0].Checked = true;
                     form.GetType().GetMethod("mButton2_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
                 }

@@ -94,6 +94,7 @@ namespace Gartelix.Client.UI.Restore
             CheckForIllegalCrossThreadCalls = false;
             mPath = path;
             mSelectedDate = deletedDate;
+            mSelectedDateStr = deletedDate == DateTime.MinValue ? string.Empty : deletedDate.ToShortDateString();
             mImageFileExtensions = Tanagra.DataClad.DataAccess.KnownApplicationsHelper.Instance.ImageFileExtensions;
             // The original texts are captured before anything changes them. SetButtons swaps the
             // button captions, and the click handlers decide their action by comparing against
@@ -724,8 +725,8 @@ namespace Gartelix.Client.UI.Restore
         #endregion
         #region Deletion Meat
         /// <summary>
-        /// This covers path and the entries EnumDirectoriesForDirectory returns for it, without
-        /// recursing further.
+        /// This covers path and every directory level below it that EnumDirectoriesForDirectory
+        /// reports.
         /// </summary>
         private void GetAllDeletedFiles(string path, long startDate, long endDate)
         {
@@ -736,11 +737,16 @@ namespace Gartelix.Client.UI.Restore
             {
                 AddDeletedFileToList(dfi, path);
             }
-            string[] dirs = mManifest.EnumDirectoriesForDirectory(path);
+            ArrayList dirs = new ArrayList(mManifest.EnumDirectoriesForDirectory(path));
             string dirPath;
-            foreach (string d in dirs)
+            for (int i = 0; i < dirs.Count; i++)
             {
+                string d = (string)dirs[i];
                 dirPath = System.IO.Path.Combine(path, d);
+                foreach (string sub in mManifest.EnumDirectoriesForDirectory(dirPath))
+                {
+                    dirs.Add(System.IO.Path.Combine(d, sub));
+                }
                 items = GetDeletedFilesForFolder(dirPath, startDate, endDate);
                 foreach (FSItem dfi in items)
                 {
@@ -905,7 +911,15 @@ namespace Gartelix.Client.UI.Restore
             GetDeletionDates(mPath);
             // Dates were collected from every level before sorting, so the panel and the calendar
             // share one list.
-            mDeletionDates.Sort();
+            string[] sortedDates = (string[])mDeletionDates.ToArray(typeof(string));
+            DateTime[] sortKeys = new DateTime[sortedDates.Length];
+            for (int k = 0; k < sortedDates.Length; k++)
+            {
+                sortKeys[k] = DateTime.Parse(sortedDates[k]);
+            }
+            Array.Sort(sortKeys, sortedDates);
+            mDeletionDates.Clear();
+            mDeletionDates.AddRange(sortedDates);
             mDeletedDatesPanel.Items.Clear();
             int selectedIndex = 0;
             foreach (string d in mDeletionDates)
