@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Gartelix.Client;
 using Gartelix.Client.UI.ErrorHandlerForms;
 using Gartelix.Client.UI.Restore;
+using Tanagra.BMU.BusinessLogic;
 using Tanagra.DataClad;
 using Tanagra.DataClad.DataAccess;
 using Tanagra.DataClad.Providers;
@@ -67,6 +68,34 @@ namespace Gartelix.Tests
                     form.GetType().GetMethod("mButton2_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
                 }
                 Assert.Equal("a.txt", File.ReadAllText(a));
+            });
+        }
+
+        [Fact]
+        public void ContinueAfterGoingBackHandsOnEachChosenFileOnce()
+        {
+            string src = BackupTests.NewSource("a.txt");
+            BackupTests.WithPlan(src, 1, plan =>
+            {
+                string a = Path.Combine(src, "a.txt");
+                BackupTests.WaitFor(plan, a, "a.txt");
+                using (Form host = new Form())
+                {
+                    RestoreSelectedFilesCtrl screen = new RestoreSelectedFilesCtrl(RestoreTests.Plan(plan));
+                    host.Controls.Add(screen);
+                    host.Show();
+                    RestoreItem[] chosen = null;
+                    screen.ContinueClicked += (first, task, items) => chosen = items;
+                    // All versions of a.txt, as ticking it in the file list chooses it.
+                    screen.GetType().GetMethod("AddToRestoreFiles", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(screen, new object[] { "*" + Field<string>(screen, "mSplitChar") + a });
+                    for (int i = 0; i < 2; i++)
+                    {
+                        screen.GetType().GetMethod("mContinueButton_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(screen, new object[] { null, null });
+                    }
+                    Assert.Equal(new[] { a }, chosen.Select(item => item.Path));
+                }
             });
         }
 

@@ -1902,8 +1902,9 @@ namespace Gartelix.Client.UI.Restore
         /// </summary>
         private void RemoveDeletedFoldersFromTreeView(TreeNode currentNode)
         {
-            foreach (TreeNode node in currentNode.Nodes)
+            for (int i = currentNode.Nodes.Count - 1; i >= 0; i--)
             {
+                TreeNode node = currentNode.Nodes[i];
                 if (node.ForeColor == SystemColors.GrayText)
                 {
                     RemoveFromAll(node.Tag.ToString());
@@ -3515,11 +3516,14 @@ namespace Gartelix.Client.UI.Restore
                     item1 = Path.Combine(tempPath, item1);
                     File.Copy(filePath, item1, true);
                     Process p = Process.Start(item1);
-                    int pid = p.Id;
-                    mDisplayFilesHT.Add(pid, item1);
-                    if (mDisplayTimer != null)
+                    if (p != null)
                     {
-                        mDisplayTimer.Start();
+                        int pid = p.Id;
+                        mDisplayFilesHT.Add(pid, item1);
+                        if (mDisplayTimer != null)
+                        {
+                            mDisplayTimer.Start();
+                        }
                     }
                 }
                 else
@@ -3931,6 +3935,7 @@ namespace Gartelix.Client.UI.Restore
 
             if (ContinueClicked != null)
             {
+                mRestoreItems.Clear();
                 FinalizeFilesToRestore();
 
                 if (mRestoreItems.Count == 0)
