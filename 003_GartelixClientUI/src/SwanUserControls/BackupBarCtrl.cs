@@ -235,7 +235,8 @@ namespace Gartelix.Client.UI.SwanUserControls
         {
             // ResourceManager.GetString reads CurrentUICulture, so the branded culture is set
             // again before the lookup.
-            Thread.CurrentThread.CurrentUICulture = ci;
+            if (ci != null)
+                Thread.CurrentThread.CurrentUICulture = ci;
             ulong dataSize = 0;
             try
             {
