@@ -47,7 +47,7 @@ namespace Gartelix.Client.UI.SwanUserControls
         #endregion  
 
 		private System.Resources.ResourceManager resourcesFormStrings = new System.Resources.ResourceManager("Gartelix.Client.UI.FormStrings", System.Reflection.Assembly.GetExecutingAssembly());
-		private CultureInfo ci = new CultureInfo(Branding.Instance.Language, false);
+		private CultureInfo ci = Thread.CurrentThread.CurrentUICulture;
 
 		//--------------------------------------------------------------------------------
 		public BackupInfoCtrl()
@@ -119,8 +119,13 @@ namespace Gartelix.Client.UI.SwanUserControls
 			}
 			
 			// Set Branding
-			ci = new CultureInfo(Branding.Instance.Language, false);
-			Thread.CurrentThread.CurrentUICulture = ci;
+			try
+			{
+				ci = new CultureInfo(Branding.Instance.Language, false);
+				Thread.CurrentThread.CurrentUICulture = ci;
+			}
+			catch
+			{}
 
 			DoBranding();
 			mBranded = true;
