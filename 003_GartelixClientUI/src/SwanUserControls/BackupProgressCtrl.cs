@@ -564,8 +564,13 @@ namespace Gartelix.Client.UI.SwanUserControls
 			}
 			
 			// Set Branding
-			ci = new CultureInfo(Branding.Instance.Language, false);
-			Thread.CurrentThread.CurrentUICulture = ci;
+			try
+			{
+				ci = new CultureInfo(Branding.Instance.Language, false);
+				Thread.CurrentThread.CurrentUICulture = ci;
+			}
+			catch
+			{}
 
 			DoBranding();
 			mBranded = true;
