@@ -619,7 +619,7 @@ namespace Gartelix.Client.UI.SwanUserControls
 
       public void DisplayBarMetricsWhenBackUpComplete(ulong backedup, ulong free, Unit unit)
       {
-         mDriveInfoCtrl.DisplayBarMetricsWhenBackUpComplete(backedup, free, Unit.Bytes);
+         mDriveInfoCtrl.DisplayBarMetricsWhenBackUpComplete(backedup, free, unit);
       }
 
       public void SetMaximumChartAndBarValue(int chart_value, int bar_value)
@@ -674,8 +674,8 @@ namespace Gartelix.Client.UI.SwanUserControls
             ulong sizeInKilobytes = ConvertToKiloBytes(size, unit);
 
             // set items text as GB, MB, KB, Bytes
-            this.chartItemList[Convert.ToInt32(file_type)].SizeText = Formatter.Instance.BytesToKBMBGB(size);
-            // The label text above is formatted from size as passed in; ChartValue keeps the
+            this.chartItemList[Convert.ToInt32(file_type)].SizeText = Formatter.Instance.BytesToKBMBGB(unit == Unit.Bytes ? size : sizeInKilobytes * 1024);
+            // The label text above is formatted from the size in bytes; ChartValue keeps the
             // kilobyte value that DrawChartItems scales back to bytes.
             this.chartItemList[Convert.ToInt32(file_type)].ChartValue = sizeInKilobytes;
 
