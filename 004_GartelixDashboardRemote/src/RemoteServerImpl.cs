@@ -149,10 +149,13 @@ namespace Gartelix.Dashboard.Remote
                 }
 
                 //remove, if already present
-                int removed = mObservers.RemoveAll(subscriber => IsRemovableSubscriber(observer, subscriber));
+                int removed;
+                lock (mObservers)
+                    removed = mObservers.RemoveAll(subscriber => IsRemovableSubscriber(observer, subscriber));
                 DBG.INFO(String.Format("RemoteServerImpl::AddEventsObserver() - Removed {0} previous instances.", removed));
 
-                mObservers.Add(observer);
+                lock (mObservers)
+                    mObservers.Add(observer);
 
                 DBG.INFO("RemoteServerImpl::AddEventsObserver() - Observer attached.");
             }
@@ -176,7 +179,9 @@ namespace Gartelix.Dashboard.Remote
                 }
 
                 DBG.INFO("RemoteServerImpl::RemoveEventsObserver() - Removing observer(s)...");
-                int removed = mObservers.RemoveAll(subscriber => IsRemovableSubscriber(observer, subscriber));
+                int removed;
+                lock (mObservers)
+                    removed = mObservers.RemoveAll(subscriber => IsRemovableSubscriber(observer, subscriber));
                 DBG.INFO(String.Format("RemoteServerImpl::RemoveEventsObserver() - Observer(s) removed: {0}.", removed));
             }
             catch (Exception ex)
@@ -315,8 +320,15 @@ namespace Gartelix.Dashboard.Remote
                     // While this flag is set, the LED timer, the disk timer and the wake handler
                     // all skip their work. This keeps them from touching the device during a test.
                     mTestInProgressFlag = true;
-                    bool isOk = DriveSettingsManager.Instance.TestDrive(device);
-                    mTestInProgressFlag = false;
+                    bool isOk;
+                    try
+                    {
+                        isOk = DriveSettingsManager.Instance.TestDrive(device);
+                    }
+                    finally
+                    {
+                        mTestInProgressFlag = false;
+                    }
                     if (isOk)
                     {
                         DBG.INFO("RemoteServerImpl::TestDrive() - Test Drive returned, result= " + isOk.ToString());
@@ -432,10 +444,15 @@ namespace Gartelix.Dashboard.Remote
             {
                 DBG.INFO(String.Format("RemoteServerImpl::NotifyObserver() - Notifying observers...\nEvent type: {0}, DriveID: {1}", type.ToString(), e != null ? e.DeviceName : String.Empty));
 
-                // The catch sits outside the loop. If one subscriber throws, the loop stops and
-                // the subscribers after it miss this event.
-                foreach (IEventsSubscriber subscriber in mObservers)
+                // Each subscriber is notified in its own try block. A subscriber that throws is
+                // dropped from the list and the loop goes on with the rest.
+                List<IEventsSubscriber> observers;
+                lock (mObservers)
+                    observers = new List<IEventsSubscriber>(mObservers);
+                foreach (IEventsSubscriber subscriber in observers)
                 {
+                    try
+                    {
                     switch (type)
                     {
                         case EventType.DriveInserted:
@@ -453,6 +470,13 @@ namespace Gartelix.Dashboard.Remote
                         default:
                             DBG.WARNING("RemoteServerImpl::NotifyObserver() - Unhandled event arrived: " + type.ToString());
                             break;
+                    }
+                    }
+                    catch (Exception ex)
+                    {
+                        DBG.ERROR("RemoteServerImpl::NotifyObserver() - Subscriber failed, removing it. " + ex.Message + ex.StackTrace);
+                        lock (mObservers)
+                            mObservers.Remove(subscriber);
                     }
                  }
             }
