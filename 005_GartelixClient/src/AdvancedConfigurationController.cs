@@ -151,9 +151,14 @@ namespace Gartelix.Client
 
                 if (ruleCategory == ProcessingRuleTallyThread.RuleCategory.Personal)
 				{
-					// Keyed by the raw first path of the rule, not the normalized form used when
-					// adding a path, so a lookup by normalized path may not find it.
-					mConfigTallyFolderItems[tallyThread.PathList[0]] = 1;
+					// Keyed by the first path of the rule, normalized the same way as when a path
+					// is added, so a lookup by normalized path finds it.
+					string folderKey = tallyThread.PathList[0];
+					if (folderKey.EndsWith(Path.DirectorySeparatorChar.ToString()) == false)
+					{
+						folderKey = folderKey + Path.DirectorySeparatorChar;
+					}
+					mConfigTallyFolderItems[folderKey.ToLower()] = 1;
 				}
 			}
 			else if (row.Action == RulesAction.Exclude.ToString())
