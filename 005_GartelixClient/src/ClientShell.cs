@@ -306,7 +306,7 @@ namespace Gartelix.Client
         {
             // Create and register an IPC Channel for remoting.
             BinaryServerFormatterSinkProvider binaryServer = new BinaryServerFormatterSinkProvider();
-            binaryServer.TypeFilterLevel = TypeFilterLevel.Full;
+            binaryServer.TypeFilterLevel = TypeFilterLevel.Low;
             BinaryClientFormatterSinkProvider binaryClient = new BinaryClientFormatterSinkProvider();
 
             // Hashtable to object with various properties of the discovery channel.

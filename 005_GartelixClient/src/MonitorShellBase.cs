@@ -339,7 +339,7 @@ namespace Gartelix.Client
             if (ChannelServices.RegisteredChannels.Length > 0)
                 return;
             BinaryServerFormatterSinkProvider server = new BinaryServerFormatterSinkProvider();
-            server.TypeFilterLevel = TypeFilterLevel.Full;
+            server.TypeFilterLevel = TypeFilterLevel.Low;
             Hashtable properties = new Hashtable();
             properties["portName"] = ConfigurationManager.AppSettings["Remoting Name"];
             ChannelServices.RegisterChannel(new IpcChannel(properties, new BinaryClientFormatterSinkProvider(), server), false);
