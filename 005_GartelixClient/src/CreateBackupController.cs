@@ -166,10 +166,12 @@ namespace Gartelix.Client
 				string name = Convert.ToString(ruleConfig["provider_instance_name"]);
 
 				StringBuilder builder = new StringBuilder();
-				// Unlike CreateBackup, this does not add a separator after Destination, so a
-				// destination given without a trailing backslash validates against a different
-				// path than the one that gets created.
-				builder.AppendFormat("{0}{1}_{2}", destinationItem.DriveItem.Destination, Environment.UserName, backupText);
+				// Like CreateBackup, this adds a separator after Destination when it is missing,
+				// so validation checks the same path that gets created.
+				string destination = destinationItem.DriveItem.Destination;
+				builder.AppendFormat("{0}{1}_{2}", 
+					(destination.EndsWith("\\") ? destination : destination + "\\"),
+					Environment.UserName, backupText);
 				string destPlusName = String.Format("{0}\\{1}",builder.ToString(),name);
 
 				result = BackupPlansHelper.ValidateBackup(destPlusName, destinationItem.DriveItem.DriveType, ruleConfig, 
@@ -284,6 +286,7 @@ namespace Gartelix.Client
 				switch (result)
 				{
 					case ValidateResult.AlreadyExists:
+						ProcessingRulesHelper.ReplaceProviderID(mCurrentProcessingRules, instanceIdStr, Guid.Empty.ToString());
 						createBackupResponse = new CreateBackupResponse(SaveBackupResponse.PlanAlreadyExistAtDestination);
 						break;
 				
@@ -292,6 +295,7 @@ namespace Gartelix.Client
 						break;
 				
 					case ValidateResult.Error:
+						ProcessingRulesHelper.ReplaceProviderID(mCurrentProcessingRules, instanceIdStr, Guid.Empty.ToString());
 						createBackupResponse = new CreateBackupResponse(SaveBackupResponse.GeneralError);
 						break;
 				
