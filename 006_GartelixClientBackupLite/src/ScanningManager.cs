@@ -130,8 +130,8 @@ namespace Gartelix.Client.BackupLite
                 }
 
 			    // Every category list must have been filled through AddFileTypeToFilter before
-			    // scanning; a missing one is still null here, and the exception is only logged, so
-			    // the scan never starts.
+			    // scanning; a missing one is still null here, and the exception is logged and
+			    // completion is reported at once without a scan.
 			    string[] pics = (string[])mImageExtensions.ToArray(typeof(string));
 			    string[] videos = (string[])mVideoExtensions.ToArray(typeof(string));
                 string[] songs = (string[])mSongsExtensions.ToArray(typeof(string));
@@ -169,6 +169,7 @@ namespace Gartelix.Client.BackupLite
             catch (Exception e)
             {
                 Tanagra.Utility.DBG.VERBOSE("ScanningManager::StartScanning() " + e.ToString());
+                mCmdAllFileTypes_Completed(this, EventArgs.Empty);
             }
         }
 
