@@ -2418,6 +2418,24 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 			bAlreadyBackupComplete = false;
 
 			bDestAvail = false;
+			if (mMSC != null)
+			{
+				try
+				{
+					if (mOnStatusChangedDelegate != null)
+					{
+						mMSC.OnStatusChanged -= mOnStatusChangedDelegate;
+					}
+					if (mOnNotifyDestinationStatusDelegate != null)
+					{
+						mMSC.OnNotifyDestinationStatus -= mOnNotifyDestinationStatusDelegate;
+					}
+				}
+				catch
+				{}
+			}
+			mOnStatusChangedDelegate = null;
+			mOnNotifyDestinationStatusDelegate = null;
 			mMSC = null;
 			mSwanFormCrtl.BackUpComplete = false;
 			UpdateText(mReadyToBackUpText, mClickToStartText);
