@@ -79,7 +79,7 @@ namespace Gartelix.Client.UI
 
 		#region Current State
 		// Available state variables that determine GUI state of Backup Panel
-		private UpdateGuiNotifyHandler      eb                          = null;
+		private UpdateGuiNotifyHandler      mOnUpdateGuiNotify          = null;
 		private bool			            bAlreadyBackupComplete      = false;
 		private bool						bAlreadyPausedUntilTime		= false;
 
@@ -99,12 +99,12 @@ namespace Gartelix.Client.UI
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			add
 			{
-				eb += value;
+				mOnUpdateGuiNotify += value;
 			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			remove
 			{
-				eb -= value;
+				mOnUpdateGuiNotify -= value;
 			}
 		}
 
@@ -330,7 +330,7 @@ namespace Gartelix.Client.UI
 			// Listeners hear nothing while the panel is not marked active.
 			if( this.IsActivePanel() )
 			{
-				eb( this,eventArgs );
+				mOnUpdateGuiNotify( this,eventArgs );
 			}
 		}
 		#endregion

@@ -24,7 +24,7 @@ namespace Gartelix.Client.UI.OnlinePlusControls
             Assembly.GetExecutingAssembly());
         private CultureInfo ci = new CultureInfo(Branding.Instance.Language, false);
         private IContainer components;
-        private BackupInfoExitHandler ec;
+        private BackupInfoExitHandler mExitClicked;
         private Label mBoldLabel;
         private Label mDescLabel;
         private Tanagra.DataClad.UI.GradientPanel mGradientPanel;
@@ -48,8 +48,8 @@ namespace Gartelix.Client.UI.OnlinePlusControls
         {
             // Synchronized instance accessors lock on this control while subscribing and
             // unsubscribing.
-            [MethodImpl(MethodImplOptions.Synchronized)]add { ec += value; }
-            [MethodImpl(MethodImplOptions.Synchronized)]remove { ec -= value; }
+            [MethodImpl(MethodImplOptions.Synchronized)]add { mExitClicked += value; }
+            [MethodImpl(MethodImplOptions.Synchronized)]remove { mExitClicked -= value; }
         }
 
         private void DoBranding()
@@ -111,10 +111,10 @@ namespace Gartelix.Client.UI.OnlinePlusControls
         #region Private Methods
         private void Exit()
         {
-            // With no subscribers ec is null, and OK does nothing.
-            if (ec != null)
+            // With no subscribers mExitClicked is null, and OK does nothing.
+            if (mExitClicked != null)
             {
-                ec();
+                mExitClicked();
             }
         }
 

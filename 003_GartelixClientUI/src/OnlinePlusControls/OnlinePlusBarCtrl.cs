@@ -34,12 +34,12 @@ namespace Gartelix.Client.UI.OnlinePlusControls
 
         #region events
 
-        private OutOfSpaceHandler ed;
+        private OutOfSpaceHandler mOnOutOfSpace;
 
         public event OutOfSpaceHandler OnOutOfSpace
         {
-            [MethodImpl(MethodImplOptions.Synchronized)]add { ed += value; }
-            [MethodImpl(MethodImplOptions.Synchronized)]remove { ed -= value; }
+            [MethodImpl(MethodImplOptions.Synchronized)]add { mOnOutOfSpace += value; }
+            [MethodImpl(MethodImplOptions.Synchronized)]remove { mOnOutOfSpace -= value; }
         }
 
         #endregion
@@ -175,9 +175,9 @@ namespace Gartelix.Client.UI.OnlinePlusControls
                     // Raised on every paint while over the limit. A handler that updates items
                     // calls Invalidate, which schedules another paint and, if still over, another
                     // event.
-                    if (ed != null)
+                    if (mOnOutOfSpace != null)
                     {
-                        ed();
+                        mOnOutOfSpace();
                     }
                     //generate event so BackupStatsDlg can refresh values from backend.
 

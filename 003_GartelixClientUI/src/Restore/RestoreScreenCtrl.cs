@@ -35,8 +35,8 @@ namespace Gartelix.Client.UI.Restore
         /// </summary>
         private CultureInfo ci = new CultureInfo(Branding.Instance.Language, false);
 
-        private RestoreExitHandler fs;
-        private AddBackupHandler fu;
+        private RestoreExitHandler mExitClicked;
+        private AddBackupHandler mDoAddBackup;
         /// <summary>
         /// The home level applies only until DoBranding reads the configured level in the
         /// constructor, so Load always sees the configured value.
@@ -91,12 +91,12 @@ namespace Gartelix.Client.UI.Restore
         {
             add
             {
-                fs += value;
+                mExitClicked += value;
             }
 
             remove
             {
-                fs -= value;
+                mExitClicked -= value;
             }
         }
 
@@ -104,12 +104,12 @@ namespace Gartelix.Client.UI.Restore
         {
             add
             {
-                fu += value;
+                mDoAddBackup += value;
             }
 
             remove
             {
-                fu -= value;
+                mDoAddBackup -= value;
             }
         }
 
@@ -911,9 +911,9 @@ namespace Gartelix.Client.UI.Restore
         /// </summary>
         private void AddBackup(Hashtable ruleConfig, ProcessingRules rules, string backupName)
         {
-            if (fu != null)
+            if (mDoAddBackup != null)
             {
-                fu(ruleConfig, rules, backupName);
+                mDoAddBackup(ruleConfig, rules, backupName);
             }
         }
 
@@ -1038,10 +1038,10 @@ namespace Gartelix.Client.UI.Restore
         /// </summary>
         private void Exit()
         {
-            if (fs != null)
+            if (mExitClicked != null)
             {
                 DBG.INFO("RestoreScreenCtrl::Exit() - Exiting Restore");
-                fs();
+                mExitClicked();
             }
         }
 

@@ -42,11 +42,11 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 		private const int UPDATE_INTERVAL = 500;
 		private static object mLock = new object();
 		private System.Globalization.CultureInfo ci;
-		BackupActionHander w;
-		MenuItemActionHander x;
-		ErrorHandler y;
-		MoreInfoHandler z;
-		AddBackupHandler aa;
+		BackupActionHander mOnBackupAction;
+		MenuItemActionHander mOnMenuItemAction;
+		ErrorHandler mOnErrorAction;
+		MoreInfoHandler mOnMoreInfoAction;
+		AddBackupHandler mOnAddBackup;
         public LoginUserHandler LoginUser;
         public CreateUserHandler CreateUser;
 		private ResourceManager resourcesFormStrings = new ResourceManager("Gartelix.Client.BackupLite.FormStrings", Assembly.GetExecutingAssembly());
@@ -181,12 +181,12 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 			{
 				// Synchronized accessors lock the instance while the delegate is combined or
 				// removed.
-				w = (BackupActionHander)Delegate.Combine(w, value);
+				mOnBackupAction = (BackupActionHander)Delegate.Combine(mOnBackupAction, value);
 			}
             [MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				w = (BackupActionHander)Delegate.Remove(w, value);
+				mOnBackupAction = (BackupActionHander)Delegate.Remove(mOnBackupAction, value);
 			}
 		}
 		public event MenuItemActionHander OnMenuItemAction
@@ -194,12 +194,12 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
             [MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				x = (MenuItemActionHander)Delegate.Combine(x, value);
+				mOnMenuItemAction = (MenuItemActionHander)Delegate.Combine(mOnMenuItemAction, value);
 			}
             [MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				x = (MenuItemActionHander)Delegate.Remove(x, value);
+				mOnMenuItemAction = (MenuItemActionHander)Delegate.Remove(mOnMenuItemAction, value);
 			}
 		}
 		public event ErrorHandler OnErrorAction
@@ -207,12 +207,12 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
             [MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				y += value;
+				mOnErrorAction += value;
 			}
             [MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				y -= value;
+				mOnErrorAction -= value;
 			}
 		}
 		public event MoreInfoHandler OnMoreInfoAction
@@ -220,12 +220,12 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
             [MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				z +=value;
+				mOnMoreInfoAction +=value;
 			}
             [MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				z -= value;
+				mOnMoreInfoAction -= value;
 			}
 		}
 		public event AddBackupHandler OnAddBackup
@@ -233,12 +233,12 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
             [MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				aa += value;
+				mOnAddBackup += value;
 			}
             [MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				aa -= value;
+				mOnAddBackup -= value;
 			}
 		}
 		public event ActivityEventHandler Notify
@@ -1579,7 +1579,7 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 					// The paused view maps to pause-until-idle; any other view maps to resume.
 					MenuItemAction action = (view == ViewState.ScanningComplete_StatsAvailable_BackupPaused)?MenuItemAction.PauseBackupUntilSystemIsIdle:MenuItemAction.ResumeBackups;
 					MenuItemEventArgs mae = new MenuItemEventArgs(action);
-					x.Invoke(this, mae);
+					mOnMenuItemAction.Invoke(this, mae);
 				};
 				this.BeginInvoke(pauseBackup);
 			}
@@ -1587,7 +1587,7 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 			{
 				MenuItemAction action = (view == ViewState.ScanningComplete_StatsAvailable_BackupPaused)?MenuItemAction.PauseBackupUntilSystemIsIdle:MenuItemAction.ResumeBackups;
 				MenuItemEventArgs mae = new MenuItemEventArgs(action);
-				x.Invoke(this, mae);
+				mOnMenuItemAction.Invoke(this, mae);
 			}
 		}
 
@@ -1692,7 +1692,7 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 			{
 				case UIAction.Pause:									//Pause
 					MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.PauseBackupUntilSystemIsIdle);
-					x.Invoke(sender, mae);
+					mOnMenuItemAction.Invoke(sender, mae);
 					break;
 				case UIAction.Resume:								//Resume
 					// Resume is refused while the destination is unavailable.
@@ -1704,7 +1704,7 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 					else
 					{
 						MenuItemEventArgs mae1 = new MenuItemEventArgs(MenuItemAction.ResumeBackups);
-						x.Invoke(sender, mae1);			
+						mOnMenuItemAction.Invoke(sender, mae1);			
 					}
 					break;
 				default : // Start
@@ -1722,9 +1722,9 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 						}
 						else
 						{
-							if (w != null)
+							if (mOnBackupAction != null)
 							{
-								w.Invoke(sender, args);
+								mOnBackupAction.Invoke(sender, args);
 							}
 						}
 					}
@@ -2369,11 +2369,11 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 
 		void SwanForm_AddBackup(Hashtable ruleConfig, global::ProcessingRules rules, string backupName)
 		{
-			if (aa != null)
+			if (mOnAddBackup != null)
 			{
 				mSwanFormCrtl.SwitchStatusImage(StatusImage.Icon_Loading);
 				UpdateText(mPreparingToBackupText, string.Empty);
-				aa.Invoke(ruleConfig, rules, backupName);
+				mOnAddBackup.Invoke(ruleConfig, rules, backupName);
 				// As after Start Backup, the view takes the state of the plan that now runs.
 				DoUpdateStartUIView();
 			}
@@ -2400,14 +2400,14 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
         private void mRegisterMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.RegisterBackup);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
             mReactivateBackupMenuItem.Visible = true;
 		}
 
 		private void mRemoveBackupMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.RemoveBackup);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
             mReactivateBackupMenuItem.Visible = true;
 		}
 
@@ -2457,19 +2457,19 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 				return;
 			}
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.ResumeBackups);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mSystemIdleMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.PauseBackupUntilSystemIsIdle);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mResumeManuallyMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.PauseBackupManually);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mVerifyAllBackupsMenuItem_Click(object sender, System.EventArgs e)
@@ -2477,7 +2477,7 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 			ShowStatusImage(StatusImage.Icon_Normal);
             UpdateStatusText(resourcesFormStrings.GetString("VerifyingBackup.Text"));
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.VerifyAllBackups);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mReactivateBackupMenuItem_Click(object sender, System.EventArgs e)
@@ -2498,7 +2498,7 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 			}
 
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.ReactivateBackup);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mRestoreFilesMenuItem_Click(object sender, System.EventArgs e)
@@ -2509,7 +2509,7 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 		private void mCloseMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.CloseProgram);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 			this.Close();
         }
 
@@ -2522,7 +2522,7 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 				action = MenuItemAction.ShowAlertsNo;
 			}
 			MenuItemEventArgs mae = new MenuItemEventArgs(action);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mShowDailySummaryMenuItem_Click(object sender, System.EventArgs e)
@@ -2534,7 +2534,7 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 				action = MenuItemAction.DailySummaryEmailsOff;
 			}
 			MenuItemEventArgs mae = new MenuItemEventArgs(action);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mAutoDeleteMenuItem_Click(object sender, System.EventArgs e)
@@ -2545,31 +2545,31 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 				action = MenuItemAction.DisableAutoDelete;
 			}
 			MenuItemEventArgs mae = new MenuItemEventArgs(action);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
         }
 
 		private void mProtectMultipleComputersMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.ProtectMultipleComputers);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mAutoSyncMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.AutoSync);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mGartelixSendMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.GartelixSend);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mAccountInfoMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.AccountInfo);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mSignInMenuItem_Click(object sender, System.EventArgs e)
@@ -2580,55 +2580,55 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 		private void mRegisterBackupMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.RegisterBackup);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mRegisterOnlineMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.RegisterOnline);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mPurchaseBackupMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.PurchaseBackup);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mPurchaseStorageMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.PurchaseStorage);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mSendFeedbackMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.SendFeedback);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mCheckUpdatesMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.CheckUpdates);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mViewHelpMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.ViewHelp);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mQuickStartGuideMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.QuickStartGuide);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void mAboutMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.About);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
         private void mDashboardLabel_Click(object sender, EventArgs e)
@@ -2644,7 +2644,7 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
         private void LaunchDashboard(object sender, EventArgs e)
         {
             MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.OpenPreferencesDashboard);
-            x.Invoke(sender, mae);
+            mOnMenuItemAction.Invoke(sender, mae);
         }
 
         public void ShowPauseBackupsOption()
@@ -2814,9 +2814,9 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 			{
 				mSwanFormCrtl.ShowOutOfSpaceError(mTotalBytesScanned, mOutOfSpaceErrorText);
 			}
-			else if (y != null)
+			else if (mOnErrorAction != null)
 			{
-				y.Invoke(this, mCurrentErrorState);
+				mOnErrorAction.Invoke(this, mCurrentErrorState);
 				UpdateView();
 			}
 		}
@@ -3483,7 +3483,7 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 		private void mPurchaseMenuItem_Click(object sender, System.EventArgs e)
 		{
 			MenuItemEventArgs mae = new MenuItemEventArgs(MenuItemAction.PurchaseBackup);
-			x.Invoke(sender, mae);
+			mOnMenuItemAction.Invoke(sender, mae);
 		}
 
 		private void SwanForm_Shown(object sender, System.EventArgs e)
