@@ -90,7 +90,7 @@ namespace Gartelix.Tests
                 dir = Path.GetDirectoryName(dir);
             }
             ProcessingRules rules = new ProcessingRules();
-            rules.ReadXml(Path.Combine(dir, "006_GartelixClientBackupLite/config/DefaultRules.xml"));
+            rules.ReadXml(Path.Combine(dir, "Gartelix.Client.BackupLite/config/DefaultRules.xml"));
 
             ProcessingRules.ProcessingRuleRow docs = ProcessingRulesHelper.GetRuleByRuleId(rules,
                 new RuleMatch(Guid.Empty, new Guid("9C7D0D25-8943-45E9-A484-951A8F6A2315")));
