@@ -453,24 +453,24 @@ namespace Gartelix.Dashboard.Remote
                 {
                     try
                     {
-                    switch (type)
-                    {
-                        case EventType.DriveInserted:
-                            subscriber.DeviceInserted(e);
-                            break;
+                        switch (type)
+                        {
+                            case EventType.DriveInserted:
+                                subscriber.DeviceInserted(e);
+                                break;
 
-                        case EventType.DriveRemoved:
-                            subscriber.DeviceRemoved(e);
-                            break;                        
+                            case EventType.DriveRemoved:
+                                subscriber.DeviceRemoved(e);
+                                break;                        
 
-                        case EventType.PeriodicUpdate:
-                            subscriber.PeriodicUpdate();
-                            break;
+                            case EventType.PeriodicUpdate:
+                                subscriber.PeriodicUpdate();
+                                break;
 
-                        default:
-                            DBG.WARNING("RemoteServerImpl::NotifyObserver() - Unhandled event arrived: " + type.ToString());
-                            break;
-                    }
+                            default:
+                                DBG.WARNING("RemoteServerImpl::NotifyObserver() - Unhandled event arrived: " + type.ToString());
+                                break;
+                        }
                     }
                     catch (Exception ex)
                     {
