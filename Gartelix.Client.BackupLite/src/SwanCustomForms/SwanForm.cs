@@ -2411,13 +2411,12 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
             mReactivateBackupMenuItem.Visible = true;
 		}
 
-		public void ResetForm(DriveItemManager driveItemManager)
+		/// <summary>
+		/// Takes the form's status and destination handlers off the plan's controller and forgets
+		/// them, so that the next plan set gets handlers of its own.
+		/// </summary>
+		private void DetachPlanHandlers()
 		{
-			Tanagra.Utility.DBG.INFO("SwanForm::ResetForm() - Backup removed, reset to display initial state");
-
-			bAlreadyBackupComplete = false;
-
-			bDestAvail = false;
 			if (mMSC != null)
 			{
 				try
@@ -2436,6 +2435,16 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 			}
 			mOnStatusChangedDelegate = null;
 			mOnNotifyDestinationStatusDelegate = null;
+		}
+
+		public void ResetForm(DriveItemManager driveItemManager)
+		{
+			Tanagra.Utility.DBG.INFO("SwanForm::ResetForm() - Backup removed, reset to display initial state");
+
+			bAlreadyBackupComplete = false;
+
+			bDestAvail = false;
+			DetachPlanHandlers();
 			mMSC = null;
 			mSwanFormCrtl.BackUpComplete = false;
 			UpdateText(mReadyToBackUpText, mClickToStartText);
@@ -3538,25 +3547,9 @@ namespace Gartelix.Client.BackupLite.SwanCustomForms
 						{
 							components.Dispose();
 						}
-						if (mMSC != null)
-						{
-							try
-							{
-	
-								// Handlers are detached so the controller stops calling into a
-								// disposed form.
-								if (mOnStatusChangedDelegate != null)
-								{
-									mMSC.OnStatusChanged -= mOnStatusChangedDelegate;
-								}
-								if (mOnNotifyDestinationStatusDelegate != null)
-								{
-									mMSC.OnNotifyDestinationStatus -= mOnNotifyDestinationStatusDelegate;
-								}
-							}
-							catch
-							{}
-						}
+						// Handlers are detached so the controller stops calling into a
+						// disposed form.
+						DetachPlanHandlers();
 					}
 				}
 				finally
