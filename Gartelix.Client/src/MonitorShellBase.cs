@@ -252,7 +252,7 @@ namespace Gartelix.Client
         {
             if (!String.IsNullOrEmpty((string)RegistryConfigInfo.Instance.GetValue("TrialRegistrationSent", String.Empty)))
                 return;
-            if (AskServer("LicenceServer", "trial=" + Uri.EscapeDataString(Environment.MachineName)) == "accepted")
+            if (HttpConnect.AskServer("LicenceServer", "trial=" + Uri.EscapeDataString(Environment.MachineName)) == "accepted")
                 RegistryConfigInfo.Instance.SetValue("TrialRegistrationSent", bool.TrueString);
         }
 
@@ -283,7 +283,7 @@ namespace Gartelix.Client
         /// </summary>
         protected void LoadSettingsFromServer()
         {
-            string answer = AskServer("AccountServer", "options=" + Uri.EscapeDataString(ConfigManager.Instance.UserName ?? String.Empty));
+            string answer = HttpConnect.AskServer("AccountServer", "options=" + Uri.EscapeDataString(ConfigManager.Instance.UserName ?? String.Empty));
             if (answer == "noupdates")
                 mAllowUpdates = false;
         }
@@ -548,7 +548,7 @@ namespace Gartelix.Client
         /// </summary>
         private bool SendProductKey(string query, string key)
         {
-            string answer = AskServer("LicenceServer", query);
+            string answer = HttpConnect.AskServer("LicenceServer", query);
             if (answer == null || !answer.StartsWith("accepted"))
                 return false;
             mProductKey = key ?? answer.Substring("accepted".Length).Trim();
@@ -562,7 +562,7 @@ namespace Gartelix.Client
         /// </summary>
         protected void SaveEmailInformedInfo(bool keepInformed)
         {
-            if (AskServer("AccountServer", "email=" + Uri.EscapeDataString(ConfigManager.Instance.ClientEmail) + "&informed=" + keepInformed) != null)
+            if (HttpConnect.AskServer("AccountServer", "email=" + Uri.EscapeDataString(ConfigManager.Instance.ClientEmail) + "&informed=" + keepInformed) != null)
                 RegistryConfigInfo.Instance.SetValue("EmailSent", bool.TrueString);
         }
 
@@ -615,7 +615,7 @@ namespace Gartelix.Client
 
         protected void ShowPurchaseForm()
         {
-            if (AskServer("BillingServer", "account=" + Uri.EscapeDataString(ConfigManager.Instance.UserName ?? String.Empty)) == "paid")
+            if (HttpConnect.AskServer("BillingServer", "account=" + Uri.EscapeDataString(ConfigManager.Instance.UserName ?? String.Empty)) == "paid")
             {
                 DoRegister();
                 return;
@@ -649,7 +649,7 @@ namespace Gartelix.Client
         /// </summary>
         protected void CheckUpdates()
         {
-            string latest = AskServer("UpdateServer", "version=" + Application.ProductVersion);
+            string latest = HttpConnect.AskServer("UpdateServer", "version=" + Application.ProductVersion);
             if (latest == null)
                 ShowMessage(resourcesFormStrings.GetString("Error.Text"), resourcesFormStrings.GetString("ErrorOccured.Text"), MsgBox.MsgIcons.Error, MsgBox.MsgButtons.OK);
             else if (new Version(latest) > new Version(Application.ProductVersion))
@@ -1114,15 +1114,6 @@ namespace Gartelix.Client
         private static void SaveUserSetting(string key, bool value)
         {
             ConfigManager.Instance.SaveSettingStr(ConfigManager.ConfigFile.UserSettings, "Alerts", key, value.ToString());
-        }
-
-        /// <summary>
-        /// Asks one of the servers named in config\BackMeUp.xml (section Servers, key &lt;name&gt;Url):
-        /// GET url?query, the answer's text; null when the server can't be reached.
-        /// </summary>
-        private string AskServer(string server, string query)
-        {
-            return HttpConnect.AskServer(server, query);
         }
 
         /// <summary>
