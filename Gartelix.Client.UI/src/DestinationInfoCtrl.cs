@@ -740,9 +740,10 @@ namespace Gartelix.Client.UI
 
         private void comboBoxEx1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (OnSelectedPlan != null)
+            if (OnSelectedPlan != null && this.mBackupPlansComboBoxEx.SelectedItem != null)
             {
-                // Listeners get the plan name as shown in the list.
+                // Listeners get the plan name as shown in the list; a cleared selection (the
+                // selected plan removed) has no name to give.
                 OnSelectedPlan(this.mBackupPlansComboBoxEx.SelectedItem.ToString());
             }
         }
